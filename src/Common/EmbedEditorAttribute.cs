@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace NORLAFEN.Common
+{
+    public class EmbedEditorAttribute : PropertyAttribute
+    {
+    }
+}

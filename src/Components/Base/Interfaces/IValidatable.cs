@@ -1,0 +1,7 @@
+namespace NORLAFEN.Components.Base.Interfaces
+{
+    public interface IValidatable
+    {
+        bool IsValid();
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine.Events;
+
+namespace NORLAFEN.Components.Events
+{
+    [System.Serializable]
+    public class BaseInvokerEvent : UnityEvent<object>
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace NORLAFEN.Components.GenericGraphEditor
+{
+    public interface IEdge
+    {
+        string UniqueID { get; }
+        INode From { get; }
+        INode To { get; }
+    }
+}

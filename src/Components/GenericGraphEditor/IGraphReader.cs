@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+
+namespace NORLAFEN.Components.GenericGraphEditor
+{
+    public interface IGraphReader
+    {
+        IEnumerable<INode> GetNodes();
+        IEnumerable<IEdge> GetEdges();
+    }
+}

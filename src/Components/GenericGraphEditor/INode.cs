@@ -1,0 +1,7 @@
+namespace NORLAFEN.Components.GenericGraphEditor
+{
+    public interface INode
+    {
+        string UniqueID { get; }
+    }
+}

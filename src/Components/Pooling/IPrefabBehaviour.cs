@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace NORLAFEN.Components.Pooling
+{
+	public interface IPrefabBehaviour
+	{
+		void Initialize( );
+	}
+}

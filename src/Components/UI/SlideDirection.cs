@@ -1,0 +1,10 @@
+namespace NORLAFEN.Components.UI
+{
+	public enum SlideDirection
+	{
+		Left,
+		Right,
+		Up,
+		Down,
+	}
+}

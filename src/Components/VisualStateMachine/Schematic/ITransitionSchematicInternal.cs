@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace NORLAFEN.Components.VisualStateMachine.Schematic
+{
+	public interface ITransitionSchematicInternal
+	{
+		void SetPriority( int priority );
+	}
+}

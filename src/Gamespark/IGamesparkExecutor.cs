@@ -1,0 +1,10 @@
+using System;
+using UnityEngine;
+
+namespace NORLAFEN.Gamespark
+{
+	public interface IGamesparkExecutor
+	{
+		void ExecuteOnMainThread( Action action );
+	}
+}

@@ -1,0 +1,5 @@
+public interface IMTRandomGen: IRandomGen
+{
+    uint Seed { get; }
+    int SeedIncrement { get; }
+}

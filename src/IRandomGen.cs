@@ -1,0 +1,4 @@
+public interface IRandomGen
+{
+    uint NextUint();
+}

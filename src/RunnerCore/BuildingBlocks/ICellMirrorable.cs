@@ -1,0 +1,10 @@
+using UnityEngine;
+
+
+namespace NORLAFEN.RunnerCore.BuildingBlocks
+{
+	public interface ICellMirrorable
+	{
+		int MirrorCellWidth { get; }
+	}
+}

@@ -1,0 +1,9 @@
+using NORLAFEN.RunnerCore.BuildingBlocks;
+using UnityEngine;
+
+namespace NORLAFEN.RunnerCore.BuildingBlocks
+{
+    public class QuickPlayChunkManager : QuickPlayManager<Chunk, QuickPlayChunkManager>
+    {
+    }
+}

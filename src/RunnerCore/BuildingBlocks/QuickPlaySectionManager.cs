@@ -1,0 +1,6 @@
+namespace NORLAFEN.RunnerCore.BuildingBlocks
+{
+    public class QuickPlaySectionManager : QuickPlayManager<Section, QuickPlaySectionManager>
+    {
+    }
+}

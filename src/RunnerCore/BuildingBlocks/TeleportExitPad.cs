@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace NORLAFEN.RunnerCore.BuildingBlocks
+{
+	public class TeleportExitPad : MonoBehaviour 
+	{
+
+	}
+}

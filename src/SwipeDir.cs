@@ -1,0 +1,7 @@
+using NORLAFEN.Common;
+using UnityEngine;
+
+public enum SwipeDir
+{
+    None, Up, Down, Left, Right
+}

@@ -1,0 +1,10 @@
+using TMPro;
+using UnityEngine;
+
+namespace NORLAFEN.Venus
+{
+	public class AnnoucerMessageUI : MonoBehaviour
+	{
+		public TextMeshProUGUI MessageText;
+	}
+}

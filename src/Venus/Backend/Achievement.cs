@@ -1,0 +1,9 @@
+namespace NORLAFEN.Venus.Backend
+{
+	public struct Achievement
+	{
+		public string ID;
+		public bool Claimed;
+		public CatalogItemWithAmount[] Rewards;
+	}
+}

@@ -1,0 +1,9 @@
+using NORLAFEN.Venus.Analytics;
+
+namespace NORLAFEN.Venus.Backend
+{
+	public struct AuthenticationResult
+	{
+		public string UID;
+	}
+}

@@ -1,0 +1,8 @@
+namespace NORLAFEN.Venus.Backend
+{
+	public enum CatalogItemKind
+	{
+		Character,
+		Currency
+	}
+}

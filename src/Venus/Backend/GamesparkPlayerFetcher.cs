@@ -1,0 +1,44 @@
+using NORLAFEN.Common;
+using NORLAFEN.Components.Json;
+using NORLAFEN.Gamespark;
+using System.Collections.Generic;
+
+namespace NORLAFEN.Venus.Backend
+{
+    public class GamesparkPlayerFetcher : RunnableDeferred<Player, Error>
+    {
+        protected class Response
+        {
+            [SerializedAs("Player")]
+            public GamesparkPlayer Player = null;
+        }
+
+        public GamesparkPlayerFetcher()
+        {
+        }
+
+        protected override System.Collections.IEnumerator Sequence()
+        {
+            var req = new GameSparks.Api.Requests.LogEventRequest();
+            req.SetEventKey("PlayerFetch");
+
+            var rec = new GamesparkReceiver<GameSparks.Api.Responses.LogEventResponse>();
+            yield return rec.Wait(req);
+
+            if (rec.Response.HasErrors)
+            {
+                Reject(GamesparkHelper.MakeDefaultError(rec.Response.Errors));
+                yield break;
+            }
+
+            var response = GamesparkHelper.DeserializeScriptData<Response> (rec.Response);
+            if (response == null)
+            {
+                Reject(NORLAFEN.Venus.Backend.Error.SerilizationError);
+                yield break;
+            }
+
+            Resolve (response.Player.AsPlayer());
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace NORLAFEN.Venus.Backend
+{
+	public enum ManifestState
+	{
+		Unknown,
+		Retired,
+		Live
+	}
+}

@@ -1,0 +1,4 @@
+namespace NORLAFEN.Venus.Backend
+{
+	public delegate void OnIdentityChangedHandler(string uid);
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace NORLAFEN.Venus
+{
+	public abstract class DebugEntry : MonoBehaviour 
+	{
+		public abstract void SetupCategory( DebugMenuSlice s );
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+
+namespace NORLAFEN.Venus.EventsTrackerSystem
+{
+    public abstract class EventDependencies : ScriptableObject
+    {
+    }
+}

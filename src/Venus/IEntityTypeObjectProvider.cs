@@ -1,0 +1,11 @@
+using UnityEngine;
+using NORLAFEN.RunnerCore.Characters;
+using NORLAFEN.RunnerCore.Entities;
+
+namespace NORLAFEN.Venus
+{
+	public interface IEntityTypeObjectProvider
+	{
+		GameObject GetGameObjectForEntity(EntityType entity);
+	}
+}

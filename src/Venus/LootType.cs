@@ -1,0 +1,9 @@
+namespace NORLAFEN.Venus
+{
+	public enum LootType
+	{
+		None,
+		Score,
+		EnergyRefill
+	}
+}

@@ -1,0 +1,9 @@
+using NORLAFEN.RunnerCore.Powers;
+
+namespace NORLAFEN.Venus
+{
+    public class PowerColoringContext : IPowerContext
+    {
+        public ColorType AssignedColor = ColorType.Rainbow;
+    }
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+
+namespace NORLAFEN.Venus
+{
+    public class RainbofierPowerEffect : RunnerCore.Powers.PowerEffect
+    {
+        [SerializeField] private ParticleSystem _particleController;
+
+        public override void OnActivated()
+        {
+            base.transform.parent = Owner.EffectSourceTransform;
+            base.transform.SetParent(Owner.EffectSourceTransform, false);
+            base.transform.localPosition = Vector3.zero;
+            base.transform.localRotation = Quaternion.identity;
+            base.gameObject.SetActive(true);
+
+            if (_particleController != null)
+            {
+                _particleController.Play(true);
+            }
+        }
+
+        public override void OnDeactivated()
+        {
+            base.gameObject.SetActive(false);
+        }
+    }
+}

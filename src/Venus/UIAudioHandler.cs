@@ -1,0 +1,12 @@
+using NORLAFEN.Components.Audio;
+using UnityEngine;
+
+namespace NORLAFEN.Venus
+{
+    public class UIAudioHandler : MonoBehaviour
+    {
+        [SerializeField] private AudioLocation _audioLocation = null;
+
+        public AudioLocation AudioLocation => _audioLocation;
+    }
+}
