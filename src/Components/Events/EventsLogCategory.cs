@@ -1,4 +1,3 @@
-using NORLAFEN.Components.Attributes;
 using NORLAFEN.Components.Logging;
 using NORLAFEN.Components.Utilities;
 using UnityEngine.Events;

@@ -1,0 +1,44 @@
+using System.Collections.Generic;
+using System;
+using System.Reflection;
+using NORLAFEN.Common;
+using NORLAFEN.Components.Bootstraps;
+using UnityEngine;
+
+namespace Venus.Start
+{
+	/// <summary>
+	/// The objects of the game's scene, as the scene file holds them: created in order, with the references the
+	/// scene file would set.
+	/// </summary>
+	public static class MainScene
+	{
+		public static Bootstrap Bootstrap { get; private set; }
+
+		public static void Build()
+		{
+			var bootstrapObject = new GameObject("Bootstrap");
+			bootstrapObject.SetActive(false);
+			Bootstrap = bootstrapObject.AddComponent<Bootstrap>();
+			Set(Bootstrap, "_items", new List<BootstrapItem>());
+			bootstrapObject.SetActive(true);
+
+			new GameObject("WorkerQueue").AddComponent<WorkerQueue>();
+		}
+
+		/// <summary>Sets a serialized field, as the scene file does.</summary>
+		public static void Set(object target, string field, object value)
+		{
+			for (var type = target.GetType(); type != null; type = type.BaseType)
+			{
+				var info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+				if (info != null)
+				{
+					info.SetValue(target, value);
+					return;
+				}
+			}
+			throw new MissingFieldException(target.GetType().Name, field);
+		}
+	}
+}
