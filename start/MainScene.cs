@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System;
 using System.Reflection;
 using NORLAFEN.Common;
+using NORLAFEN.Components.Audio;
 using NORLAFEN.Components.Bootstraps;
 using UnityEngine;
 
@@ -24,6 +25,24 @@ namespace Venus.Start
 			bootstrapObject.SetActive(true);
 
 			new GameObject("WorkerQueue").AddComponent<WorkerQueue>();
+			BuildAudioManager();
+		}
+
+		/// <summary>The AudioManager with its AudioLibrary, whose default AudioLocationConfig gives the default AudioLocation.</summary>
+		public static AudioManager BuildAudioManager()
+		{
+			var audioLibrary = ScriptableObject.CreateInstance<AudioLibrary>();
+			audioLibrary.name = "AudioLibrary";
+			audioLibrary.DefaultAudioLocationConfig = ScriptableObject.CreateInstance<AudioLocationConfig>();
+			audioLibrary.DefaultAudioLocationConfig.name = "Default";
+			audioLibrary.DefaultAudioLocationConfig.MaxConcurrentAudio = 8;
+
+			var audioManagerObject = new GameObject("AudioManager");
+			audioManagerObject.SetActive(false);
+			var audioManager = audioManagerObject.AddComponent<AudioManager>();
+			Set(audioManager, "_audioLibrary", audioLibrary);
+			audioManagerObject.SetActive(true);
+			return audioManager;
 		}
 
 		/// <summary>Sets a serialized field, as the scene file does.</summary>

@@ -13,6 +13,18 @@ namespace NORLAFEN.Components.Audio
     /// </summary>
     public abstract class AudioContainer : AudioPlayable
     {
+        protected AudioContainer(AudioAsset audioAsset, AudioLocation audioLocation, bool isTickable, AudioMixerGroup audioMixerGroup, PlayAudioSettings playAudioSettings)
+            : base(audioAsset, audioLocation, isTickable, audioMixerGroup, playAudioSettings)
+        {
+            _audioPlayables = new List<AudioPlayable>();
+            OnChildPlayed = new AudioPlayableEvent();
+            OnChildLooped = new AudioPlayableEvent();
+            OnChildPreFinished = new AudioPlayableEvent();
+            OnChildFinished = new AudioPlayableEvent();
+            Refresh(true);
+            PlayAudioSettings = PlayAudioSettings ?? new PlayAudioSettings();
+        }
+
         private List<AudioPlayable> _audioPlayables;
 
         /// <summary>

@@ -206,7 +206,7 @@ namespace NORLAFEN.Components.Audio
                 // Pause all AudioPlayables that should use the AudioManager's global system for pausing (instead of app pause like GameManager.IsPaused)
                 for (int i = 0; i < _registeredAudioPlayables.Count; i++)
                 {
-                    if (_registeredAudioPlayables[i].AudioLocation.AudioLocationConfig.PauseBehavior == AudioLocationConfigPauseBehavior.AudioManager)
+                    if (_registeredAudioPlayables[i].AudioLocation.AudioLocationConfig.PauseBehavior == PauseBehavior.AutoPause)
                     {
                         // If this AudioPlayable is currently pause, but we requested it to be not paused, unpause it
                         if (_registeredAudioPlayables[i].IsPaused != _isPaused)

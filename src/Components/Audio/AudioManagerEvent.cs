@@ -1,5 +1,4 @@
 using System;
-using NORLAFEN.Components.Logging.Events;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;

@@ -212,7 +212,7 @@ namespace NORLAFEN.Components.Audio
                             //Nothing
                         }
                         break;
-                    case InterruptType.AllowSelfInterrupt:
+                    case InterruptType.Always:
                         {
                             results = true;
                         }

@@ -7,7 +7,7 @@ using UnityEngine;
 
 namespace NORLAFEN.Components.Audio
 {
-    [Serializable, CreateAssetMenu(fileName = "New AudioTrackAsset", menuName = "NORLAFEN Tools/Audio/Create AudioTrackAsset", order = AudioCoreConstants.CreateAssetMenuOrder)]
+    [Serializable, CreateAssetMenu(fileName = "New AudioTrackAsset", menuName = "NORLAFEN Tools/Audio/Create AudioTrackAsset", order = Base.UnityMenuItemConstants.MenuItemOrder_Audio)]
     public class AudioTrackAsset : AudioContainerAsset
     {
         private const string MenuName = "AudioTrackAsset";

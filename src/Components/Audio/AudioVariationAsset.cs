@@ -7,7 +7,7 @@ using UnityEngine;
 
 namespace NORLAFEN.Components.Audio
 {
-    [Serializable, CreateAssetMenu(fileName = "New AudioVariationAsset", menuName = "NORLAFEN Tools/Audio/Create AudioVariationAsset", order = AudioCoreConstants.CreateAssetMenuOrder)]
+    [Serializable, CreateAssetMenu(fileName = "New AudioVariationAsset", menuName = "NORLAFEN Tools/Audio/Create AudioVariationAsset", order = Base.UnityMenuItemConstants.MenuItemOrder_Audio)]
     public class AudioVariationAsset : AudioContainerAsset
     {
         private const string MenuName = "AudioVariationAsset";

@@ -1,4 +1,5 @@
 using System.Reflection;
+using NORLAFEN.Components.Logging;
 using UnityEngine;
 
 namespace NORLAFEN.Components.Utilities
@@ -23,6 +24,12 @@ namespace NORLAFEN.Components.Utilities
         protected void OnApplicationQuit()
         {
             IsShuttingDown = true;
+        }
+
+        /// <summary>Logs through the Singletons category.</summary>
+        protected void LogFormat(int logLevel, string format, params object[] args)
+        {
+            Log.Singletons.LogFormat(logLevel, format, args);
         }
     }
 

@@ -14,7 +14,7 @@ namespace NORLAFEN.Components.Audio.AudioAssetData
         public bool WillBleedAudio;
 
         public AudioAssetEntry(AudioAsset audioAsset,
-                               AudioMixerGroup audioMixerGroup)
+                               AudioMixerGroup audioMixerGroup = null)
         {
             AudioAsset = audioAsset;
             AudioMixerGroup = audioMixerGroup;
