@@ -1,5 +1,6 @@
 using NORLAFEN.Components.GenericGraphEditor;
 using NORLAFEN.Components.Json;
+using NORLAFEN.Components.VisualStateMachine.Instance;
 using System;
 using UnityEngine;
 

@@ -1,0 +1,7 @@
+namespace NORLAFEN.Components.Events
+{
+    [System.Serializable]
+    public class AnimationInvokerEvent : BaseInvokerEvent
+    {
+    }
+}
