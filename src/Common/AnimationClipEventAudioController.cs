@@ -56,7 +56,7 @@ namespace NORLAFEN.Common
             if (_audioEventWrappers.TryGetValue(animationClipEventType, out AnimationClipEventAudioWrapper audioWrapper))
             {
                 //only invoke if the repeat type says so
-                if (audioWrapper.AudioConfig.RepeatType == AudioClipEventRepeatType.RepeatRhythmically || _lastAnimationClipEvent != animationClipEventType)
+                if (audioWrapper.AudioConfig.RepeatType == AudioClipEventRepeatType.AllowRepeat || _lastAnimationClipEvent != animationClipEventType)
                 {
                     //Handle interruptions
                     if (audioWrapper.AudioConfig.InterruptType == AudioClipEventInterruptType.All)

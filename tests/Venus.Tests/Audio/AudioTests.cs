@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using NORLAFEN.Common;
+using NORLAFEN.Components.AnimationEvents;
 using NORLAFEN.Components.Audio;
 using NORLAFEN.Components.Audio.Components;
 using NORLAFEN.Components.Utilities.Tickable;
@@ -128,6 +130,33 @@ namespace Venus.Tests.Audio
 			EngineHost.Run(10);
 			Assert.Equal(10, tickable.Ticks);
 			Assert.Equal(10 * EngineHost.FrameStep, tickable.Seconds, 4);
+		}
+
+		[Fact]
+		public void ClipEventAudioWithoutRepeatSkipsTheSameEventTwiceInARow()
+		{
+			AudioSampleAsset step = Sample("step", 0.2f);
+			var config = ScriptableObject.CreateInstance<AnimationClipEventAudioConfig>();
+			var stepEvent = ScriptableObject.CreateInstance<AnimationClipEventType>();
+			MainScene.Set(config, "_animationClipEventType", stepEvent);
+			MainScene.Set(config, "_audioAsset", step);
+			MainScene.Set(config, "_repeatType", AudioClipEventRepeatType.NoRepeat);
+			var character = new GameObject("Character");
+			character.SetActive(false);
+			var handler = character.AddComponent<AnimationEventsHandler>();
+			var controller = character.AddComponent<AnimationClipEventAudioController>();
+			MainScene.Set(controller, "_animationEventsHandler", handler);
+			MainScene.Set(controller, "_characterAudioLocation", Location);
+			MainScene.Set(controller, "_configs", new[] { config });
+			character.SetActive(true);
+			int plays = 0;
+			_audioManager.GetRegisteredAudioPlayable(step, Location, null).OnPlayed.AddListener(_ => plays++);
+
+			foreach (AnimationClipEventType clipEvent in new[] { stepEvent, stepEvent, ScriptableObject.CreateInstance<AnimationClipEventType>(), stepEvent })
+			{
+				handler.HandleAnimationClipEvent(clipEvent);
+			}
+			Assert.Equal(2, plays);
 		}
 
 		private class Tickable : ITickable
