@@ -22,6 +22,7 @@ namespace NORLAFEN.Components.Audio
             OnChildPreFinished = new AudioPlayableEvent();
             OnChildFinished = new AudioPlayableEvent();
             Refresh(true);
+            // Set after the children are made, so that they keep their assets' settings; looping reads its delay.
             PlayAudioSettings = PlayAudioSettings ?? new PlayAudioSettings();
         }
 
