@@ -81,12 +81,12 @@ namespace NORLAFEN.Components.StateMachines
                     if (_transitions[i].Priority <= transition.Priority &&
                         _transitions[i + 1].Priority > transition.Priority)
                     {
-                        _transitions.Insert(i, transition);
+                        _transitions.Insert(i + 1, transition);
                         return;
                     }
                 }
 
-                _transitions.Insert(_transitions.Count, transition);
+                _transitions.Insert(_transitions[0].Priority > transition.Priority ? 0 : _transitions.Count, transition);
             }
         }
 

@@ -95,6 +95,7 @@ namespace Venus.Tests.Components
 			var push = new Fsm.Trigger(machine, "Push");
 			machine.InitialState.AddTransition(closed);
 			closed.AddTransition(open, 1).RequireTrigger(push);
+			closed.AddTransition(new Fsm.SimpleState(machine, "Jammed"), 3).RequireTrigger(push);
 			closed.AddTransition(locked, 0).RequireTrigger(push);
 			Fsm.Transition entered = null;
 			locked.OnEntry += t => entered = t;
