@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 using System;
+using System.IO;
 using System.Reflection;
 using NORLAFEN.Common;
+using NORLAFEN.Components.AssetBundleSystem;
 using NORLAFEN.Components.Bootstraps;
 using UnityEngine;
 
@@ -20,10 +22,32 @@ namespace Venus.Start
 			var bootstrapObject = new GameObject("Bootstrap");
 			bootstrapObject.SetActive(false);
 			Bootstrap = bootstrapObject.AddComponent<Bootstrap>();
-			Set(Bootstrap, "_items", new List<BootstrapItem>());
+			Set(Bootstrap, "_items", new List<BootstrapItem>
+			{
+				ScriptableObject.CreateInstance<AssetBundleSystemBootstrapItem>(),
+			});
 			bootstrapObject.SetActive(true);
 
 			new GameObject("WorkerQueue").AddComponent<WorkerQueue>();
+			CreateAbs(new Uri(Path.Combine(AppContext.BaseDirectory, "AssetBundles")).AbsoluteUri);
+		}
+
+		/// <summary>
+		/// The asset-bundle system as its prefab holds it: the build config marks the required bundles, the runtime
+		/// config points at the folder of the bundles (start/AssetBundles).
+		/// </summary>
+		public static Abs CreateAbs(string assetBundleUrl, params string[] requiredAssetBundles)
+		{
+			var buildConfig = ScriptableObject.CreateInstance<AbsBuildConfig>();
+			buildConfig.RebuildData(requiredAssetBundles);
+			buildConfig.ToggleIsRequiredForAll();
+			var absObject = new GameObject("Abs");
+			absObject.SetActive(false);
+			var abs = absObject.AddComponent<Abs>();
+			Set(abs, "_absBuildConfig", buildConfig);
+			Set(abs, "_absRuntimeConfig", AbsRuntimeConfig.CreateInstance(assetBundleUrl, PlatformToFetchBundleFrom.BuildTargetPlatform));
+			absObject.SetActive(true);
+			return abs;
 		}
 
 		/// <summary>Sets a serialized field, as the scene file does.</summary>

@@ -113,7 +113,7 @@ namespace UnityEngine
 		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 		public Component AddComponent(Type type)
 		{
-			if (type == typeof(Transform) || type.IsSubclassOf(typeof(Transform))) return transform;
+			if (type == typeof(Transform) || type.IsSubclassOf(typeof(Transform))) return UseTransformOf(type);
 			var c = (Component)Activator.CreateInstance(type, true);
 			c._gameObject = this;
 			_components.Add(c);

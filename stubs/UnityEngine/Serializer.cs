@@ -114,6 +114,7 @@ namespace UnityEngine
 		private static GameObject CloneHierarchy(GameObject source, Dictionary<Object, Object> map)
 		{
 			var go = new GameObject(source.name);
+			if (source.transform is RectTransform rect) ((RectTransform)go.UseTransformOf(rect.GetType())).CopyRect(rect);
 			go.SetActive(false);
 			go.layer = source.layer;
 			go.tag = source.tag;

@@ -45,8 +45,8 @@ namespace NORLAFEN.Components.AssetBundleSystem
                     assetBundleUnloadCount++;
                     
                     if(_abs.UnloadAssetBundle(assetBunldeName, 
-                                              unloadAllLoadedObjects: false,
-                                              skipReferenceCounted: false))
+                                              forceUnloadBundle: false,
+                                              forceUnloadDependencies: false))
                     {
                         assetBundleUnloadedCount++;
                     }

@@ -231,7 +231,7 @@ namespace NORLAFEN.Components.AssetBundleSystem
                                                                                "GetAsset<T>()={0}", asset));
             }
 
-            return new BundledAssetInstance<T>(AssetBundleName, AssetBundleName, asset);
+            return new BundledAssetInstance<T>(AssetBundleName, AssetName, asset);
         }
 
         public Object[] GetAllAssets()

@@ -1,4 +1,4 @@
-using NORLAFEN.Components.AssetBundleSystem.AssetBundles;
+using AssetBundles;
 
 namespace NORLAFEN.Components.AssetBundleSystem
 {

@@ -1,4 +1,3 @@
-using NORLAFEN.Components.UI.Animations;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,0 +1,25 @@
+using NORLAFEN.Components.Utilities;
+using UnityEngine;
+
+namespace NORLAFEN.Components.UI
+{
+    /// <summary>The UI's entry point: the navigation between views, over the scene's SliceManager.</summary>
+    public class UIManager : SingletonMonoBehaviour<UIManager>
+    {
+        [SerializeField]
+        private SliceManager _sliceManager;
+
+        private NavigationManager _navigationManager;
+
+        public NavigationManager NavigationManager =>
+            _navigationManager ?? (_navigationManager = new NavigationManager(_sliceManager, this));
+
+        protected override void SubclassInitialize()
+        {
+            if (_sliceManager == null)
+            {
+                _sliceManager = gameObject.AddComponent<SliceManager>();
+            }
+        }
+    }
+}

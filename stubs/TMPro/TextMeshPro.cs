@@ -1,0 +1,23 @@
+// Stand-in for TextMesh Pro (TMPro): text components that keep their text and colour and draw nothing.
+using UnityEngine.UI;
+
+namespace TMPro
+{
+	public abstract partial class TMP_Text : Graphic
+	{
+		public virtual string text { get; set; } = "";
+
+		public void SetText(string sourceText)
+		{
+			text = sourceText;
+		}
+	}
+
+	public partial class TextMeshProUGUI : TMP_Text
+	{
+	}
+
+	public partial class TextMeshPro : TMP_Text
+	{
+	}
+}
