@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using NORLAFEN.Common;
 using NORLAFEN.Components.UI;
 using UnityEngine;
@@ -152,6 +153,27 @@ namespace Venus.Tests.Components
 			Assert.Equal(new[] { "Header", "Map" }, active.ConvertAll(s => s.SliceName));
 			Assert.Same(mapView, navigation.CurrentView);
 			Assert.False(active[0].NavigationContext.TryGet(out Score _));
+		}
+
+		[Fact]
+		public void AClickTypedInTheStartReachesAButtonsOnClick()
+		{
+			var play = new GameObject("Play").AddComponent<NORLAFENButton>();
+			var ok = new GameObject("Ok").AddComponent<Button>();
+			int clicks = 0;
+			play.OnClick.AddListener(() => clicks++);
+			ok.onClick.AddListener(() => clicks += 10);
+			var output = new StringWriter();
+
+			Commands.Execute("click Play", output);
+			Commands.Execute("click Ok", output);
+			play.enabled = false;
+			ok.interactable = false;
+			Commands.Execute("click Play", output);
+			Commands.Execute("click Ok", output);
+
+			Assert.Equal(11, clicks);
+			Assert.Equal("Nothing to click named 'Play'.", output.ToString().Trim());
 		}
 
 		[Fact]
