@@ -3,10 +3,11 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
+	[RequireComponent(typeof(RectTransform))]
 	public abstract partial class Graphic : UIBehaviour
 	{
 		public virtual Color color { get; set; } = Color.white;
-		public RectTransform rectTransform => transform as RectTransform ?? (RectTransform)gameObject.UseTransformOf(typeof(RectTransform));
+		public RectTransform rectTransform => (RectTransform)transform;
 	}
 
 	public partial class Image : Graphic
