@@ -3,6 +3,7 @@ using UnityEngine;
 public static class WorldConstants
 {
     public static Vector3 CellSize { get { return new Vector3(CellWidth, CellHeight, CellDepth); } }
+    public static Vector3 CellSpanInWorld => CellSize;
     public const int ChunkBorderCellDepth = 4;
     public const float HalfCellDepth = CellDepth / 2;
     public const float CellWidth = 3; 

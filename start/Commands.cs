@@ -9,7 +9,12 @@ namespace Venus.Start
 	{
 		public const string Help =
 			"wait N   run N frames\n" +
+			"swipe D  a finger swipes across the screen in three frames; D: left, right, up, down\n" +
+			"tap      a finger taps the screen in two frames\n" +
+			"key K    a key is pressed for a frame; K: escape, s, f, t\n" +
 			"quit     stop (the end of input stops too)";
+
+		private static Vector2 ScreenCenter => new Vector2(Screen.width, Screen.height) * 0.5f;
 
 		/// <summary>Runs one typed line; false when the start should stop.</summary>
 		public static bool Execute(string line, TextWriter output)
@@ -22,6 +27,27 @@ namespace Venus.Start
 				case "wait":
 					int frames = words.Length > 1 && int.TryParse(words[1], out int n) ? n : 1;
 					EngineHost.Run(frames);
+					return true;
+				case "swipe":
+					if (words.Length < 2 || !Enum.TryParse(words[1], true, out SwipeDir dir) || dir == SwipeDir.None)
+					{
+						output.WriteLine("Usage: swipe left|right|up|down");
+						return true;
+					}
+					Vector2 to = ScreenCenter + (dir == SwipeDir.Left ? Vector2.left : dir == SwipeDir.Right ? Vector2.right : dir == SwipeDir.Up ? Vector2.up : Vector2.down) * (Screen.width * 0.25f);
+					Input.QueueTouch(TouchPhase.Began, ScreenCenter);
+					Input.QueueTouch(TouchPhase.Moved, to);
+					Input.QueueTouch(TouchPhase.Ended, to);
+					return true;
+				case "tap":
+					Input.QueueTouch(TouchPhase.Began, ScreenCenter);
+					Input.QueueTouch(TouchPhase.Ended, ScreenCenter);
+					return true;
+				case "key":
+					if (words.Length > 1 && Enum.TryParse(words[1], true, out KeyCode key))
+						Input.QueueKey(key);
+					else
+						output.WriteLine("Usage: key escape|s|f|t");
 					return true;
 				case "help":
 					output.WriteLine(Help);

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Shader : Object
+	public partial class Shader : Object
 	{
 		public static Shader Find(string name) => new Shader { name = name };
 		public static int PropertyToID(string name) => name.GetHashCode();
@@ -79,7 +79,7 @@ namespace UnityEngine
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect };
 	}
 
-	public class Mesh : Object
+	public partial class Mesh : Object
 	{
 		public Vector3[] vertices { get; set; } = new Vector3[0];
 		public int[] triangles { get; set; } = new int[0];
@@ -111,7 +111,7 @@ namespace UnityEngine
 		public Mesh sharedMesh { get => mesh; set => mesh = value; }
 	}
 
-	public class Renderer : Component
+	public partial class Renderer : Component
 	{
 		private Material[] _materials = new Material[0];
 		public bool enabled { get; set; } = true;

@@ -19,7 +19,7 @@ namespace UnityEngine
 		{
 			if (s_fields.TryGetValue(type, out var fields)) return fields;
 			var list = new List<FieldInfo>();
-			for (Type t = type; t != null && t != typeof(object) && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+			for (Type t = type; t != null && t != typeof(object) && t != typeof(Object); t = t.BaseType)
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (f.IsInitOnly || f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;

@@ -1,5 +1,3 @@
-using NORLAFEN.RunnerCore.Characters;
-
 namespace NORLAFEN.RunnerCore.BuildingBlocks
 {
 	/// <summary>

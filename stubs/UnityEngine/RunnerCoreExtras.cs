@@ -1,0 +1,56 @@
+// Stand-in for the parts of UnityEngine that the runner's level code uses besides physics: global shader values, mesh
+// combining (CombineInstance, IndexFormat), a renderer's matrix and GUI.Box. They keep their state and draw nothing.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.Rendering;
+
+namespace UnityEngine
+{
+	public partial class Shader
+	{
+		private static readonly Dictionary<string, float> s_globalFloats = new Dictionary<string, float>();
+		public static void SetGlobalFloat(string name, float value) => s_globalFloats[name] = value;
+		public static float GetGlobalFloat(string name) => s_globalFloats.TryGetValue(name, out var v) ? v : 0f;
+	}
+
+	public struct CombineInstance
+	{
+		public Mesh mesh;
+		public Matrix4x4 transform;
+	}
+
+	public partial class Mesh
+	{
+		public IndexFormat indexFormat { get; set; }
+
+		/// <summary>One mesh of all the instances' vertices, each moved by its matrix, and their triangles.</summary>
+		public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes)
+		{
+			var newVertices = new List<Vector3>();
+			var newTriangles = new List<int>();
+			foreach (var ci in combine.Where(c => c.mesh != null))
+			{
+				newTriangles.AddRange(ci.mesh.triangles.Select(i => i + newVertices.Count));
+				newVertices.AddRange(ci.mesh.vertices.Select(v => ci.transform.MultiplyPoint3x4(v)));
+			}
+			vertices = newVertices.ToArray();
+			triangles = newTriangles.ToArray();
+			RecalculateBounds();
+		}
+	}
+
+	public partial class Renderer
+	{
+		public Matrix4x4 localToWorldMatrix => transform.localToWorldMatrix;
+	}
+
+	public static class GUI
+	{
+		public static void Box(Rect position, string text) { }
+	}
+}
+
+namespace UnityEngine.Rendering
+{
+	public enum IndexFormat { UInt16, UInt32 }
+}
