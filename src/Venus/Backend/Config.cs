@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using NORLAFEN.RunnerCore.Characters;
-using NORLAFEN.RunnerCore.Tracks;
 using GameSparks.Api.Requests;
 using GameSparks.Api.Messages;
 using GameSparks.Core;

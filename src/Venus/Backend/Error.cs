@@ -2,7 +2,6 @@ using UnityEngine;
 using GameSparks.Api.Requests;
 using GameSparks.Api.Messages;
 using GameSparks.Api.Responses;
-using GameSparks.Platforms;
 
 namespace NORLAFEN.Venus.Backend
 {

@@ -6,8 +6,6 @@ using GameSparks.Api.Messages;
 using GameSparks.Api.Requests;
 using GameSparks.Api.Responses;
 using UnityEngine.Purchasing;
-using NORLAFEN.RunnerCore.Characters;
-using NORLAFEN.RunnerCore.Tracks;
 
 namespace NORLAFEN.Venus.Backend
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using NORLAFEN.RunnerCore.Tracks;
 using GameSparks.Api.Messages;
 using GameSparks.Api.Requests;
 using GameSparks.Api.Responses;

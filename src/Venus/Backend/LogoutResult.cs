@@ -1,0 +1,6 @@
+namespace NORLAFEN.Venus.Backend
+{
+	public struct LogoutResult
+	{
+	}
+}
