@@ -9,6 +9,7 @@ namespace Venus.Start
 	{
 		public const string Help =
 			"wait N   run N frames\n" +
+			"click X  tap the active GameObject named X (its buttons and pointer handlers)\n" +
 			"quit     stop (the end of input stops too)";
 
 		/// <summary>Runs one typed line; false when the start should stop.</summary>
@@ -22,6 +23,13 @@ namespace Venus.Start
 				case "wait":
 					int frames = words.Length > 1 && int.TryParse(words[1], out int n) ? n : 1;
 					EngineHost.Run(frames);
+					return true;
+				case "click":
+					string name = line.Trim().Substring(words[0].Length).Trim();
+					if (!UnityEngine.EventSystems.PointerInput.Click(GameObject.Find(name)))
+					{
+						output.WriteLine($"Nothing to click named '{name}'.");
+					}
 					return true;
 				case "help":
 					output.WriteLine(Help);

@@ -22,7 +22,7 @@ namespace UnityEngine
 			for (Type t = type; t != null && t != typeof(object) && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsInitOnly || f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
+					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
 					if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null && f.GetCustomAttribute<SerializeReference>() == null) continue;
 					list.Add(f);
 				}
@@ -34,7 +34,7 @@ namespace UnityEngine
 
 		private static bool IsSerializableClass(Type t) =>
 			t.IsClass && !t.IsAbstract && !typeof(Object).IsAssignableFrom(t) && t != typeof(string) && !t.IsArray
-			&& (t.IsSerializable || typeof(Events.UnityEventBase).IsAssignableFrom(t)) && !t.ContainsGenericParameters
+			&& ((t.Attributes & TypeAttributes.Serializable) != 0 || typeof(Events.UnityEventBase).IsAssignableFrom(t)) && !t.ContainsGenericParameters
 			&& !typeof(Delegate).IsAssignableFrom(t) && !(t.IsGenericType && t.GetGenericTypeDefinition() != typeof(List<>) && typeof(IDictionary).IsAssignableFrom(t));
 
 		private static bool IsList(Type t) => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
@@ -114,6 +114,7 @@ namespace UnityEngine
 		private static GameObject CloneHierarchy(GameObject source, Dictionary<Object, Object> map)
 		{
 			var go = new GameObject(source.name);
+			if (source.transform is RectTransform rect) ((RectTransform)go.UseTransformOf(rect.GetType())).CopyRect(rect);
 			go.SetActive(false);
 			go.layer = source.layer;
 			go.tag = source.tag;
