@@ -11,6 +11,7 @@ namespace NORLAFEN.Venus
 
         private void Awake()
         {
+            _blockerAudioSystem.Initialize();
             _animationEventsHandler.OnAnimationClipEvent.AddListener(OnAnimationClipEvent);
         }
 

@@ -94,7 +94,7 @@ namespace NORLAFEN.Venus
         {
             if (_audioEventWrappers.TryGetValue(animationClipEventType, out var wrapper))
             {
-                if (wrapper.AudioConfig.RepeatType == AnimationClipEventRepeatType.Manual ||
+                if (wrapper.AudioConfig.RepeatType == AudioClipEventRepeatType.AllowRepeat ||
                     _lastAnimationClipEvent != animationClipEventType)
                 {
                     if (wrapper.AudioConfig.InterruptType == AudioClipEventInterruptType.All)

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using NORLAFEN.RunnerCore.ModelEvaluator;
 
 namespace NORLAFEN.Venus
 {

@@ -1,6 +1,5 @@
 using NORLAFEN.Common;
 
-using NORLAFEN.Components.VisualStateMachine.VisualStates;
 
 using UnityEngine;
 

@@ -1,0 +1,54 @@
+using System.Linq;
+using NORLAFEN.Common;
+using NORLAFEN.Venus;
+using UnityEngine;
+using Venus.Start;
+using Xunit;
+
+namespace Venus.Tests.Gameplay
+{
+	public class ScoreTests : EngineTest
+	{
+		[Fact]
+		public void StreakScoreIsBankedWhenItEndsAndTheMatchingHoopDoublesIt()
+		{
+			var total = ScriptableObject.CreateInstance<IntVariable>();
+			var score = new ScoreManager();
+			MainScene.Set(score, "_currentScore", new IntReference { Variable = total });
+			score.PrepareForRun(5, 1.5f);
+			score.HoopColor = ColorType.Red;
+
+			score.AddScore(10, ColorType.Red);
+			score.AddScore(10, ColorType.Blue);
+			Assert.Equal(5, total.Value);
+
+			for (int frame = 0; frame < 4; frame++)
+			{
+				EngineHost.Frame();
+				score.UpdateState(0.05f);
+				score.UpdateHoop(0.05f);
+			}
+			Assert.Equal(5 + 30 + 15, total.Value);
+			Assert.Equal(ColorType.None, score.HoopColor);
+		}
+	}
+
+	public class ColorGroupTests
+	{
+		[Fact]
+		public void ActiveGroupsGetDistinctColoursAndTheStickyGroupKeepsItsColour()
+		{
+			var groups = new ColorGroupManager();
+			var random = new NorlafenRandom();
+			groups.Prepare(new[] { ColorType.Red, ColorType.Yellow, ColorType.Green }, random);
+			groups.RandomizeColorsInActiveGroups(random, new[] { ColorGroupType.A, ColorGroupType.B, ColorGroupType.C }, false);
+			var a = groups.GetColor(ColorGroupType.A);
+			Assert.Equal(3, new[] { a, groups.GetColor(ColorGroupType.B), groups.GetColor(ColorGroupType.C) }.Distinct().Count());
+			Assert.Equal(ColorType.Rainbow, groups.GetColor(ColorGroupType.Rainbow));
+			Assert.Equal(ColorType.Red, groups.GetColor(ColorGroupType.D));
+
+			groups.RandomizeColorsInActiveGroups(random, new[] { ColorGroupType.A }, true);
+			Assert.Equal(a, groups.GetColor(ColorGroupType.A));
+		}
+	}
+}
