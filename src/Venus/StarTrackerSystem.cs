@@ -1,5 +1,6 @@
 using NORLAFEN.Common;
 
+using NORLAFEN.Components.VisualStateMachine.VisualStates;
 
 using UnityEngine;
 
