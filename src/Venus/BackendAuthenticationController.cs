@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using NORLAFEN.Common;
 
 using NORLAFEN.Components;
-using NORLAFEN.Components.Animation;
 using NORLAFEN.Components.Logging;
 using NORLAFEN.Components.Utilities;
 using NORLAFEN.Venus;

@@ -3,7 +3,6 @@ using TMPro;
 using UnityEngine;
 using NORLAFEN.Components.UI;
 using NORLAFEN.Components.Utilities;
-using NORLAFEN.Components.Messaging;
 using DG.Tweening;
 using NORLAFEN.Common;
 

@@ -4,7 +4,6 @@ using UnityEngine;
 using NORLAFEN.Components.UI;
 using NORLAFEN.Components.AssetBundleSystem;
 using NORLAFEN.Components.Utilities;
-using NORLAFEN.Components.Messaging;
 using DG.Tweening;
 using NORLAFEN.RunnerCore.Powers;
 using System.Collections.Generic;

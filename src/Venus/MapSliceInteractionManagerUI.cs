@@ -1,10 +1,8 @@
-using NORLAFEN.Components.Pools;
 using NORLAFEN.Components.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using NORLAFEN.Common;
 using NORLAFEN.Components.Utilities;
-using NORLAFEN.Components.Unity;
 
 namespace NORLAFEN.Venus
 {

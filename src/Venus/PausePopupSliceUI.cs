@@ -3,7 +3,6 @@ using TMPro;
 using UnityEngine.UI;
 using NORLAFEN.Common;
 using NORLAFEN.Components.UI;
-using NORLAFEN.Components.Animations;
 using NORLAFEN.Components.Utilities;
 
 namespace NORLAFEN.Venus

@@ -65,6 +65,7 @@ namespace UnityEngine.UI
 			{
 				if (_isOn == value) return;
 				_isOn = value;
+				if (value) _group?.NotifyToggleOn(this);
 				onValueChanged.Invoke(value);
 			}
 		}
