@@ -111,7 +111,7 @@ namespace NORLAFEN.Venus
                 true
             ).Then((promise) =>
             {
-                if (promise.Value == FullConfirmationContext.PopupResult.Positive)
+                if (promise.Value == FullConfirmationContext.PopupResult.Confirmed)
                 {
                     Debug.Log("Quit Application!");
                     Application.Quit();

@@ -1,5 +1,6 @@
 using NORLAFEN.Components.Bootstraps;
 using NORLAFEN.Components.Logging;
+using NORLAFEN.Components.Utilities;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

@@ -99,7 +99,7 @@ namespace NORLAFEN.Venus
 
             switch (_config.ShowMode)
             {
-                case MapInteractionConfig.ShowSetting.None:
+                case MapInteractionConfig.ShowSetting.NoCentering:
                     break;
 
                 case MapInteractionConfig.ShowSetting.SpinToLatestUnlockedLevel:

@@ -19,7 +19,7 @@ namespace NORLAFEN.Venus
 
         public LevelProgress GetLevel(LevelType type, int levelIndex)
         {
-            var levels = type == LevelType.Regular ? Levels : BonusLevels;
+            var levels = type == LevelType.Normal ? Levels : BonusLevels;
 
             if (levelIndex < levels.Count)
             {

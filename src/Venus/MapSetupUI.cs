@@ -230,6 +230,22 @@ namespace NORLAFEN.Venus
             return levelInfos;
         }
 
+        public bool HasMapInDirection(int direction)
+        {
+            int index = Array.IndexOf(_gameDataSystem.Config.Maps, _mapSystem.CurrentMapConfig) + direction;
+            return index >= 0 && index < _gameDataSystem.Config.Maps.Length;
+        }
+
+        /// <summary>Selects the map before (-1) or after (1) the current one and shows it.</summary>
+        public void MoveMapInDirection(int direction)
+        {
+            if (HasMapInDirection(direction))
+            {
+                _mapSystem.CurrentMapConfig = _gameDataSystem.Config.Maps[Array.IndexOf(_gameDataSystem.Config.Maps, _mapSystem.CurrentMapConfig) + direction];
+                BuildMap();
+            }
+        }
+
         public void RefreshLevelDisplays()
         {
             _mapSystem.RefreshLevelInfos(_levelInfos);

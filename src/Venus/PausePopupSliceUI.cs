@@ -120,7 +120,7 @@ namespace NORLAFEN.Venus
 			_confirmationPopupSystem.ShowPopup (FullConfirmationContext.PopupType.YesNo, "QUIT", "Are you sure that you want to quit?")
 				.Then( promise => 
 				{
-					if( promise.Value == FullConfirmationContext.PopupResult.Blue ) // Yes button was clicked
+					if( promise.Value == FullConfirmationContext.PopupResult.Confirmed ) // Yes button was clicked
 					{
 						_playerQuitRunEvent.Raise();
 					}

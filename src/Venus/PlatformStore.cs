@@ -1,26 +1,12 @@
 using System.Collections.Generic;
 using System.Linq;
 using NORLAFEN.Common;
-using NORLAFEN.Common.DataTypes;
-using NORLAFEN.Components.Activity;
-using NORLAFEN.Components.Analytics;
 using NORLAFEN.Components.Logging;
-using NORLAFEN.Components.State;
 using NORLAFEN.Components.UI;
-using NORLAFEN.Components.UI.Tween;
 using NORLAFEN.Components.Utilities;
-using NORLAFEN.RunnerCore.Models;
-using NORLAFEN.RunnerCore.Persistence;
-using NORLAFEN.RunnerCore.Systems.Audio;
-using NORLAFEN.RunnerCore.Systems.Features.GameService;
-using NORLAFEN.RunnerCore.Systems.Input;
-using NORLAFEN.RunnerCore.Systems.Random;
-using NORLAFEN.VenusGameScene;
 using NORLAFEN.Venus.Backend;
-using NORLAFEN.Venus.Persistence;
 using UnityEngine;
 using UnityEngine.Purchasing;
-using UnityEngine.Purchasing.Security;
 
 #pragma warning disable CS0067 // The event is never used
 
@@ -127,7 +113,7 @@ namespace NORLAFEN.Venus
 
         private NORLAFEN.Common.Deferred<Product[], InitializationFailureReason> _updateIAPDeferred;
 
-        public Promise<Product[], InitializationFailureReason>  UpdateIAP(StoreGood[] entries)
+        public Promise<Product[], InitializationFailureReason>  UpdateIAP(Backend.StoreGood[] entries)
         {
             Log.Meta.LogFormat(LogTags.STORE, $"Updating IAP from Store");
             if(_updateIAPDeferred != null && _updateIAPDeferred.Pending)
@@ -138,7 +124,7 @@ namespace NORLAFEN.Venus
 
             var productDefinitions = new HashSet<ProductDefinition>();
             StorePlatformType platform = StorePlatform;
-            foreach (StoreGood entry in entries)
+            foreach (Backend.StoreGood entry in entries)
             {
                 string productId = string.Empty;
                 if (platform ==  StorePlatformType.GooglePlay)

@@ -1,6 +1,4 @@
 using UnityEngine;
-using NORLAFEN.RunnerCore.Models;
-using NORLAFEN.Venus.Persistence;
 
 namespace NORLAFEN.Venus
 {

@@ -110,7 +110,7 @@ namespace NORLAFEN.Venus
             // Clear rewards
             _runRewardSystem.ClearRewards();
 
-            CharacterInventorySystem.OwnedCharacter? ownedCharacterData = _characterInventorySystem.GetOwnedCharacter(_rewardsContainer.PlayedCharacterID);
+            OwnedCharacter? ownedCharacterData = _characterInventorySystem.GetOwnedCharacter(_rewardsContainer.PlayedCharacterID);
             if (ownedCharacterData == null)
             {
                 Debug.LogError("Unable to find owned character to level, should never happen!");

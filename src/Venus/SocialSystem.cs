@@ -5,7 +5,6 @@ using System.Security.Cryptography;
 using System.Text;
 using NORLAFEN.Common;
 using NORLAFEN.Venus.Backend;
-using NORLAFEN.Components.Engine;
 using NORLAFEN.Components.Logging;
 using UnityEngine;
 using UnityEngine.Networking;

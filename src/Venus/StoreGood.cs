@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using NORLAFEN.Venus.Unity.Script;
-using UnityEngine.Purchasing.Security;
 using NORLAFEN.Common;
 
 namespace NORLAFEN.Venus

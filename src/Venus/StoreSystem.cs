@@ -223,12 +223,12 @@ namespace NORLAFEN.Venus
 
                         PlatformStore.Instance.ConfirmPendingPurchase(good.IapOrNull);
 
-                        MetaSystem.RefreshConfig refreshConfig = good.Cost.Amount > 0 ? MetaSystem.RefreshConfig.Currencies : MetaSystem.RefreshConfig.None;
+                        MetaSystem.RefreshConfig refreshConfig = good.Cost.Amount > 0 ? MetaSystem.RefreshConfig.CurrencyBalances : MetaSystem.RefreshConfig.None;
                         MetaSystem.RefreshConfig refreshConfigReward = MetaSystem.RefreshConfigFromCatalogItems( _metaSystem.MakeCatalogItemsWithAmount(purchaseIapPromise.Value));
 
                         _metaSystem.RefreshSystems(new[] {refreshConfig, refreshConfigReward}).Then(_ =>
                         {
-                            deferred.Resolve();
+                            deferred.Resolve(_metaSystem.MakeCatalogItemsWithAmount(purchaseIapPromise.Value));
                         });
                     });
                 });
@@ -258,12 +258,12 @@ namespace NORLAFEN.Venus
                 }
                 else
                 {
-                    var currencyRefreshConfig = good.Cost.Amount > 0 ? MetaSystem.RefreshConfig.Currencies : MetaSystem.RefreshConfig.None;
+                    var currencyRefreshConfig = good.Cost.Amount > 0 ? MetaSystem.RefreshConfig.CurrencyBalances : MetaSystem.RefreshConfig.None;
                     MetaSystem.RefreshConfig refreshConfigReward = MetaSystem.RefreshConfigFromCatalogItems( _metaSystem.MakeCatalogItemsWithAmount(promise.Value));
 
                     _metaSystem.RefreshSystems(new[] { currencyRefreshConfig, refreshConfigReward }).Then(_ =>
                     {
-                        deferred.Resolve();
+                        deferred.Resolve(_metaSystem.MakeCatalogItemsWithAmount(promise.Value));
                     });
                 }
             });

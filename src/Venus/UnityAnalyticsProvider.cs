@@ -27,7 +27,7 @@ namespace NORLAFEN.Venus
 
         void IAnalyticsProvider.PostEvent (string name, IDictionary<string, object> eventData)
         {
-            AnalyticsResult result = Analytics.CustomEvent(_prefix + name, eventData);
+            AnalyticsResult result = UnityEngine.Analytics.Analytics.CustomEvent(_prefix + name, eventData);
             if (result != AnalyticsResult.Ok)
             {
                 Debug.LogWarning ("Unable to send " + name + " analytics. Reason: " + result);

@@ -1,4 +1,3 @@
-using NORLAFEN.RunnerCore.Characters;
 
 namespace NORLAFEN.Venus.Analytics
 {

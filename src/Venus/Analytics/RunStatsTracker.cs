@@ -156,7 +156,7 @@ namespace NORLAFEN.Venus.Analytics
 
             // Resolve DeathReasons
             DeathReasones deathReason = DeathReasones.Unknown;
-            if (cause.Type == DeathCause.Types.Animation)
+            if (cause.Type == DeathCauseType.Unknown)
                 deathReason = DeathReasones.Unknown;
             else if (_playerStumbled)
                 deathReason = DeathReasones.DoubleCollision;

@@ -1,4 +1,3 @@
-using NORLAFEN.Web;
 
 
 namespace NORLAFEN.Venus.EventsTrackerSystem

@@ -1,0 +1,8 @@
+namespace NORLAFEN.Venus
+{
+    public struct CatalogItemWithAmount
+    {
+        public CatalogItem Item;
+        public int Amount;
+    }
+}
