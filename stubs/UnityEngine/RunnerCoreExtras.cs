@@ -1,5 +1,5 @@
 // Stand-in for the parts of UnityEngine that the runner's level code uses besides physics: global shader values, mesh
-// combining (CombineInstance, IndexFormat), a renderer's matrix and GUI.Box. They keep their state and draw nothing.
+// combining (CombineInstance, IndexFormat), a renderer's matrix and GUI.changed. They keep their state and draw nothing.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.Rendering;
@@ -44,11 +44,10 @@ namespace UnityEngine
 		public Matrix4x4 localToWorldMatrix => transform.localToWorldMatrix;
 	}
 
-	public static class GUI
+	public partial class GUI
 	{
 		/// <summary>True while an inspector control has changed a value; no inspector runs headless.</summary>
 		public static bool changed { get; set; }
-		public static void Box(Rect position, string text) { }
 	}
 }
 
