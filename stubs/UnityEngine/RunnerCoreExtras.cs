@@ -1,5 +1,6 @@
-// Stand-in for the parts of UnityEngine that the runner's level code uses besides physics: global shader values, mesh
-// combining (CombineInstance, IndexFormat), a renderer's matrix and GUI.changed. They keep their state and draw nothing.
+// Stand-in for the parts of UnityEngine that the runner's level code uses besides physics: global shader values,
+// mesh combining (CombineInstance, IndexFormat), a renderer's matrix, an Animator trigger by name and GUI.changed.
+// They keep their state and draw nothing.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.Rendering;
@@ -37,6 +38,11 @@ namespace UnityEngine
 			triangles = newTriangles.ToArray();
 			RecalculateBounds();
 		}
+	}
+
+	public partial class Animator
+	{
+		public void SetTrigger(string name) => SetTrigger(StringToHash(name));
 	}
 
 	public partial class Renderer
