@@ -1,5 +1,4 @@
 using System;
-using RunnerSystems;
 using NORLAFEN.RunnerCore.Powers;
 using UnityEngine;
 

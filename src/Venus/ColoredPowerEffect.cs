@@ -1,4 +1,3 @@
-using RunnerSystems;
 using NORLAFEN.RunnerCore.Entities;
 using NORLAFEN.RunnerCore.Powers;
 using UnityEngine;

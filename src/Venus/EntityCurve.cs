@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Linq;
 using NORLAFEN.Components.Utilities;
 using NORLAFEN.RunnerCore;
-using NORLAFEN.RunnerCore.Boosters;
 using NORLAFEN.RunnerCore.BuildingBlocks;
 using NORLAFEN.RunnerCore.Character;
 using NORLAFEN.Common;

@@ -1,5 +1,4 @@
 using NORLAFEN.RunnerCore.Entities;
-using RunnerSystems;
 using UnityEngine;
 
 namespace NORLAFEN.Venus

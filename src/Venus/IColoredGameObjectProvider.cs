@@ -1,5 +1,4 @@
 using UnityEngine;
-using NORLAFEN.RunnerCore.Characters;
 
 namespace NORLAFEN.Venus
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using NORLAFEN.RunnerCore.Characters;
 using NORLAFEN.RunnerCore.Entities;
 
 namespace NORLAFEN.Venus

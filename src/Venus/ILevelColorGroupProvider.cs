@@ -1,5 +1,4 @@
 using UnityEngine;
-using NORLAFEN.RunnerCore.Tracks;
 using NORLAFEN.RunnerCore.Entities;
 
 namespace NORLAFEN.Venus

@@ -1,6 +1,7 @@
 using UnityEngine;
 using NORLAFEN.Components.Audio;
 using DG.Tweening;
+using NORLAFEN.Common;
 using UnityEngine.Audio;
 
 namespace NORLAFEN.Venus

@@ -1,4 +1,3 @@
-using RunnerSystems;
 using NORLAFEN.RunnerCore.BuildingBlocks;
 using NORLAFEN.RunnerCore.Character;
 using NORLAFEN.RunnerCore.Entities;

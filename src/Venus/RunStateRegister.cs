@@ -5,7 +5,6 @@ using NORLAFEN.Components.VisualStateMachine.Instance;
 using NORLAFEN.Components.Utilities;
 using NORLAFEN.Components.UI;
 using NORLAFEN.Venus.Backend;
-using NORLAFEN.Venus.TeamSystem;
 using NORLAFEN.RunnerCore.BuildingBlocks;
 
 using NORLAFEN.Venus.Performances;

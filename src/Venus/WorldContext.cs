@@ -1,12 +1,6 @@
 using UnityEngine;
 
-using NORLAFEN.RunnerCore.Model;
 using NORLAFEN.RunnerCore.BuildingBlocks;
-using NORLAFEN.RunnerCore.Stages;
-using NORLAFEN.RunnerCore.Composition;
-using NORLAFEN.RunnerCore.Display;
-using NORLAFEN.RunnerCore.ModelEvaluator;
-using NORLAFEN.RunnerCore.Model.Simple;
 
 namespace NORLAFEN.Venus
 {
