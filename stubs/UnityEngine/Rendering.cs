@@ -143,7 +143,7 @@ namespace UnityEngine
 		public int positionCount { get; set; }
 		public void SetPosition(int index, Vector3 position) { }
 	}
-	public class TrailRenderer : Renderer
+	public partial class TrailRenderer : Renderer
 	{
 		public float time { get; set; }
 		public bool emitting { get; set; } = true;
