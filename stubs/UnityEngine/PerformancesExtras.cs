@@ -47,10 +47,9 @@ namespace UnityEngine
 		public GUIStyle label { get; } = new GUIStyle();
 	}
 
-	public partial class GUI
+	public static partial class GUI
 	{
 		public static GUISkin skin { get; } = new GUISkin();
-		public static void Box(Rect position, string text) { }
 		public static bool Button(Rect position, string text, GUIStyle style) => false;
 	}
 }

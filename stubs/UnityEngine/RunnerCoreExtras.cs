@@ -44,7 +44,7 @@ namespace UnityEngine
 		public Matrix4x4 localToWorldMatrix => transform.localToWorldMatrix;
 	}
 
-	public static class GUI
+	public static partial class GUI
 	{
 		/// <summary>True while an inspector control has changed a value; no inspector runs headless.</summary>
 		public static bool changed { get; set; }
