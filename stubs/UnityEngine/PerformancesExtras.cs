@@ -47,9 +47,10 @@ namespace UnityEngine
 		public GUIStyle label { get; } = new GUIStyle();
 	}
 
-	public static partial class GUI
+	public partial class GUI
 	{
 		public static GUISkin skin { get; } = new GUISkin();
+		public static void Box(Rect position, string text) { }
 		public static bool Button(Rect position, string text, GUIStyle style) => false;
 	}
 }
