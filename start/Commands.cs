@@ -13,6 +13,7 @@ namespace Venus.Start
 			"swipe D  a finger swipes across the screen in three frames; D: left, right, up, down\n" +
 			"tap      a finger taps the screen in two frames\n" +
 			"key K    a key is pressed for a frame; K: escape, s, f, t\n" +
+			"pause    the game goes to the background; resume: it comes back\n" +
 			"quit     stop (the end of input stops too)";
 
 		private static Vector2 ScreenCenter => new Vector2(Screen.width, Screen.height) * 0.5f;
@@ -56,6 +57,13 @@ namespace Venus.Start
 						Input.QueueKey(key);
 					else
 						output.WriteLine("Usage: key escape|s|f|t");
+					return true;
+				case "pause":
+				case "resume":
+					foreach (var behaviour in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
+					{
+						EngineHost.Invoke(behaviour, "OnApplicationPause", words[0] == "pause");
+					}
 					return true;
 				case "help":
 					output.WriteLine(Help);

@@ -6,6 +6,8 @@ using NORLAFEN.Common;
 using NORLAFEN.Components.AssetBundleSystem;
 using NORLAFEN.Components.Audio;
 using NORLAFEN.Components.Bootstraps;
+using NORLAFEN.Venus;
+using NORLAFEN.Venus.Analytics;
 using UnityEngine;
 
 namespace Venus.Start
@@ -18,15 +20,18 @@ namespace Venus.Start
 	{
 		public static Bootstrap Bootstrap { get; private set; }
 
-		public static void Build()
+		/// <param name="manifestServerUrl">Where the manifest is read from; the start's stand-in manifest server by default.</param>
+		public static void Build(string manifestServerUrl = null)
 		{
+			UnityEngine.Object.DontDestroyOnLoad(new GameObject("AnalyticsSystem").AddComponent<AnalyticsSystem>().gameObject);
 			var bootstrapObject = new GameObject("Bootstrap");
+			UnityEngine.Object.DontDestroyOnLoad(bootstrapObject);
 			bootstrapObject.SetActive(false);
 			Bootstrap = bootstrapObject.AddComponent<Bootstrap>();
-			Set(Bootstrap, "_items", new List<BootstrapItem>
-			{
-				ScriptableObject.CreateInstance<AssetBundleSystemBootstrapItem>(),
-			});
+			Set(Bootstrap, "_items", MetaScene.BootstrapItems(manifestServerUrl ?? MetaScene.ManifestServerUrl));
+			var errorHandler = bootstrapObject.AddComponent<BootstrapErrorHandler>();
+			Set(errorHandler, "_confirmationPopupSystem", MetaScene.ConfirmationPopupSystem);
+			Bootstrap.OnError.AddListener(errorHandler.OnBootstrapError);
 			bootstrapObject.SetActive(true);
 
 			new GameObject("WorkerQueue").AddComponent<WorkerQueue>();

@@ -1,0 +1,225 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using GameSparks.Cloud;
+using NORLAFEN.Common;
+using NORLAFEN.Components.UI;
+using NORLAFEN.Venus;
+using NORLAFEN.Venus.Backend;
+using UnityEngine;
+using Venus.Start;
+using Xunit;
+
+namespace Venus.Tests.Meta
+{
+	/// <summary>The meta game as the start brings it up: its bootstrap chain against the stand-in game server.</summary>
+	public abstract class MetaTest : EngineTest
+	{
+		protected bool Bootstrapped;
+		protected string BootstrapError;
+		private GamesparkBackendAPI _gameSparks;
+
+		protected void Start(string manifestServerUrl = null)
+		{
+			MainScene.Build(manifestServerUrl);
+			MainScene.Bootstrap.GetBootstrapItem<PrepareMainBoostrapItem>().OnSuccess.AddListener(_ => Bootstrapped = true);
+			MainScene.Bootstrap.OnError.AddListener(message => BootstrapError = message);
+			EngineHost.RunUntil(() => Bootstrapped || BootstrapError != null);
+			_gameSparks = BackendSystem.API as GamesparkBackendAPI;
+		}
+
+		public override void Dispose()
+		{
+			_gameSparks?.UnregisterListeners();
+			BackendSystem.API = null;
+			base.Dispose();
+		}
+
+		protected static T System<T>(string field) where T : class =>
+			(T)typeof(MetaSystem).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(MetaScene.MetaSystem);
+
+		protected static T Done<T>(T promise) where T : IPromise
+		{
+			EngineHost.RunUntil(() => !promise.Pending);
+			return promise;
+		}
+
+		protected AccountSystem Account => System<AccountSystem>("_accountSystem");
+		protected CurrencySystem Currency => System<CurrencySystem>("_currencySystem");
+		protected CharacterInventorySystem Characters => System<CharacterInventorySystem>("_characterInventorySystem");
+		protected StoreSystem Store => System<StoreSystem>("_storeSystem");
+	}
+
+	public class BootstrapTests : MetaTest
+	{
+		[Fact]
+		public void TheStartsBootstrapChainReachesItsEndAgainstTheGameServer()
+		{
+			Start();
+
+			Assert.Null(BootstrapError);
+			Assert.True(BackendSystem.API.HasUser);
+			Assert.Equal(("Character_UfoCat", "Map1", 20), (Account.Get.SelectedCharacterID, Account.Get.SelectedMapID, Account.Get.Energy));
+			Assert.Equal((500, 10), (Currency.GetBalance(CurrencyType.FluffyCash), Currency.GetBalance(CurrencyType.RigidCash)));
+			Assert.Equal(new[] { "Character_UfoCat" }, Characters.GetOwnedCharacters().Select(c => c.ID));
+			Assert.Contains(Store.GetAllGoods(), good => good.ID == "RigidPack" && good.IsIAP && good.IapOrNull != null);
+			Assert.Equal(MetaScene.MainView, UIManager.Instance.NavigationManager.CurrentView);
+			Assert.Contains(UnityEngine.Analytics.Analytics.Events, e => e.Key == "venus.gamesparks.local_SessionStarted" && (int)e.Value["SessionNumber"] == 1);
+
+			Bootstrapped = false;
+			Commands.Execute("pause", TextWriter.Null);
+			Commands.Execute("resume", TextWriter.Null);
+			Assert.True(EngineHost.RunUntil(() => Bootstrapped));
+		}
+
+		[Fact]
+		public void ARetiredBuildStopsTheChainAtTheRetiredBuildItem()
+		{
+			var server = Path.Combine(EngineHost.DataFolder, "manifests");
+			var manifest = Path.Combine(server, "v1.0/venus/0.0.0/ios/undefined/manifest.json");
+			Directory.CreateDirectory(Path.GetDirectoryName(manifest));
+			File.WriteAllText(manifest, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "ManifestServer/v1.0/venus/0.0.0/ios/undefined/manifest.json")).Replace("development", "retired"));
+
+			Start(new Uri(server).AbsoluteUri);
+
+			Assert.Equal("Build was retired, stopping bootstrap", BootstrapError);
+			Assert.IsNotType<GamesparkBackendAPI>(BackendSystem.API);
+			Assert.StartsWith("This build (0.0.0) is no longer active.", GameObject.Find("RetiredBuild").GetComponent<UnityEngine.UI.Text>().text);
+		}
+	}
+
+	public class MetaSystemTests : MetaTest
+	{
+		private static CurrencyValue SoftCash(int amount) => new CurrencyValue(CurrencyType.FluffyCash, amount);
+
+		[Fact]
+		public void TheMetaSystemRefreshesEachFlagAndTheFirstFailureFailsTheRefresh()
+		{
+			Start();
+			Done(BackendSystem.API.CreditCurrencyToWallet("CurrencySoft", 100));
+			Done(BackendSystem.API.UnlockCharacter("Character_Dog"));
+			Done(BackendSystem.API.UnlockLevelsInMapProgression("Map1", "normal", 1, 2));
+
+			var refresh = Done(MetaScene.MetaSystem.RefreshSystems(MetaSystem.RefreshConfig.CurrencyBalances, MetaSystem.RefreshConfig.CharacterInventory,
+				MetaSystem.RefreshConfig.MapProgression));
+
+			Assert.True(refresh.Resolved);
+			Assert.Equal(600, Currency.GetBalance(CurrencyType.FluffyCash));
+			Assert.Equal(2, Characters.GetOwnedCharacters().Length);
+			Assert.Equal(1, System<ProgressionSystem>("_progressionSystem").MapProgression.GetProgressForMap("Map1").LevelsCompleted);
+
+			BackendSystem.API = new LocalBackendAPI();
+			var failed = Done(MetaScene.MetaSystem.RefreshSystems(MetaSystem.RefreshConfig.Config, MetaSystem.RefreshConfig.StoreGoods, MetaSystem.RefreshConfig.CurrencyBalances));
+			Assert.Equal(RefreshError.Unknown, failed.Error);
+		}
+
+		[Fact]
+		public void EnergyIsConsumedRechargesOverTimeAndRefills()
+		{
+			Start();
+			var energy = System<EnergySystem>("_energySystem");
+
+			Assert.True(energy.ConsumeEnergy(5));
+			Assert.False(energy.ConsumeEnergy(16));
+			Account.Get.PetFoodChargeInitiatedTime = DateTime.UtcNow.AddSeconds(-150);
+			energy.UpdateEnergy();
+			Assert.Equal(17, energy.CurrentEnergy);
+			Assert.InRange(energy.TimeToNextEnergyRecharge().TotalSeconds, 29, 30);
+			energy.RefillToMax();
+			Assert.Equal((25, TimeSpan.Zero), (energy.CurrentEnergy, energy.TimeToNextEnergyRecharge()));
+		}
+
+		[Fact]
+		public void CurrencyIsSpentAndAddedAndAnUnaffordableSpendIsRefused()
+		{
+			Start();
+
+			Assert.True(Done(Currency.Spend(SoftCash(200))).Resolved);
+			Assert.True(Done(Currency.Add(SoftCash(50))).Resolved);
+			Assert.Equal((350, 350), (Currency.GetBalance(CurrencyType.FluffyCash), Currency.GetCurrencyConfig(CurrencyType.FluffyCash).CurrencyVariable.Value));
+			Assert.False(Currency.CanAfford(SoftCash(351)));
+			Assert.Equal(Error.WalletInsufficientFunds, Done(Currency.Spend(SoftCash(351))).Error);
+			Assert.Equal(350, Currency.GetBalance(CurrencyType.FluffyCash));
+		}
+
+		[Fact]
+		public void AStoreGoodBoughtWithSoftCurrencyReachesTheWalletAndTheInventory()
+		{
+			Start();
+			Done(Currency.Add(SoftCash(600)));
+			var dog = Store.GetAllGoods().Single(good => good.ID == "Character_Dog" && good.Cost.Type == CurrencyType.FluffyCash);
+
+			var items = Done(Store.PurchaseGood(dog)).Value;
+
+			Assert.Equal("Character_Dog", Assert.IsType<CatalogItemCharacter>(Assert.Single(items).Item).ID);
+			Assert.Equal(100, Currency.GetBalance(CurrencyType.FluffyCash));
+			Assert.True(Characters.GetOwnedCharacter("Character_Dog").HasValue);
+		}
+
+		[Fact]
+		public void AnIapPurchaseStaysUnpaid()
+		{
+			Start();
+			var pack = Store.GetAllGoods().Single(good => good.ID == "RigidPack");
+
+			Assert.Equal(StoreSystem.PurchaseError.PaymentDeclined, Done(Store.PurchaseGood(pack)).Error);
+			Assert.Equal(10, Currency.GetBalance(CurrencyType.RigidCash));
+		}
+
+		[Fact]
+		public void ACharacterIsUnlockedAndSelected()
+		{
+			Start();
+			Done(BackendSystem.API.UnlockCharacter("Character_Pizza_01"));
+			Done(MetaScene.MetaSystem.RefreshSystems(MetaSystem.RefreshConfig.CharacterInventory));
+			var pizza = Characters.GetOwnedCharacter("Character_Pizza_01").Value;
+			Assert.Equal(("Character_Pizza_01", 1), (pizza.Config.name, pizza.Level));
+
+			Account.SelectCharacter(pizza.ID);
+			Account.AccountInfo.Set(new AccountInfo());
+			Done(Account.RefreshAccountData());
+
+			Assert.Equal("Character_Pizza_01", Account.Get.SelectedCharacterID);
+		}
+
+		[Fact]
+		public void MapProgressionSelectsALevelAndMovesToTheNext()
+		{
+			Start();
+			var map = ScriptableObject.CreateInstance<MapSystem>();
+			MainScene.Set(map, "_accountSystem", Account);
+			MainScene.Set(map, "_progressionSystem", System<ProgressionSystem>("_progressionSystem"));
+			MainScene.Set(map, "_gameDataSystem", MetaScene.GameData);
+			var levels = map.GetCurrentMapLevels(LevelType.Normal);
+			Assert.Equal(new[] { false, true, true }, levels.Select(level => level.Locked));
+
+			Done(BackendSystem.API.UnlockLevelsInMapProgression("Map1", "normal", 1, 2));
+			Done(MetaScene.MetaSystem.RefreshSystems(MetaSystem.RefreshConfig.MapProgression));
+			map.RefreshLevelInfos(levels);
+			Assert.Equal(new[] { false, false, true }, levels.Select(level => level.Locked));
+
+			map.SelectLevel(LevelType.Normal, 0);
+			Assert.Equal(("Level1", 2), (map.CurrentLevelConfig.name, map.CurrentLevelInfo.Stars));
+			map.MoveToNextLevel();
+			Assert.Equal("Level2", map.CurrentLevelConfig.name);
+			map.MoveToNextLevel();
+			map.MoveToNextLevel();
+			Assert.Equal(0, Account.Get.SelectedLevelIndex);
+		}
+
+		[Fact]
+		public void TheLeaderboardIsFetchedAndCached()
+		{
+			Start();
+			var leaderboards = ScriptableObject.CreateInstance<LeaderboardSystem>();
+			Done(BackendSystem.API.EndRun("Map1", "Level1", "normal", 0, "Character_UfoCat", true, 100, 1));
+			Assert.Equal(100, Done(leaderboards.GetLevelLeaderboard("Map1", "Level1")).Value.Entries.Single().Score);
+
+			Done(BackendSystem.API.EndRun("Map1", "Level1", "normal", 0, "Character_UfoCat", true, 300, 1));
+			Assert.Equal(100, Done(leaderboards.GetLevelLeaderboard("Map1", "Level1")).Value.Entries.Single().Score);
+			leaderboards.InvalidateLevelLeaderboardCache("Map1", "Level1");
+			Assert.Equal(300, Done(leaderboards.GetLevelLeaderboard("Map1", "Level1")).Value.Entries.Single().Score);
+		}
+	}
+}
