@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using GameSparks.Cloud;
 using NORLAFEN.Common;
 using NORLAFEN.Components.UI;
 using NORLAFEN.Venus;
@@ -56,6 +55,7 @@ namespace Venus.Tests.Meta
 		[Fact]
 		public void TheStartsBootstrapChainReachesItsEndAgainstTheGameServer()
 		{
+			UnityEngine.Analytics.Analytics.Events.Clear();
 			Start();
 
 			Assert.Null(BootstrapError);
