@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
@@ -8,7 +9,8 @@ using UnityEngine;
 
 namespace NORLAFEN.Components.Json
 {
-    /// <summary>Maps objects to JSON and back by reflection, through a DOM of JsonDict, JsonList, strings, numbers and bools.
+    /// <summary>Maps objects to JSON and back by reflection, through a DOM of JsonDict, JsonList, strings, numbers and bools
+    /// (a dictionary is an object by its keys' text, a DateTime its round-trip text).
     /// Public fields and [SerializeField] private ones are written, named by [SerializedAs] or else by the field's name;
     /// on reading, keys the type does not have are ignored and fields whose key is missing keep their default.</summary>
     public static class JsonApi
@@ -56,6 +58,10 @@ namespace NORLAFEN.Components.Json
             {
                 return obj.ToString();
             }
+            if (obj is DateTime)
+            {
+                return ((DateTime)obj).ToString("o", CultureInfo.InvariantCulture);
+            }
 
             Type registeredType;
             JsonCustomSerializer serializer = context.CustomSerializers.Find(obj.GetType(), out registeredType);
@@ -64,6 +70,15 @@ namespace NORLAFEN.Components.Json
                 return registeredType.IsArray ? (object)serializer.SerializeList(obj, context) : serializer.Serialize(obj, context);
             }
 
+            if (obj is IDictionary)
+            {
+                JsonDict dict = new JsonDict();
+                foreach (DictionaryEntry entry in (IDictionary)obj)
+                {
+                    dict.Add(entry.Key.ToString(), ReflectionSerializeDom(typeof(object), entry.Value, context));
+                }
+                return dict;
+            }
             if (obj is Array)
             {
                 JsonList list = new JsonList();
@@ -134,6 +149,20 @@ namespace NORLAFEN.Components.Json
             if (type.IsEnum)
             {
                 return dom is string ? Enum.Parse(type, (string)dom) : Enum.ToObject(type, dom);
+            }
+            if (type == typeof(DateTime))
+            {
+                return DateTime.Parse((string)dom, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
+            }
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Dictionary<,>))
+            {
+                Type[] types = type.GetGenericArguments();
+                IDictionary dictionary = (IDictionary)Activator.CreateInstance(type);
+                foreach (KeyValuePair<string, object> entry in (JsonDict)dom)
+                {
+                    dictionary.Add(ReadValue(types[0], entry.Key, context), ReadValue(types[1], entry.Value, context));
+                }
+                return dictionary;
             }
             if (type.IsPrimitive)
             {

@@ -168,7 +168,7 @@ namespace Venus.Tests.Meta
 		}
 
 		[Fact]
-		public void ACharacterIsUnlockedAndSelected()
+		public void ACharacterIsUnlockedAndSelectedAndTheAccountDataKeepsIt()
 		{
 			Start();
 			Done(BackendSystem.API.UnlockCharacter("Character_Pizza_01"));
@@ -176,11 +176,15 @@ namespace Venus.Tests.Meta
 			var pizza = Characters.GetOwnedCharacter("Character_Pizza_01").Value;
 			Assert.Equal(("Character_Pizza_01", 1), (pizza.Config.name, pizza.Level));
 
+			var chargeTime = Account.Get.PetFoodChargeInitiatedTime;
+			Account.Get.CompleteTutorialStep(TutorialStep.FirstPickups);
 			Account.SelectCharacter(pizza.ID);
 			Account.AccountInfo.Set(new AccountInfo());
 			Done(Account.RefreshAccountData());
 
-			Assert.Equal("Character_Pizza_01", Account.Get.SelectedCharacterID);
+			Assert.Equal(("Character_Pizza_01", chargeTime), (Account.Get.SelectedCharacterID, Account.Get.PetFoodChargeInitiatedTime));
+			Assert.Equal((TutorialStepState.Completed, TutorialStepState.Started),
+				(Account.Get.GetTutorialState(TutorialStep.FirstPickups), Account.Get.GetTutorialState(TutorialStep.FirstRevive)));
 		}
 
 		[Fact]
