@@ -73,7 +73,7 @@ namespace NORLAFEN.Venus
 
             if (!HasActivePower) return false;
 
-            if (PrimaryPower.Status != PowerStatus.Stocked) return false;
+            if (PrimaryPower.Status != Power.StatusType.Inactive) return false;
 
             var activated = _powerSystem.TriggerDoubleTap();
 

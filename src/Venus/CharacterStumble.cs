@@ -67,7 +67,7 @@ namespace NORLAFEN.Venus
 
         public void RemoveInvincibilityOwner(object owner)
         {
-            bool flag = _invincibleOwners.RemoveUnordered(owner);
+            bool flag = _invincibleOwners.Remove(owner);
             if (!flag)
             {
                 Debug.LogWarning("Attempting to remove unregistered invicibility owner");

@@ -44,7 +44,7 @@ namespace NORLAFEN.Venus
                         entity.Magnetize(source);
                     }
                 }
-                else if (color == ColorType.White)
+                else if (color == ColorType.None)
                 {
                     entity.Magnetize(source);
                 }

@@ -19,7 +19,7 @@ namespace NORLAFEN.Venus
 
         public override void OnUpdated()
         {
-            if (_character.Score.HoopColor != ColorType.White)
+            if (_character.Score.HoopColor != ColorType.None)
             {
                 Owner.UpdateElapsedTime(_character.Score.HoopTimer);
             }

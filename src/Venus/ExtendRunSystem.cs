@@ -8,7 +8,7 @@ namespace NORLAFEN.Venus
     public class ExtendRunSystem : ScriptableObjectSystem
     {
         [Header("Variables")]
-        [SerializeField] private IntReference _extendCount = null;
+        [SerializeField] private IntReference _extendCount = default;
 
         [Header("Systems")]
         [SerializeField] private GameDataSystem _gameDataSystem = null;

@@ -102,7 +102,7 @@ namespace NORLAFEN.Venus
 		private void SetupStateMachine()
 		{
 			_fsm.AddState(AppState.Intro, enumerator: Intro_Enumerator);
-			_fsm.AddState(AppState.Menu, null, Menu_OnUpdate);
+			_fsm.AddState(AppState.Menu, null, Menu_OnUpdate, null);
 			_fsm.AddState(AppState.Run, Run_OnEnter, Run_OnUpdate, Run_OnExit);
 			
 			_fsm.Goto(AppState.Intro);

@@ -126,7 +126,7 @@ namespace NORLAFEN.Venus
                 _bonusMusicAudioPlayable.Play();
                 _bonusAmbienceAudioPlayable.Play();
             }
-            else if (_mapSystem.CurrentLevelInfo.LevelType == LevelType.Vanilla)
+            else if (_mapSystem.CurrentLevelInfo.LevelType == LevelType.Normal)
             {
                 _vanillaMusicAudioPlayable.Play();
                 _vanillaAmbienceAudioPlayable.Play();

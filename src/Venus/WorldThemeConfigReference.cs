@@ -16,5 +16,8 @@ namespace NORLAFEN.Venus
         }
 
         public override Type AssetType => typeof(WorldThemeConfig);
+
+        /// <summary>What identifies the theme: its bundle and asset name (the editor kept the asset's GUID).</summary>
+        public string LastValidGuid => AssetBundleName + "/" + AssetName;
     }
 }

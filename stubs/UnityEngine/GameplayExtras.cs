@@ -78,11 +78,19 @@ namespace UnityEngine
 	public class ParticleSystemRenderer : Renderer
 	{
 		public Material trailMaterial { get; set; }
+		public Mesh mesh { get; set; }
 	}
 
 	public partial class TrailRenderer
 	{
 		public Color startColor { get; set; } = Color.white;
+		public Color endColor { get; set; } = Color.white;
+	}
+
+	public partial class Animation
+	{
+		/// <summary>Plays the clip of that name, when it is the component's clip.</summary>
+		public bool Play(string animation) => clip != null && clip.name == animation && Play();
 	}
 
 	public partial class Animator
