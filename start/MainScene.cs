@@ -37,6 +37,7 @@ namespace Venus.Start
 			new GameObject("WorkerQueue").AddComponent<WorkerQueue>();
 			BuildAudioManager();
 			CreateAbs(new Uri(Path.Combine(AppContext.BaseDirectory, "AssetBundles")).AbsoluteUri);
+			GameScene.Build(MetaScene.GameData, MetaScene.MetaSystem, MetaScene.ConfirmationPopupSystem, MetaScene.MainView);
 		}
 
 		/// <summary>

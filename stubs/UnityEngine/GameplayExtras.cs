@@ -42,6 +42,9 @@ namespace UnityEngine
 			return System.Array.Exists(Systems(withChildren), system => system.isPlaying);
 		}
 
+		/// <summary>No particles are simulated: a playing system counts as holding one.</summary>
+		public int particleCount => isPlaying ? 1 : 0;
+
 		private ParticleSystem[] Systems(bool withChildren) => withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this };
 
 		public struct MinMaxGradient

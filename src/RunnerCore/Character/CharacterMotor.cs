@@ -207,7 +207,7 @@ namespace NORLAFEN.RunnerCore.Character
             bool blocked = Cast(direction, distance + kSkin, Layers.Environment.Mask, out hit);
             if (blocked)
             {
-                distance = Mathf.Max(0f, hit.distance - kSkin);
+                distance = hit.distance - kSkin; // back off to the skin when touching
             }
             transform.position += direction.normalized * distance;
             return blocked;
