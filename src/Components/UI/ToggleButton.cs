@@ -27,6 +27,12 @@ namespace NORLAFEN.Components.UI
             }
         }
 
+        /// <summary>Shows the state the toggle starts in.</summary>
+        public void Initialize()
+        {
+            UpdateVisuals();
+        }
+
         protected override void Clicked()
         {
             ToggleState = !_toggleState;

@@ -9,7 +9,12 @@ namespace NORLAFEN.Components.UI
         [SerializeField]
         private SliceManager _sliceManager;
 
+        [SerializeField]
+        private InteractionBlocker _interactionBlocker;
+
         private NavigationManager _navigationManager;
+
+        public InteractionBlocker InteractionBlocker => _interactionBlocker;
 
         public NavigationManager NavigationManager =>
             _navigationManager ?? (_navigationManager = new NavigationManager(_sliceManager, this));
@@ -19,6 +24,13 @@ namespace NORLAFEN.Components.UI
             if (_sliceManager == null)
             {
                 _sliceManager = gameObject.AddComponent<SliceManager>();
+            }
+            if (_interactionBlocker == null)
+            {
+                var blocker = new GameObject("InteractionBlocker");
+                blocker.transform.SetParent(transform, false);
+                blocker.SetActive(false);
+                _interactionBlocker = blocker.AddComponent<InteractionBlocker>();
             }
         }
     }

@@ -1,6 +1,7 @@
-// Stand-in for the parts of UnityEngine.UI that the game's screens call: InputField (keeps its text), ToggleGroup (a
-// toggle of the group that turns on turns the others off), the vertical layout group with LayoutRebuilder (stacks the
-// children from the top, spacing between them) and Canvas (rects are worked out when read: nothing waits for an update).
+// Stand-in for the parts of UnityEngine.UI that the game's screens call: InputField (keeps its text), ScrollRect's
+// viewport, ToggleGroup (a toggle of the group that turns on turns the others off), the vertical layout group with
+// LayoutRebuilder (stacks the children from the top, spacing between them) and Canvas (rects are worked out when
+// read: nothing waits for an update).
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
 
@@ -9,6 +10,11 @@ namespace UnityEngine.UI
 	public class InputField : Selectable
 	{
 		public string text { get; set; } = "";
+	}
+
+	public partial class ScrollRect
+	{
+		public RectTransform viewport { get; set; }
 	}
 
 	public class ToggleGroup : UIBehaviour
