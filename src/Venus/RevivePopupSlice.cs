@@ -19,7 +19,7 @@ namespace NORLAFEN.Venus
         #region Events and Variables
         [Header("Events and Variables")]
         [SerializeField]
-        private IntReference _reviveCounterReference = null;
+        private IntReference _reviveCounterReference = default;
 
         [SerializeField]
         private EventChannel _onPlayerStartedRevive = null;
