@@ -13,6 +13,7 @@ namespace Venus.Start
 			"swipe D  a finger swipes across the screen in three frames; D: left, right, up, down\n" +
 			"tap      a finger taps the screen in two frames\n" +
 			"key K    a key is pressed for a frame; K: escape, s, f, t\n" +
+			"screen   what the shown views display: their texts and buttons\n" +
 			"pause    the game goes to the background; resume: it comes back\n" +
 			"quit     stop (the end of input stops too)";
 
@@ -64,6 +65,9 @@ namespace Venus.Start
 					{
 						EngineHost.Invoke(behaviour, "OnApplicationPause", words[0] == "pause");
 					}
+					return true;
+				case "screen":
+					ScreensScene.Describe(output);
 					return true;
 				case "help":
 					output.WriteLine(Help);

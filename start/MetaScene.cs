@@ -47,7 +47,7 @@ namespace Venus.Start
 			GameData = Asset<GameDataSystem>("GameData");
 			GameData.Config = GameConfig();
 			ConfirmationPopupSystem = Asset<ConfirmationPopupSystem>("ConfirmationPopupSystem");
-			MainScene.Set(ConfirmationPopupSystem, "_popupView", Asset<ViewConfig>("ConfirmationPopup"));
+			MainScene.Set(ConfirmationPopupSystem, "_popupView", ScreensScene.ConfirmationPopupView());
 			MetaSystem = BuildMetaSystem(GameData);
 			MainView = Asset<ViewConfig>("MainView");
 			AssetBundle.Builders["MetaSystem"] = () => MetaSystem;

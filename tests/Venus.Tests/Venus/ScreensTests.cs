@@ -3,6 +3,7 @@ using System.Linq;
 using System.Reflection;
 using NORLAFEN.Components.UI;
 using NORLAFEN.Venus;
+using NORLAFEN.Venus.Backend;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -16,39 +17,24 @@ namespace Venus.Tests.Screens
 	/// <summary>The screens as their prefabs hold them, over the meta systems of the start.</summary>
 	public class ScreensTests : MetaTest
 	{
-		/// <summary>
-		/// A screen component on a UI object, its fields set as its prefab sets them: a Type value is a child object
-		/// named after the field that holds a component of that type (or is that GameObject). A screen of the scene
-		/// is on a Slice that has a navigation context.
-		/// </summary>
-		private static T Screen<T>(bool isPrefab, params (string field, object value)[] fields) where T : Component
+		/// <summary>A screen of the scene: an instance of its slice prefab, with a navigation context of the states.</summary>
+		private static T Screen<T>(params (string field, object value)[] fields) where T : Component
 		{
-			var root = new GameObject(typeof(T).Name);
-			root.AddComponent<RectTransform>();
-			if (isPrefab) EngineHost.MakePrefab(root);
-			else root.SetActive(false);
-			var values = fields.Select(f => f.value is Type type ? Child(root, f.field.TrimStart('_'), type) : f.value).ToList();
-			var screen = root.AddComponent<T>();
-			if (!isPrefab)
-			{
-				var slice = root.AddComponent<Slice>();
-				slice.SetNavigationContext(new NavigationContext(null));
-				foreach (var field in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(Slice)))
-				{
-					field.SetValue(screen, slice);
-				}
-			}
-			for (int i = 0; i < fields.Length; i++) MainScene.Set(screen, fields[i].field, values[i]);
-			if (!isPrefab) root.SetActive(true);
+			var screen = UnityEngine.Object.Instantiate(ScreensScene.SlicePrefab<T>(typeof(T).Name, fields));
+			screen.GetComponent<Slice>().SetNavigationContext(new NavigationContext(null));
 			return screen;
 		}
 
-		private static object Child(GameObject root, string name, Type type)
+		private static T Prefab<T>(params (string field, object value)[] fields) where T : Component => ScreensScene.SlicePrefab<T>(typeof(T).Name, fields);
+
+		private static ThinkingOverlaySystem ThinkingOverlay()
 		{
-			var child = new GameObject(name);
-			child.AddComponent<RectTransform>();
-			child.transform.SetParent(root.transform);
-			return type == typeof(GameObject) ? child : (object)(type == typeof(RectTransform) ? child.transform : child.AddComponent(type));
+			var overlay = Prefab<ThinkingOverlayUI>(("_spinnerImage", typeof(Image)), ("_messageLabel", typeof(TextMeshProUGUI)),
+				("_messageLabelBackground", typeof(GameObject)), ("_progressBar", typeof(ProgressBar)));
+			MainScene.Set(overlay.ProgressBar, "_fillImage", overlay.SpinnerImage);
+			var thinking = ScriptableObject.CreateInstance<ThinkingOverlaySystem>();
+			MainScene.Set(thinking, "_thinkingOverlayPrefab", overlay);
+			return thinking;
 		}
 
 		private static string Text(Component screen, string child) => screen.transform.Find(child).GetComponent<TMP_Text>().text;
@@ -56,22 +42,18 @@ namespace Venus.Tests.Screens
 		[Fact]
 		public void TheDebugMenuGroupsItsEntriesIntoSizedCategoriesAndAButtonShowsTheThinkingOverlayForItsTime()
 		{
-			var category = Screen<DebugCategoryDisplay>(true, ("_headerLabel", typeof(TextMeshProUGUI)), ("_content", typeof(VerticalLayoutGroup)));
+			var category = Prefab<DebugCategoryDisplay>(("_headerLabel", typeof(TextMeshProUGUI)), ("_content", typeof(VerticalLayoutGroup)));
 			MainScene.Set(category, "_sizeTransform", category.transform);
-			var button = Screen<DebugButtonDisplay>(true, ("_label", typeof(TextMeshProUGUI)));
+			var button = Prefab<DebugButtonDisplay>(("_label", typeof(TextMeshProUGUI)));
 			MainScene.Set(button, "_button", button.gameObject.AddComponent<NORLAFENButton>());
-			var overlay = Screen<ThinkingOverlayUI>(true, ("_spinnerImage", typeof(Image)), ("_messageLabel", typeof(TextMeshProUGUI)),
-				("_messageLabelBackground", typeof(GameObject)), ("_progressBar", typeof(ProgressBar)));
-			MainScene.Set(overlay.ProgressBar, "_fillImage", overlay.SpinnerImage);
-			var thinking = ScriptableObject.CreateInstance<ThinkingOverlaySystem>();
-			MainScene.Set(thinking, "_thinkingOverlayPrefab", overlay);
+			var thinking = ThinkingOverlay();
 
 			var menu = new GameObject("DebugMenu");
 			menu.SetActive(false);
 			var slice = menu.AddComponent<Slice>();
 			menu.AddComponent<DebugStore>();
 			MainScene.Set(menu.AddComponent<DebugThinkingOverlay>(), "_thinkingOverlaySystem", thinking);
-			var scrollContent = (VerticalLayoutGroup)Child(menu, "ScrollContent", typeof(VerticalLayoutGroup));
+			var scrollContent = (VerticalLayoutGroup)ScreensScene.Child(menu.transform, "ScrollContent", typeof(VerticalLayoutGroup));
 			scrollContent.spacing = 5f;
 			var debugMenu = menu.AddComponent<DebugMenuSlice>();
 			MainScene.Set(debugMenu, "_debugCategoryPrefab", category);
@@ -98,11 +80,11 @@ namespace Venus.Tests.Screens
 		public void TheStoreListsTheGoodsWithoutACharacterUnderTheHeaderOfTheirKind()
 		{
 			Start();
-			var header = Screen<StoreCategoryHeaderUI>(true, ("_headerLabel", typeof(TextMeshProUGUI)));
-			var good = Screen<StoreGoodCurrencyDisplayUI>(true, ("_currencySystem", Currency), ("_amountLabel", typeof(TextMeshProUGUI)),
+			var header = Prefab<StoreCategoryHeaderUI>(("_headerLabel", typeof(TextMeshProUGUI)));
+			var good = Prefab<StoreGoodCurrencyDisplayUI>(("_currencySystem", Currency), ("_amountLabel", typeof(TextMeshProUGUI)),
 				("_itemIcon", typeof(Image)), ("_priceIcon", typeof(Image)), ("_priceLabel", typeof(TextMeshProUGUI)), ("_purchaseButton", typeof(NORLAFENButton)));
 			var grid = EngineHost.MakePrefab(new GameObject("Grid"));
-			var store = Screen<StoreSliceUI>(false, ("_storeSystem", Store), ("_scrollViewContent", typeof(RectTransform)),
+			var store = Screen<StoreSliceUI>(("_storeSystem", Store), ("_scrollViewContent", typeof(RectTransform)),
 				("_headerDisplay", header), ("_currencyDisplay", good), ("_gridLayoutPrefab", grid));
 
 			store.GetComponent<Slice>().PrepareShow();
@@ -123,7 +105,7 @@ namespace Venus.Tests.Screens
 			Start();
 			var energy = System<EnergySystem>("_energySystem");
 			Account.Get.PetFoodChargeInitiatedTime = DateTime.UtcNow.AddSeconds(-15.5);
-			var display = Screen<EnergyDisplayUI>(false, ("_energyVariable", typeof(EnergySystem).GetField("_energyVariable", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(energy)),
+			var display = Screen<EnergyDisplayUI>(("_energyVariable", typeof(EnergySystem).GetField("_energyVariable", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(energy)),
 				("_energySystem", energy), ("_amountLabel", typeof(TextMeshProUGUI)), ("_energyProgressBar", typeof(ProgressBar)),
 				("_timerLabel", typeof(TextMeshProUGUI)), ("_timerElements", typeof(GameObject)));
 			var bar = display.GetComponentInChildren<ProgressBar>();
@@ -137,6 +119,36 @@ namespace Venus.Tests.Screens
 			energy.RefillToMax();
 			display.GetComponent<Slice>().UpdateSlice();
 			Assert.Equal(("25 / 25", "0:00:00", false), (Text(display, "amountLabel"), Text(display, "timerLabel"), timer.activeSelf));
+		}
+
+		[Fact]
+		public void TheAccountPopupRefusesAnInvalidEmailAndGivesTheGuestAccountItsCredentials()
+		{
+			Start();
+			var popup = Screen<UserAccountPopup>(("_accountSystem", Account), ("_confirmationPopupSystem", MetaScene.ConfirmationPopupSystem),
+				("_thinkingOverlaySystem", ThinkingOverlay()), ("_title", typeof(TextMeshProUGUI)), ("_createContent", typeof(GameObject)),
+				("_usernameField", typeof(InputField)), ("_passwordField", typeof(InputField)), ("_emailField", typeof(InputField)));
+			var context = new UserAccountPopupContext { IsCreate = true };
+			bool created = false;
+			context.OnPopupClosed += (wasCreate, success) => created = wasCreate && success;
+			popup.GetComponent<Slice>().SetNavigationContext(new NavigationContext(null, context));
+			popup.GetComponent<Slice>().PrepareShow();
+			Assert.Equal("ACCOUNT CREATION", Text(popup, "title"));
+			void Type(string field, string text) => popup.transform.Find(field).GetComponent<InputField>().text = text;
+			Type("usernameField", "venus");
+			Type("passwordField", "secret");
+			Type("emailField", "venus.example.com");
+
+			popup.OnButtonClicked();
+			EngineHost.RunUntil(() => UIManager.Instance.NavigationManager.IsReadyForNavigation);
+			var shown = UnityEngine.Object.FindObjectOfType<ConfirmationPopupUI>();
+			Assert.Equal(("INVALID EMAIL", true), (Text(shown, "headerLabel"), shown.transform.Find("ButtonElements_Ok").gameObject.activeSelf));
+			PointerInput.Click(GameObject.Find("okButton"));
+
+			Type("emailField", "player@venus.com");
+			popup.OnButtonClicked();
+			Assert.True(EngineHost.RunUntil(() => created));
+			Assert.True(Done(BackendSystem.API.AuthenticateWithCredentials("venus", "secret")).Resolved);
 		}
 	}
 }
