@@ -1,5 +1,6 @@
-// Stand-in for the members of UnityEngine's Animator and EventSystem that the game's screens call: the current event
-// system (the last one enabled) and whether a pointer rests over a UI object, and the Animator's recorder playback.
+// Stand-in for the members of UnityEngine's Animator, ParticleSystem and EventSystem that the game's screens call: the
+// current event system (the last one enabled) and whether a pointer rests over a UI object, the Animator's recorder
+// playback, the particles alive.
 namespace UnityEngine
 {
 	public partial class Animator
@@ -8,6 +9,12 @@ namespace UnityEngine
 		public void StopPlayback()
 		{
 		}
+	}
+
+	public partial class ParticleSystem
+	{
+		/// <summary>The particles alive: the stand-in emits none, it keeps only the state set on it.</summary>
+		public int particleCount => 0;
 	}
 }
 
