@@ -150,5 +150,26 @@ namespace Venus.Tests.Screens
 			Assert.True(EngineHost.RunUntil(() => created));
 			Assert.True(Done(BackendSystem.API.AuthenticateWithCredentials("venus", "secret")).Resolved);
 		}
+
+		[Fact]
+		public void TheLeaderboardListsTheLevelsEntriesAndNamesThePlayerYou()
+		{
+			Start();
+			Done(BackendSystem.API.EndRun("Map1", "Level1", "normal", 0, "Character_UfoCat", true, 100, 1));
+			Done(MetaScene.MetaSystem.RefreshSystems(MetaSystem.RefreshConfig.SocialIdentities));
+			var entry = Prefab<LeaderboardDisplayEntryFragmentUI>(("_socialSystem", System<SocialSystem>("_socialSystem")), ("_overlayYou", typeof(GameObject)),
+				("_labelRank", typeof(TextMeshProUGUI)), ("_labelName", typeof(TextMeshProUGUI)), ("_labelScore", typeof(TextMeshProUGUI)), ("_imagePicture", typeof(Image)));
+			var board = Screen<LeaderboardDisplayUI>(("_gameDataSystem", MetaScene.GameData), ("_leaderboardSystem", ScriptableObject.CreateInstance<LeaderboardSystem>()),
+				("_entryDisplayPrefab", entry), ("_entryDisplayContent", typeof(RectTransform)), ("_labelNoEntries", typeof(GameObject)), ("_imageSpinner", typeof(GameObject)));
+			var level = new PlayLevelContext { LevelInfo = new LevelInfo { MapName = "Map1", LevelType = LevelType.Normal, LevelIndex = 0 } };
+			board.GetComponent<Slice>().SetNavigationContext(new NavigationContext(null, level));
+
+			board.GetComponent<Slice>().PrepareShow();
+			Assert.True(EngineHost.RunUntil(() => !board.transform.Find("imageSpinner").gameObject.activeSelf));
+
+			var shown = Assert.Single(board.transform.Find("entryDisplayContent").Cast<Transform>());
+			Assert.Equal(("1", "YOU!", "100", true), (Text(shown, "labelRank"), Text(shown, "labelName"), Text(shown, "labelScore"), shown.Find("overlayYou").gameObject.activeSelf));
+			Assert.False(board.transform.Find("labelNoEntries").gameObject.activeSelf);
+		}
 	}
 }
