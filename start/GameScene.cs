@@ -272,29 +272,35 @@ namespace Venus.Start
 			return type;
 		}
 
-		/// <summary>A prefab entity with its character trigger (a cell, or a custom box) on a child.</summary>
+		/// <summary>A prefab entity (a body on the Entity layer) with its character trigger on a child.</summary>
 		private static (GameObject root, CharacterTrigger trigger) Entity(string name, Vector3? customTriggerSize = null)
 		{
 			var root = EngineHost.MakePrefab(new GameObject(name));
 			root.layer = Layers.Entity.Value;
-			var triggerObject = Child(root, "Trigger");
-			if (customTriggerSize != null)
+			var trigger = Trigger(root, "Trigger", customTriggerSize);
+			root.AddComponent<SphereCollider>();
+			root.AddComponent<Rigidbody>();
+			root.AddComponent<EntityController>();
+			return (root, trigger);
+		}
+
+		/// <summary>A character trigger of a cell, or of a custom box.</summary>
+		private static CharacterTrigger Trigger(GameObject parent, string name, Vector3? customSize)
+		{
+			var triggerObject = Child(parent, name);
+			if (customSize != null)
 			{
 				triggerObject.layer = Layers.CharacterTrigger.Value;
 				var box = triggerObject.AddComponent<BoxCollider>();
-				(box.size, box.center, box.isTrigger) = (customTriggerSize.Value, new Vector3(0, customTriggerSize.Value.y * 0.5f, 0), true);
+				(box.size, box.center, box.isTrigger) = (customSize.Value, new Vector3(0, customSize.Value.y * 0.5f, 0), true);
 			}
-			var trigger = With(triggerObject.AddComponent<CharacterTrigger>(), ("_colliderType", customTriggerSize != null ? CharacterTrigger.ColliderType.Custom : CharacterTrigger.ColliderType.Default));
-			root.AddComponent<EntityController>();
-			return (root, trigger);
+			return With(triggerObject.AddComponent<CharacterTrigger>(), ("_colliderType", customSize != null ? CharacterTrigger.ColliderType.Custom : CharacterTrigger.ColliderType.Default));
 		}
 
 		private static EntityController CoinPrefab()
 		{
 			var (root, trigger) = Entity("Coin");
 			var model = Child(root, "Model");
-			root.AddComponent<SphereCollider>();
-			root.AddComponent<Rigidbody>();
 			With(root.AddComponent<MagneticEntity>(), ("_magnetSystem", s_assets["MagnetSystem"]));
 			root.AddComponent<ColoredEntity>();
 			With(root.AddComponent<PointPickup>(), ("_characterTrigger", trigger), ("_growable", root.AddComponent<GrowableEntity>()), ("_modelRoot", model.transform),
@@ -318,9 +324,7 @@ namespace Venus.Start
 		private static EntityController RainbowPrefab()
 		{
 			var (root, fail) = Entity("Rainbow", new Vector3(9f, 4f, 2f));
-			var (successRoot, success) = Entity("Success", new Vector3(9f, 4f, 2f));
-			success.transform.SetParent(root.transform, false);
-			Object.DestroyImmediate(successRoot);
+			var success = Trigger(root, "Success", new Vector3(9f, 4f, 2f));
 			With(root.AddComponent<FinalRainbowEntity>(), ("_failTrigger", fail), ("_successTrigger", success),
 				("_levelGoalCompletedVar", s_assets["Star1Completed"]), ("_reachedEndOfLevelEvent", s_assets["ReachedEndOfLevel"]));
 			return root.GetComponent<EntityController>();

@@ -3,6 +3,7 @@ using NORLAFEN.Common;
 using NORLAFEN.Venus;
 using UnityEngine;
 using Venus.Start;
+using Venus.Tests.Meta;
 using Xunit;
 
 namespace Venus.Tests.Gameplay
@@ -49,6 +50,29 @@ namespace Venus.Tests.Gameplay
 
 			groups.RandomizeColorsInActiveGroups(random, new[] { ColorGroupType.A }, true);
 			Assert.Equal(a, groups.GetColor(ColorGroupType.A));
+		}
+	}
+
+	public class StarTests : MetaTest
+	{
+		[Fact]
+		public void StarGoalsFollowTheScoreAndAnEndlessLevelHasNone()
+		{
+			Start();
+			var stars = GameScene.Get<StarTrackerSystem>("StarTracker");
+			var score = GameScene.Get<IntVariable>("Score");
+			var levels = MetaScene.GameData.Config.Maps[0].Levels;
+			stars.PrepareForLevel(levels[0]);
+			score.Value = 120;
+			Assert.Equal(2, stars.GetTotalStars());
+			Assert.Equal(0.8f, GameScene.Get<FloatVariable>("StarProgress").Value, 3);
+			Assert.True(GameScene.Get<BoolVariable>("Star2Completed").Value);
+			score.Value = 40;
+			Assert.Equal(0, stars.GetTotalStars());
+
+			stars.PrepareForLevel(levels[levels.Length - 1]);
+			score.Value = 500;
+			Assert.Equal(0, stars.GetTotalStars());
 		}
 	}
 }

@@ -41,5 +41,51 @@ namespace Venus.Tests.Gameplay
 			Assert.False(GameScene.Get<RunStateMachine>("RunStateMachine").IsRunning);
 			Assert.Equal(MetaScene.MainView, UIManager.Instance.NavigationManager.CurrentView);
 		}
+
+		[Fact]
+		public void DeathOffersTheReviveAndTheRunFailsWithoutIt()
+		{
+			Start();
+			Type("play 1");
+			EngineHost.RunUntil(() => Shown("DeclineRevive"), 3000);
+			Assert.Contains(Logged, l => l.Contains("Killed by [DeathCause: Wall]"));
+
+			Type("click DeclineRevive");
+			EngineHost.RunUntil(() => Shown("Continue"), 600);
+			Assert.Contains(Logged, l => l.Contains("Run State - Failed Run"));
+			var level = GameScene.Get<MapSystem>("Map").CurrentLevelProgress;
+			Assert.Equal((0, 0), (level.Score, level.Stars));
+		}
+
+		[Fact]
+		public void EndlessRunSchedulesSectionsAndIsRevivedThenExtendedForSoftCurrency()
+		{
+			Start();
+			int softCurrency = Currency.GetBalance(CurrencyType.FluffyCash);
+			var alive = GameScene.Get<BoolVariable>("CharacterIsAlive");
+			Type("play 3");
+			EngineHost.RunUntil(() => Shown("DeclineRevive"), 3000);
+			// As the revive popup does once the revive is paid.
+			GameScene.Get<EventChannel>("PlayerStartedRevive").Raise();
+			GameScene.Get<ViewConfig>("RunView").NavigateToHere();
+			EngineHost.RunUntil(() => alive.Value, 600);
+			Assert.Equal(1, GameScene.Get<IntVariable>("ReviveCounter").Value);
+
+			EngineHost.RunUntil(() => Shown("DeclineRevive"), 3000);
+			Type("click DeclineRevive");
+			EngineHost.RunUntil(() => Shown("DeclineExtendRun"), 600);
+			var extendRun = GameScene.Get<ExtendRunSystem>("ExtendRun");
+			var bought = extendRun.BuyExtendRun();
+			EngineHost.RunUntil(() => Shown("yesButton"), 60);
+			Type("click yesButton");
+			EngineHost.RunUntil(() => !bought.Pending, 600);
+			Assert.Equal((softCurrency - 50, 100), (Currency.GetBalance(CurrencyType.FluffyCash), extendRun.GetCurrentPrice().Amount));
+			GameScene.Get<EventChannel>("ExtendedRunReady").Raise(); // as the spinner does once the extension is laid out
+			EngineHost.RunUntil(() => alive.Value, 600);
+
+			var spawned = GameScene.Get<RepeatingLevelGeneratorSystem>("LevelGen").SpawnedChunkPrefabs.Select(c => c.Chunk.name).ToList();
+			Assert.Equal(new[] { "Obstacle", "JumpPad" }, spawned.Take(2));
+			Assert.Contains(Logged, l => l.Contains("LevelGen: Spawning Jumps"));
+		}
 	}
 }

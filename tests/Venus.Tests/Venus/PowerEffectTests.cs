@@ -1,0 +1,101 @@
+using System.Linq;
+using NORLAFEN.Common;
+using NORLAFEN.Components.Pooling;
+using NORLAFEN.RunnerCore.Entities;
+using NORLAFEN.RunnerCore.Powers;
+using NORLAFEN.Venus;
+using UnityEngine;
+using Venus.Start;
+using Venus.Tests.Meta;
+using Xunit;
+
+namespace Venus.Tests.Gameplay
+{
+	/// <summary>Power-ups given to the start's character, as a power-up pickup gives them, their effects updated as the run does.</summary>
+	public class PowerEffectTests : MetaTest
+	{
+		private static MainCharacterSystem Main => GameScene.Get<MainCharacterSystem>("MainCharacter");
+
+		private static PowerEffect Effect<T>(params (string field, object value)[] fields) where T : PowerEffect
+		{
+			var effect = EngineHost.MakePrefab(new GameObject(typeof(T).Name)).AddComponent<T>();
+			foreach (var (field, value) in fields) MainScene.Set(effect, field, value);
+			return effect;
+		}
+
+		private static void PickUp(ColorType color, params PowerEffect[] effects)
+		{
+			var config = ScriptableObject.CreateInstance<PowerConfig>();
+			(config.DurationType, config.ActivationType, config.BaseDuration) = (Power.DurationType.ExpireAfterDuration, Power.ActivationType.Immediate, 2f);
+			config.EffectPrefabs = new[] { Effect<ColoredPowerEffect>() }.Concat(effects).ToArray();
+			GameScene.Character.AddPower(config, color);
+		}
+
+		private static void Run(float seconds)
+		{
+			for (float t = 0; t < seconds; t += Time.deltaTime)
+			{
+				EngineHost.Frame();
+				GameScene.Get<PowerSystem>("PowerSystem").UpdatePowers();
+			}
+		}
+
+		[Fact]
+		public void PowerEffectsActOnTheCharacterUntilThePowerExpires()
+		{
+			Start();
+			var character = GameScene.Character;
+			character.Motor.ResetMotor(); // in the air: no jump without a double jump
+			Assert.False(character.Motor.ProcessInput(SwipeDir.Up));
+			PickUp(ColorType.Blue, Effect<ColoredTrailPowerEffect>(("_mainCharacterSystem", Main))); // lasts as long as the hoop
+			PickUp(ColorType.Blue, Effect<InvincibilityPowerEffect>(("_mainCharacter", Main)), Effect<DoubleJumpPowerEffect>(("_mainCharacterSystem", Main)),
+				Effect<BulletTimePowerEffect>(("_mainCharacterSystem", Main)), Effect<SmokeCloudPowerEffect>(("_mainCharacterSystem", Main)));
+			Assert.True(character.Stumble.Invincible);
+			Assert.Equal(ColorType.Blue, character.Score.HoopColor);
+			Assert.True(character.GraphicsController.OverrideSpeedBlendFlag);
+			Run(0.2f);
+			Assert.True(Time.timeScale < 1f);
+			Assert.True(character.Motor.ProcessInput(SwipeDir.Up));
+
+			Run(2.5f);
+			Assert.False(character.Stumble.Invincible);
+			Assert.Equal(1f, Time.timeScale);
+		}
+
+		[Fact]
+		public void PowerEffectsRecolourGrowMagnetizeAndSwapTheEntitiesAround()
+		{
+			Start();
+			var manager = new EntityManager(PoolManager.Pools.Create("Around"));
+			EntityController Spawn(string type, Vector3 position, ColorType color)
+			{
+				EntityController spawned = null;
+				var entityType = GameScene.Get<EntityType>(type);
+				manager.AddEntity(entityType.Prefab, position, Quaternion.identity, entity =>
+				{
+					if (entity.GetComponent<ColoredEntity>() is ColoredEntity colored) colored.AssignedColor = color;
+					entity.Spawn(entityType, position);
+					spawned = entity;
+				});
+				EngineHost.RunUntil(() => spawned != null, 10);
+				return spawned;
+			}
+			var red = Spawn("Coin", new Vector3(-3, 1, 6), ColorType.Red);
+			var blue = Spawn("Coin", new Vector3(0, 1, 6), ColorType.Blue);
+			var far = Spawn("Coin", new Vector3(0, 1, 200), ColorType.Blue);
+			var powerUp = Spawn("PowerUp", new Vector3(3, 1, 6), ColorType.None);
+
+			var swap = new EntitySwapPowerEffect.SwapEntry { Target = GameScene.Get<EntityType>("PowerUp"), Replacement = GameScene.Get<EntityType>("Coin") };
+			PickUp(ColorType.Blue, Effect<ColorChangerPowerEffect>(), Effect<ColoredGrowthPowerEffect>(), Effect<EntitySwapPowerEffect>(("_replacements", new[] { swap })),
+				Effect<ColoredMagnetPowerEffect>(("_magnetSystem", GameScene.Get<MagnetSystem>("MagnetSystem")), ("_mainCharacterSystem", Main)));
+			Run(0.1f);
+
+			Assert.Equal(ColorType.Blue, red.GetComponent<ColoredEntity>().AssignedColor);
+			Assert.Equal((1, 1, 0), (red.GetComponent<GrowableEntity>().Tier, blue.GetComponent<GrowableEntity>().Tier, far.GetComponent<GrowableEntity>().Tier));
+			Assert.True(blue.GetComponent<MagneticEntity>().IsMagnetized);
+			Assert.False(far.GetComponent<MagneticEntity>().IsMagnetized);
+			Assert.Equal(EntityController.SpawnStateType.Despawned, powerUp.SpawnState);
+			Assert.Contains(Object.FindObjectsOfType<PointPickup>(), coin => coin.transform.position == new Vector3(3, 1, 6));
+		}
+	}
+}
