@@ -235,8 +235,8 @@ namespace Venus.Start
 			var endlessScheduler = Asset<EndlessScheduler>("EndlessScheduler");
 			With(endlessScheduler, ("_fallbackSection", Section("Fallback", start)), ("_entries", new[]
 			{
-				new EndlessScheduler.SpawnEntry { Description = "Runs", Sections = new[] { Section("Run", start, obstacle) }, Priority = 1, CooldownDuration = 200 },
-				new EndlessScheduler.SpawnEntry { Description = "Jumps", Sections = new[] { Section("Jumps", jump, start) }, FirstSpawn = 100, CooldownDuration = 300 },
+				new EndlessScheduler.SpawnEntry { Description = "Runs", Sections = new[] { Section("Run", start, obstacle) } },
+				new EndlessScheduler.SpawnEntry { Description = "Jumps", Sections = new[] { Section("Jumps", jump, start) }, Priority = 1, FirstSpawn = 100, CooldownDuration = 300 },
 			}));
 			var finiteSection = Section("FiniteSection", start, obstacle, jump, end);
 			foreach (var level in levels)

@@ -6,7 +6,7 @@ namespace Venus.Start
 {
 	/// <summary>
 	/// What the scene file's persistent calls on a button of a slice prefab do (runtime listeners are not copied with
-	/// a prefab): raise these event channels, then go to that view.
+	/// a prefab): go to that view, then raise these event channels (what they start may show a view of its own).
 	/// </summary>
 	public class SceneButton : MonoBehaviour
 	{
@@ -18,13 +18,13 @@ namespace Venus.Start
 		{
 			_button.OnClick.AddListener(() =>
 			{
-				foreach (var channel in _raise)
-				{
-					channel.Raise();
-				}
 				if (_goTo != null)
 				{
 					_goTo.NavigateToHere();
+				}
+				foreach (var channel in _raise)
+				{
+					channel.Raise();
 				}
 			});
 		}
