@@ -81,6 +81,7 @@ namespace Venus.Start
 			BuildSystems(metaSystem);
 			BuildContent(gameData.Config);
 			BuildSceneObjects();
+			ScreensScene.JoinRunScreens(mainView);
 		}
 
 		private static void BuildViews(ViewConfig mainView)

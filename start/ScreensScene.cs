@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using NORLAFEN.Common;
 using NORLAFEN.Components.UI;
 using NORLAFEN.Venus;
 using TMPro;
@@ -37,6 +38,56 @@ namespace Venus.Start
 		}
 
 		/// <summary>
+		/// The run's screens on the slices of the scene's views (GameScene): the revive popup pays a revive at the cost of
+		/// the revives so far, the rewards show the run's currency and the character's experience, the player's level-up
+		/// has a view of its own. The run's view comes up when the run starts: the popups go back to it.
+		/// </summary>
+		public static void JoinRunScreens(ViewConfig mainView)
+		{
+			var gameData = GameScene.Get<GameDataSystem>("GameData");
+			gameData.Config.ReviveCosts.AddRange(new[] { new CurrencyValue(CurrencyType.RigidCash, 5), new CurrencyValue(CurrencyType.RigidCash, 10) });
+			foreach (var pet in gameData.Config.Pets)
+			{
+				pet.PowerUpgrades = ScriptableObject.CreateInstance<PowerUpgrades>();
+			}
+
+			var revive = AddScreen<RevivePopupSlice>(GameScene.Get<ViewConfig>("ReviveView").Slices[0].gameObject,
+				("_reviveCounterReference", new IntReference { Variable = GameScene.Get<IntVariable>("ReviveCounter") }),
+				("_onPlayerStartedRevive", GameScene.Get<EventChannel>("PlayerStartedRevive")), ("_currentScore", GameScene.Get<IntVariable>("Score")),
+				("_gameDataSystem", gameData), ("_purchaseHelperSystem", GameScene.Get<PurchaseHelperSystem>("PurchaseHelper")), ("_mapSystem", GameScene.Get<MapSystem>("Map")),
+				("_reviveButton", typeof(NORLAFENButton)), ("_levelNumberLabel", typeof(TextMeshProUGUI)), ("_levelNameLabel", typeof(TextMeshProUGUI)),
+				("_scoreLabel", typeof(TextMeshProUGUI)), ("_revivePriceDisplay", typeof(CurrencyPriceDisplay)), ("_debugButton", typeof(GameObject)));
+			Fill(revive.transform.Find("revivePriceDisplay").GetComponent<CurrencyPriceDisplay>(), ("_currencyIconImage", typeof(Image)),
+				("_valueText", typeof(TextMeshProUGUI)), ("_gameDataSystem", gameData));
+
+			var back = ScriptableObject.CreateInstance<EventChannel>();
+			var widget = SlicePrefab<RewardPopupWidget>("RewardWidget", ("_amountLabel", typeof(TextMeshProUGUI)), ("_icon", typeof(Image)));
+			var rewards = GameScene.Get<ViewConfig>("RewardsView").Slices[0].gameObject;
+			var runRewards = AddScreen<RunRewardsUI>(rewards, ("_backHandlingEvent", back), ("_runRewardSystem", GameScene.Get<RunRewardSystem>("RunRewards")),
+				("_characterInventorySystem", GameScene.Get<CharacterInventorySystem>("Characters")), ("_currencyRewardWidget", widget),
+				("_currencyRewardWidgetParent", typeof(RectTransform)), ("_characterProgressElements", typeof(RectTransform)), ("_characterNameLabel", typeof(TextMeshProUGUI)),
+				("_characterPortrait", typeof(Image)), ("_experienceProgressBar", typeof(ProgressBar)), ("_experienceProgressLabel", typeof(TextMeshProUGUI)),
+				("_experienceTotalGainedLabel", typeof(TextMeshProUGUI)), ("_characterLevelLabel", typeof(TextMeshProUGUI)), ("_powerInfoDisplayPrimary", typeof(PowerInfoDisplayUI)),
+				("_powerInfoDisplaySecondary", typeof(PowerInfoDisplayUI)), ("_tapToSkipButton", typeof(NORLAFENButton)),
+				("_tapToContinueButton", rewards.transform.Find("Continue").GetComponent<NORLAFENButton>()));
+			Fill(runRewards.GetComponentInChildren<ProgressBar>(), ("_fillImage", typeof(Image)));
+
+			var levelUp = SlicePrefab<PlayerRewardsUI>("PlayerRewards", ("_backHandlingEvent", back), ("_playerRewardSystem", GameScene.Get<PlayerRewardSystem>("PlayerRewards")),
+				("_currencyRewardWidget", widget), ("_currencyRewardWidgetParent", typeof(RectTransform)), ("_levelLabel", typeof(TextMeshProUGUI)),
+				("_experienceSlider", typeof(Slider)), ("_tapToSkipButton", typeof(NORLAFENButton)), ("_tapToContinueButton", typeof(NORLAFENButton)));
+			var goToMain = levelUp.transform.Find("tapToContinueButton").gameObject.AddComponent<SceneButton>();
+			Fill(goToMain, ("_button", goToMain.GetComponent<NORLAFENButton>()), ("_goTo", mainView), ("_raise", new EventChannel[0]));
+			MainScene.Set(GameScene.Get<PlayerRewardSystem>("PlayerRewards"), "_rewardsView", View("PlayerRewardsView", levelUp));
+
+			var runStarted = new GameObject("RunStartedHandler");
+			runStarted.SetActive(false);
+			var handler = runStarted.AddComponent<EventChannelHandler>();
+			handler.Channel = GameScene.Get<EventChannel>("RunStarted");
+			handler.OnEventFired.AddListener(GameScene.Get<ViewConfig>("RunView").NavigateToHere);
+			runStarted.SetActive(true);
+		}
+
+		/// <summary>
 		/// A slice prefab named so, holding the screen T with its fields set: a Type value is a child object named after
 		/// the field, that holds a component of that type (or is that GameObject or RectTransform). The screen's Slice
 		/// fields are its slice.
@@ -45,19 +96,29 @@ namespace Venus.Start
 		{
 			var root = EngineHost.MakePrefab(new GameObject(name));
 			root.AddComponent<RectTransform>();
-			var values = fields.Select(f => f.value is Type type ? Child(root.transform, f.field.TrimStart('_'), type) : f.value).ToList();
-			var slice = root.AddComponent<Slice>();
-			MainScene.Set(slice, "_sliceName", name);
+			MainScene.Set(root.AddComponent<Slice>(), "_sliceName", name);
+			return AddScreen<T>(root, fields);
+		}
+
+		/// <summary>The screen T on the root of a slice prefab, its fields set as SlicePrefab sets them.</summary>
+		public static T AddScreen<T>(GameObject root, params (string field, object value)[] fields) where T : Component
+		{
 			var screen = root.AddComponent<T>();
 			foreach (var field in typeof(T).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Where(f => f.FieldType == typeof(Slice)))
 			{
-				field.SetValue(screen, slice);
+				field.SetValue(screen, root.GetComponent<Slice>());
 			}
-			for (int i = 0; i < fields.Length; i++)
+			return Fill(screen, fields);
+		}
+
+		/// <summary>Sets the fields of a component of a prefab; a Type value is a child object named after the field.</summary>
+		public static T Fill<T>(T component, params (string field, object value)[] fields) where T : Component
+		{
+			foreach (var (field, value) in fields)
 			{
-				MainScene.Set(screen, fields[i].field, values[i]);
+				MainScene.Set(component, field, value is Type type ? Child(component.transform, field.TrimStart('_'), type) : value);
 			}
-			return screen;
+			return component;
 		}
 
 		/// <summary>A UI child of the parent, named so: that GameObject or RectTransform, or a component of the type on it.</summary>
@@ -77,15 +138,13 @@ namespace Venus.Start
 			}
 		}
 
-		/// <summary>Writes what the shown slices display: each slice's name, its texts and the buttons that can be clicked.</summary>
+		/// <summary>Writes the current view and what its shown slices display: their texts and the buttons that can be clicked.</summary>
 		public static void Describe(TextWriter output)
 		{
+			var ui = UnityEngine.Object.FindObjectOfType<UIManager>();
+			output.WriteLine($"View: {(ui != null && ui.NavigationManager.CurrentView != null ? ui.NavigationManager.CurrentView.name : "none")}");
 			var slices = new List<Slice>();
 			UnityEngine.Object.FindObjectOfType<SliceManager>()?.AddAllActiveSlices(slices);
-			if (slices.Count == 0)
-			{
-				output.WriteLine("No view is shown.");
-			}
 			foreach (var slice in slices)
 			{
 				var texts = slice.GetComponentsInChildren<TMP_Text>().Where(t => t.text.Length > 0).Select(t => $"{t.name}: {t.text}");

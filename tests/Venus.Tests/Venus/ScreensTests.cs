@@ -1,6 +1,8 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Reflection;
+using NORLAFEN.Common;
 using NORLAFEN.Components.UI;
 using NORLAFEN.Venus;
 using NORLAFEN.Venus.Backend;
@@ -170,6 +172,30 @@ namespace Venus.Tests.Screens
 			var shown = Assert.Single(board.transform.Find("entryDisplayContent").Cast<Transform>());
 			Assert.Equal(("1", "YOU!", "100", true), (Text(shown, "labelRank"), Text(shown, "labelName"), Text(shown, "labelScore"), shown.Find("overlayYou").gameObject.activeSelf));
 			Assert.False(board.transform.Find("labelNoEntries").gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void TheRevivePopupPaysARevivalAndTheRewardsShowWhatTheRunBrought()
+		{
+			Start();
+			RunContextSystem.RewardsCollection brought = null;
+			GameScene.Get<NORLAFEN.Venus.EventsTrackerSystem.EventChannelRunRewardsReceived>("RunRewardsReceived").OnTriggered += args => brought = args.Rewards;
+			Commands.Execute("play 1", TextWriter.Null);
+			Assert.True(EngineHost.RunUntil(() => GameObject.Find("reviveButton") != null, 3000));
+			var revive = UnityEngine.Object.FindObjectOfType<RevivePopupSlice>();
+			Assert.Equal(("Level 1", "5"), (Text(revive, "levelNumberLabel"), Text(revive.transform.Find("revivePriceDisplay"), "valueText")));
+
+			PointerInput.Click(GameObject.Find("reviveButton"));
+			EngineHost.RunUntil(() => GameObject.Find("yesButton") != null, 60);
+			PointerInput.Click(GameObject.Find("yesButton"));
+			Assert.True(EngineHost.RunUntil(() => GameObject.Find("Continue") != null, 3000));
+
+			Assert.Equal((5, 1), (Currency.GetBalance(CurrencyType.RigidCash), GameScene.Get<IntVariable>("ReviveCounter").Value));
+			var rewards = UnityEngine.Object.FindObjectOfType<RunRewardsUI>();
+			var lastStep = brought.RunRewards.ExperienceSteps.Last();
+			Assert.Equal(brought.RunRewards.Items.Single().Amount.ToString(), Text(rewards.GetComponentInChildren<RewardPopupWidget>(), "amountLabel"));
+			Assert.Equal(($"+{brought.RunRewards.TotalExperienceGained}", $"{lastStep.ExperienceAfter}/{lastStep.ExperienceTarget}"),
+				(Text(rewards, "experienceTotalGainedLabel"), Text(rewards, "experienceProgressLabel")));
 		}
 	}
 }
