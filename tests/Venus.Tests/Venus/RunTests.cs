@@ -3,6 +3,7 @@ using System.Linq;
 using NORLAFEN.Common;
 using NORLAFEN.Components.UI;
 using NORLAFEN.Venus;
+using NORLAFEN.Venus.Analytics;
 using UnityEngine;
 using Venus.Start;
 using Venus.Tests.Meta;
@@ -35,6 +36,8 @@ namespace Venus.Tests.Gameplay
 			var level = GameScene.Get<MapSystem>("Map").CurrentLevelProgress;
 			Assert.Equal((130, 2), (level.Score, level.Stars));
 			Assert.True(Currency.GetBalance(CurrencyType.FluffyCash) > softCurrency);
+			var summary = UnityEngine.Analytics.Analytics.Events.Last(e => e.Key.EndsWith("RunSummary")).Value;
+			Assert.Equal((130, RunEndReasons.Success), (summary["Score"], summary["Reason"]));
 
 			Type("click Continue");
 			EngineHost.Run(10);
