@@ -34,7 +34,7 @@ namespace UnityEngine
 
 		private static bool IsSerializableClass(Type t) =>
 			t.IsClass && !t.IsAbstract && !typeof(Object).IsAssignableFrom(t) && t != typeof(string) && !t.IsArray
-			&& ((t.Attributes & TypeAttributes.Serializable) != 0 || typeof(Events.UnityEventBase).IsAssignableFrom(t)) && !t.ContainsGenericParameters
+			&& (t.IsDefined(typeof(SerializableAttribute), false) || typeof(Events.UnityEventBase).IsAssignableFrom(t)) && !t.ContainsGenericParameters
 			&& !typeof(Delegate).IsAssignableFrom(t) && !(t.IsGenericType && t.GetGenericTypeDefinition() != typeof(List<>) && typeof(IDictionary).IsAssignableFrom(t));
 
 		private static bool IsList(Type t) => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
