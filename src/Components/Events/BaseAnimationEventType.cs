@@ -29,7 +29,7 @@ namespace NORLAFEN.Components.Events {
             }
             BaseAnimationEventInvoker animationEventInvoker = GetUnityEventInvoker<BaseAnimationEventInvoker>(target);
             BaseInvokerEvent invokerEvent = GetUnityEvent(animationEventInvoker, _eventSubtype.ToString());
-            invokerEvent.AddListener(call.Invoke);
+            invokerEvent.AddListener(call);
         }
 
         public override void RemoveListener(GameObject target, UnityAction<object> call) {

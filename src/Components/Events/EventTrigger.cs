@@ -46,8 +46,8 @@ namespace NORLAFEN.Components.Events {
                 }
                 bool isValid = _eventType != EventTypes.None;
                 if (isValid) {
-                    _eventType.RemoveListener(gameObject, OnEventTypeCallback);
-                    _eventType.AddListener(gameObject, OnEventTypeCallback);
+                    _eventType.RemoveListener(_target, OnEventTypeCallback);
+                    _eventType.AddListener(_target, OnEventTypeCallback);
                 }
             }
         }

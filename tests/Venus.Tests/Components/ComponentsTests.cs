@@ -8,6 +8,7 @@ using NORLAFEN.Components.Pooling;
 using NORLAFEN.Components.VisualStateMachine.Instance;
 using NORLAFEN.Components.VisualStateMachine.Schematic;
 using UnityEngine;
+using UnityEngine.Events;
 using Xunit;
 using Fsm = NORLAFEN.Components.StateMachines;
 
@@ -130,7 +131,9 @@ namespace Venus.Tests.Components
 			var animation = door.AddComponent<Animation>();
 			animation.clip = new AnimationClip { name = "Open", length = 0.5f };
 			var heard = new List<object>();
-			ScriptableObject.CreateInstance<BaseAnimationEventType>().AddListener(door, heard.Add);
+			var played = ScriptableObject.CreateInstance<BaseAnimationEventType>();
+			UnityAction<object> listener = heard.Add;
+			played.AddListener(door, listener);
 
 			EngineHost.Run(2);
 			Assert.Empty(heard);
@@ -138,6 +141,31 @@ namespace Venus.Tests.Components
 			EngineHost.Run(2);
 			Assert.Equal(new object[] { animation }, heard);
 			Assert.NotNull(door.GetComponent<AnimationEventInvoker>());
+
+			played.RemoveListener(door, listener);
+			EngineHost.Run(40);
+			animation.Play();
+			EngineHost.Run(2);
+			Assert.Single(heard);
+		}
+		[Fact]
+		public void EventTriggerCallsBackWhenItsTargetFiresTheEvent()
+		{
+			var door = new GameObject("Door");
+			var animation = door.AddComponent<Animation>();
+			animation.clip = new AnimationClip { name = "Open", length = 0.5f };
+			var switchObject = new GameObject("Switch");
+			switchObject.SetActive(false);
+			var trigger = switchObject.AddComponent<NORLAFEN.Components.Events.EventTrigger>();
+			Venus.Start.MainScene.Set(trigger, "_target", door);
+			Venus.Start.MainScene.Set(trigger, "_eventType", ScriptableObject.CreateInstance<BaseAnimationEventType>());
+			int calls = 0;
+			((UnityEvent)typeof(NORLAFEN.Components.Events.EventTrigger).GetField("_onCallback", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(trigger)).AddListener(() => calls++);
+			switchObject.SetActive(true);
+
+			animation.Play();
+			EngineHost.Run(2);
+			Assert.Equal(1, calls);
 		}
 	}
 
