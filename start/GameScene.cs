@@ -69,7 +69,7 @@ namespace Venus.Start
 			foreach (var (name, field) in new[] { ("Account", "_accountSystem"), ("Energy", "_energySystem"), ("Currency", "_currencySystem"),
 				("Characters", "_characterInventorySystem"), ("Store", "_storeSystem"), ("Progression", "_progressionSystem") })
 			{
-				s_assets[name] = (Object)typeof(MetaSystem).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(metaSystem);
+				s_assets[name] = MainScene.Get<Object>(metaSystem, field);
 			}
 			foreach (string name in s_channels) Asset<EventChannel>(name);
 			foreach (string name in new[] { "IsInPlaystate", "DidWatchIntro", "CharacterIsAlive", "Star1Completed", "Star2Completed", "Star3Completed" }) Asset<BoolVariable>(name);

@@ -78,13 +78,23 @@ namespace Venus.Start
 		/// <summary>Sets a serialized field, as the scene file does.</summary>
 		public static void Set(object target, string field, object value)
 		{
+			Field(target, field).SetValue(target, value);
+		}
+
+		/// <summary>Reads a serialized field, such as a reference the scene file set.</summary>
+		public static T Get<T>(object target, string field)
+		{
+			return (T)Field(target, field).GetValue(target);
+		}
+
+		private static FieldInfo Field(object target, string field)
+		{
 			for (var type = target.GetType(); type != null; type = type.BaseType)
 			{
 				var info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
 				if (info != null)
 				{
-					info.SetValue(target, value);
-					return;
+					return info;
 				}
 			}
 			throw new MissingFieldException(target.GetType().Name, field);

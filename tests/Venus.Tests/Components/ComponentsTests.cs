@@ -160,7 +160,7 @@ namespace Venus.Tests.Components
 			Venus.Start.MainScene.Set(trigger, "_target", door);
 			Venus.Start.MainScene.Set(trigger, "_eventType", ScriptableObject.CreateInstance<BaseAnimationEventType>());
 			int calls = 0;
-			((UnityEvent)typeof(NORLAFEN.Components.Events.EventTrigger).GetField("_onCallback", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(trigger)).AddListener(() => calls++);
+			Venus.Start.MainScene.Get<UnityEvent>(trigger, "_onCallback").AddListener(() => calls++);
 			switchObject.SetActive(true);
 
 			animation.Play();

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using NORLAFEN.Common;
 using NORLAFEN.Components.UI;
 using NORLAFEN.Venus;
@@ -36,7 +35,7 @@ namespace Venus.Tests.Meta
 		}
 
 		protected static T System<T>(string field) where T : class =>
-			(T)typeof(MetaSystem).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(MetaScene.MetaSystem);
+			MainScene.Get<T>(MetaScene.MetaSystem, field);
 
 		protected static T Done<T>(T promise) where T : IPromise
 		{

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using NORLAFEN.Common;
 using NORLAFEN.Components.UI;
 using NORLAFEN.Venus;
@@ -107,7 +106,7 @@ namespace Venus.Tests.Screens
 			Start();
 			var energy = System<EnergySystem>("_energySystem");
 			Account.Get.PetFoodChargeInitiatedTime = DateTime.UtcNow.AddSeconds(-15.5);
-			var display = Screen<EnergyDisplayUI>(("_energyVariable", typeof(EnergySystem).GetField("_energyVariable", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(energy)),
+			var display = Screen<EnergyDisplayUI>(("_energyVariable", MainScene.Get<object>(energy, "_energyVariable")),
 				("_energySystem", energy), ("_amountLabel", typeof(TextMeshProUGUI)), ("_energyProgressBar", typeof(ProgressBar)),
 				("_timerLabel", typeof(TextMeshProUGUI)), ("_timerElements", typeof(GameObject)));
 			var bar = display.GetComponentInChildren<ProgressBar>();
