@@ -65,19 +65,21 @@ namespace UnityEngine
 		public static void Frame()
 		{
 			Time.Advance(FrameStep);
-			foreach (var b in Behaviours().ToArray())
+			// Behaviours added during the frame start next frame, so one list of this frame's behaviours serves every phase.
+			var behaviours = Behaviours().ToArray();
+			foreach (var b in behaviours)
 				if (!b._started && b._awake && b.isActiveAndEnabled)
 				{
 					b._started = true;
 					var result = Invoke(b, "Start", null);
 					if (result is IEnumerator routine) StartCoroutine(b, routine);
 				}
-			foreach (var b in Behaviours().ToArray()) if (b._started && b.isActiveAndEnabled) Invoke(b, "FixedUpdate", null);
+			foreach (var b in behaviours) if (b._started && b.isActiveAndEnabled) Invoke(b, "FixedUpdate", null);
 			PhysicsTick?.Invoke();
-			foreach (var b in Behaviours().ToArray()) if (b._started && b.isActiveAndEnabled) Invoke(b, "Update", null);
+			foreach (var b in behaviours) if (b._started && b.isActiveAndEnabled) Invoke(b, "Update", null);
 			StepCoroutines(false);
 			FrameTick?.Invoke();
-			foreach (var b in Behaviours().ToArray()) if (b._started && b.isActiveAndEnabled) Invoke(b, "LateUpdate", null);
+			foreach (var b in behaviours) if (b._started && b.isActiveAndEnabled) Invoke(b, "LateUpdate", null);
 			StepCoroutines(true);
 			foreach (var entry in s_destroyQueue.ToArray())
 				if (entry.time <= Time.time)
