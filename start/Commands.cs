@@ -16,7 +16,7 @@ namespace Venus.Start
 			"key K    a key is pressed for a frame; K: escape, s, f, t\n" +
 			"screen   what the shown views display: their texts and buttons\n" +
 			"pause    the game goes to the background; resume: it comes back\n" +
-			"quit     stop (the end of input stops too)";
+			"quit     close the game: its behaviours get OnApplicationQuit (the end of input closes it too)";
 
 		private static Vector2 ScreenCenter => new Vector2(Screen.width, Screen.height) * 0.5f;
 
@@ -27,6 +27,7 @@ namespace Venus.Start
 			switch (words[0].ToLowerInvariant())
 			{
 				case "quit":
+					EngineHost.Quit();
 					return false;
 				case "wait":
 					int frames = words.Length > 1 && int.TryParse(words[1], out int n) ? n : 1;

@@ -34,6 +34,7 @@ namespace Venus.Start
 					break;
 				}
 			}
+			EngineHost.Quit();
 			output.WriteLine($"Stopped after {Time.frameCount} frames ({Time.time:F2} s of game time).");
 			return 0;
 		}

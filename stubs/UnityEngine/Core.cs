@@ -131,7 +131,7 @@ namespace UnityEngine
 		/// <summary>The start points this at the folder that holds its streaming assets.</summary>
 		public static string streamingAssetsPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
 		public static string dataPath => AppContext.BaseDirectory;
-		public static void Quit() { quitting?.Invoke(); EngineHost.QuitRequested = true; }
+		public static void Quit() { quitting?.Invoke(); EngineHost.Quit(); }
 		public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
 	}
 

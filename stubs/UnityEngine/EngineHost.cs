@@ -27,7 +27,7 @@ namespace UnityEngine
 
 		/// <summary>The fixed time step of one frame, in seconds.</summary>
 		public static float FrameStep = 1f / 60f;
-		/// <summary>Set by Application.Quit; the start stops its loop.</summary>
+		/// <summary>Set by Quit; the start stops its loop.</summary>
 		public static bool QuitRequested;
 		/// <summary>Per-frame work of other stand-ins (tweens, audio, asset bundles, physics), run after Update.</summary>
 		public static event Action FrameTick;
@@ -89,9 +89,21 @@ namespace UnityEngine
 				}
 		}
 
+		/// <summary>
+		/// The player quits (Application.Quit, or the device closes the game): once, every active behaviour gets
+		/// OnApplicationQuit, as Unity sends it before the application ends.
+		/// </summary>
+		public static void Quit()
+		{
+			if (QuitRequested) return;
+			QuitRequested = true;
+			foreach (MonoBehaviour b in FindObjects(typeof(MonoBehaviour), false).ToArray()) Invoke(b, "OnApplicationQuit", null);
+		}
+
 		/// <summary>Destroys every object, clears the coroutines and resets Time: a new, empty scene.</summary>
 		public static void Reset()
 		{
+			QuitRequested = false;
 			foreach (var go in s_gameObjects.ToArray()) if (!go._destroyed && go.transform.parent == null) DestroyNow(go);
 			foreach (var so in s_scriptables.ToArray()) if (!so._destroyed) DestroyNow(so);
 			s_gameObjects.Clear();

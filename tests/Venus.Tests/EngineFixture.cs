@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using NORLAFEN.Components.Utilities;
 using UnityEngine;
 using Xunit;
 
@@ -14,9 +15,16 @@ namespace Venus.Tests
 
 		protected EngineTest()
 		{
-			EngineHost.Reset();
+			NewScene();
 			EngineHost.DataFolder = Path.Combine(Path.GetTempPath(), "venus-tests", Guid.NewGuid().ToString("N"));
 			EngineHost.LogSink = (message, type) => Logged.Add($"{type}: {message}");
+		}
+
+		/// <summary>An empty scene, as a new start of the player has it: no objects, and no singleton shutting down.</summary>
+		protected static void NewScene()
+		{
+			EngineHost.Reset();
+			typeof(SingletonMonoBehaviour).GetProperty(nameof(SingletonMonoBehaviour.IsShuttingDown)).SetValue(null, false);
 		}
 
 		public virtual void Dispose()

@@ -16,21 +16,33 @@ namespace Venus.Tests.Meta
 	{
 		protected bool Bootstrapped;
 		protected string BootstrapError;
-		private GamesparkBackendAPI _gameSparks;
 
 		protected void Start(string manifestServerUrl = null)
 		{
+			Build(manifestServerUrl);
+			EngineHost.RunUntil(() => Bootstrapped || BootstrapError != null);
+		}
+
+		/// <summary>The start's scene built, its chain not yet run.</summary>
+		protected void Build(string manifestServerUrl = null)
+		{
+			(Bootstrapped, BootstrapError) = (false, null);
 			MainScene.Build(manifestServerUrl);
 			MainScene.Bootstrap.GetBootstrapItem<PrepareMainBoostrapItem>().OnSuccess.AddListener(_ => Bootstrapped = true);
 			MainScene.Bootstrap.OnError.AddListener(message => BootstrapError = message);
-			EngineHost.RunUntil(() => Bootstrapped || BootstrapError != null);
-			_gameSparks = BackendSystem.API as GamesparkBackendAPI;
+		}
+
+		/// <summary>The game's process ends; the next Start is a second start on the same data folder.</summary>
+		protected static void End()
+		{
+			(BackendSystem.API as GamesparkBackendAPI)?.UnregisterListeners();
+			BackendSystem.API = null;
+			NewScene();
 		}
 
 		public override void Dispose()
 		{
-			_gameSparks?.UnregisterListeners();
-			BackendSystem.API = null;
+			End();
 			base.Dispose();
 		}
 
@@ -70,6 +82,21 @@ namespace Venus.Tests.Meta
 			Commands.Execute("pause", TextWriter.Null);
 			Commands.Execute("resume", TextWriter.Null);
 			Assert.True(EngineHost.RunUntil(() => Bootstrapped));
+		}
+
+		[Fact]
+		public void EnergySpentBeforeQuitStaysSpentAtTheNextStart()
+		{
+			Start();
+			Commands.Execute("play 1", TextWriter.Null);
+			int energy = Account.Get.Energy;
+			Assert.True(energy < 20);
+
+			Assert.False(Commands.Execute("quit", TextWriter.Null));
+			End();
+			Start();
+
+			Assert.Equal(energy, Account.Get.Energy);
 		}
 
 		[Fact]
