@@ -10,6 +10,7 @@ namespace Venus.Start
 		public const string Help =
 			"wait N   run N frames\n" +
 			"click X  tap the active GameObject named X (its buttons and pointer handlers)\n" +
+			"type N T the keyboard types text T (the rest of the line, spaces kept) into the active input field named N\n" +
 			"play N   open level N of the map (1, 2 finite, 3 endless) and press its play button\n" +
 			"swipe D  a finger swipes across the screen in three frames; D: left, right, up, down\n" +
 			"tap      a finger taps the screen in two frames\n" +
@@ -39,6 +40,16 @@ namespace Venus.Start
 					{
 						output.WriteLine($"Nothing to click named '{name}'.");
 					}
+					return true;
+				case "type":
+					var field = words.Length > 1 ? GameObject.Find(words[1])?.GetComponent<UnityEngine.UI.InputField>() : null;
+					if (field == null || !field.IsInteractable())
+					{
+						output.WriteLine("Usage: type NAME TEXT, NAME an active input field");
+						return true;
+					}
+					string rest = line.Trim().Substring(words[0].Length).TrimStart();
+					field.text = rest.Substring(words[1].Length).Trim();
 					return true;
 				case "play":
 					if (!GameScene.OpenLevel(words.Length > 1 && int.TryParse(words[1], out int level) ? level : 1))
