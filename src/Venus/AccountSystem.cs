@@ -1,4 +1,5 @@
 using NORLAFEN.Common;
+using NORLAFEN.Components.Logging;
 using NORLAFEN.Venus.Backend;
 using UnityEngine;
 
@@ -14,6 +15,9 @@ namespace NORLAFEN.Venus
         private const string AccountInfoBlobKind = "AccountInfo";
 
         [SerializeField] private GameDataSystem _gameDataSystem;
+
+        // The player whose account data AccountInfo holds: none until it is fetched.
+        private string _accountDataUserID;
 
         public DataHandle<AccountInfo> AccountInfo { get; } = new DataHandle<AccountInfo>(new AccountInfo());
 
@@ -81,11 +85,13 @@ namespace NORLAFEN.Venus
         public Promise<None, RefreshError> RefreshAccountData()
         {
             Deferred<None, RefreshError> deferred = new Deferred<None, RefreshError>();
+            string userID = BackendSystem.API.UserID;
 
             BackendHelper.FetchTypedJsonBlob<AccountInfo>(BackendSystem.API, AccountInfoBlobKind).Then(promise =>
             {
                 if (promise.Resolved)
                 {
+                    _accountDataUserID = userID;
                     AccountInfo.Set(promise.Value);
                     deferred.Resolve();
                     return;
@@ -99,6 +105,7 @@ namespace NORLAFEN.Venus
 
                 AccountInfo accountInfo = new AccountInfo();
                 accountInfo.Bootstrap(_gameDataSystem.Config);
+                _accountDataUserID = userID;
                 AccountInfo.Set(accountInfo);
                 SaveAccountData().Then(savePromise =>
                 {
@@ -116,8 +123,19 @@ namespace NORLAFEN.Venus
             return deferred;
         }
 
+        /// <summary>
+        /// Stores the account data, if it is the signed-in player's: data not yet fetched, or fetched for another
+        /// player, would overwrite the player's own.
+        /// </summary>
         public Promise<None, Error> SaveAccountData()
         {
+            if (_accountDataUserID == null || _accountDataUserID != BackendSystem.API.UserID)
+            {
+                Log.Meta.LogWarningFormat("Account data not saved: it is not fetched for the signed-in player");
+                Deferred<None, Error> refused = new Deferred<None, Error>();
+                refused.Reject(Error.Invalid);
+                return refused;
+            }
             return BackendHelper.StoreTypedJsonBlob(BackendSystem.API, AccountInfoBlobKind, Get);
         }
 

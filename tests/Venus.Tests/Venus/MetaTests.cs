@@ -252,4 +252,27 @@ namespace Venus.Tests.Meta
 			Assert.Equal(300, Done(leaderboards.GetLevelLeaderboard("Map1", "Level1")).Value.Entries.Single().Score);
 		}
 	}
+
+	/// <summary>The account data's blob on the game server: what is saved over it and what is read from it.</summary>
+	public class AccountDataTests : MetaTest
+	{
+		[Fact]
+		public void OnlyAccountDataFetchedForTheSignedInPlayerIsSaved()
+		{
+			Start();
+			System<EnergySystem>("_energySystem").ConsumeEnergy(5);
+			Done(Account.SaveAccountData());
+			End();
+
+			Build();
+			EngineHost.RunUntil(() => BackendSystem.API is GamesparkBackendAPI { HasUser: true });
+			Commands.Execute("pause", TextWriter.Null);
+			EngineHost.RunUntil(() => Bootstrapped);
+			Assert.Equal(15, Account.Get.Energy);
+
+			Done(BackendSystem.API.RegisterWithCrendentials("ada", "secret", "Ada"));
+			Assert.Equal(Error.Invalid, Done(Account.SaveAccountData()).Error);
+			Assert.Equal(Error.BlobNotFound, Done(BackendSystem.API.FetchBlob("AccountInfo")).Error);
+		}
+	}
 }
