@@ -34,11 +34,20 @@ namespace NORLAFEN.Components.Json
             return Deserialize<T>(json, new JsonContext());
         }
 
+        /// <summary>The object read from the JSON text, or null (the default) if the text cannot be read as one.</summary>
         public static T Deserialize<T>(string json, JsonContext context)
         {
-            using (JsonDocument document = JsonDocument.Parse(json))
+            try
             {
-                return (T)ReflectionDeserializeDom(typeof(T), ToDom(document.RootElement), context);
+                using (JsonDocument document = JsonDocument.Parse(json))
+                {
+                    return (T)ReflectionDeserializeDom(typeof(T), ToDom(document.RootElement), context);
+                }
+            }
+            catch (Exception e)
+            {
+                Log.Json.LogErrorFormat("Could not deserialize {0}: {1}", typeof(T).Name, e.Message);
+                return default(T);
             }
         }
 

@@ -274,5 +274,18 @@ namespace Venus.Tests.Meta
 			Assert.Equal(Error.Invalid, Done(Account.SaveAccountData()).Error);
 			Assert.Equal(Error.BlobNotFound, Done(BackendSystem.API.FetchBlob("AccountInfo")).Error);
 		}
+
+		[Fact]
+		public void AnUnreadableBlobFailsTheChainWithItsError()
+		{
+			Start();
+			Done(BackendSystem.API.StoreBlob("AccountInfo", "{\"Energy\":"));
+			End();
+
+			Start();
+
+			Assert.Equal("Unable to refresh meta systems, error was: Unknown", BootstrapError);
+			Assert.Contains(Logged, l => l.Contains("Could not deserialize AccountInfo"));
+		}
 	}
 }
