@@ -1,9 +1,10 @@
 // The host's part of the GameSparks stand-in, not SDK API: the stand-in game server, in place of the GameSparks cloud
 // and the game's cloud code. Host(apiKey, apiSecret) serves a game to the stand-in web socket; it keeps its players
-// (device, user name and Facebook accounts, wallets, characters, map progression, claimed achievements, blobs) and its
+// (device and user name accounts, wallets, characters, map progression, claimed achievements, blobs) and its
 // leaderboards in a file of EngineHost.DataFolder, and answers each request as the game's backend code reads it
 // (gaps E §1d). Store purchases through Google Play or the App Store are billing: with no store to verify the receipt
-// against, they answer as unverified. There is no Facebook to ask either: an access token names the Facebook account.
+// against, they answer as unverified. There is no Facebook to check an access token against either: Facebook sign-in
+// and connect requests are refused as not authenticated.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -188,20 +189,7 @@ namespace GameSparks.Cloud
 					}));
 					return;
 				case ".FacebookConnectRequest":
-					var facebookId = request.GetString("accessToken");
-					if (string.IsNullOrEmpty(facebookId)) throw new Refusal("accessToken", "NOTAUTHENTICATED");
-					var owner = Find(p => p.FacebookId == facebookId);
-					var switching = owner != null && owner != player;
-					if (switching && player != null && request.Get("errorOnSwitch") is true) throw new Refusal("accessToken", "SWITCH");
-					if (player == null || switching || request.Get("doNotLinkToCurrentPlayer") is true)
-					{
-						Login(connection, answer, owner ?? NewPlayer(p => p.FacebookId = facebookId));
-						return;
-					}
-					if (player.FacebookId != null && player.FacebookId != facebookId) throw new Refusal("accessToken", "ALREADY_LINKED");
-					player.FacebookId = facebookId;
-					Login(connection, answer, player);
-					return;
+					throw new Refusal("accessToken", "NOTAUTHENTICATED");
 			}
 			if (player == null) throw new Refusal("authentication", "NOTAUTHORIZED");
 

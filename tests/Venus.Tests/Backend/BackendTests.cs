@@ -93,6 +93,16 @@ namespace Venus.Tests.Backend
 		}
 
 		[Fact]
+		public void FacebookSignInAndConnectAreRefusedWithTheGamesError()
+		{
+			Assert.Equal(Error.FacebookAccessTokenInvalid, Refused(_api.AuthenticateWithFacebook("token")));
+			Assert.False(_api.HasUser);
+			Ok(_api.AuthenticateWithDevice());
+			Assert.Equal(Error.FacebookAccessTokenInvalid, Refused(_api.ConnectToFacebook("token")));
+			Assert.False(Ok(_api.FetchAccountDetails()).FacebookIsConnected);
+		}
+
+		[Fact]
 		public void WalletIsCreditedAndDebitedButNotBelowZero()
 		{
 			Ok(_api.AuthenticateWithDevice());
