@@ -10,13 +10,14 @@ namespace Venus.Start
 		public const string Help =
 			"wait N   run N frames\n" +
 			"click X  tap the active GameObject named X (its buttons and pointer handlers)\n" +
+			"type N T the keyboard types text T (the rest of the line, spaces kept) into the active input field named N\n" +
 			"play N   open level N of the map (1, 2 finite, 3 endless) and press its play button\n" +
 			"swipe D  a finger swipes across the screen in three frames; D: left, right, up, down\n" +
 			"tap      a finger taps the screen in two frames\n" +
 			"key K    a key is pressed for a frame; K: escape, s, f, t\n" +
 			"screen   what the shown views display: their texts and buttons\n" +
 			"pause    the game goes to the background; resume: it comes back\n" +
-			"quit     stop (the end of input stops too)";
+			"quit     close the game: its behaviours get OnApplicationQuit (the end of input closes it too)";
 
 		private static Vector2 ScreenCenter => new Vector2(Screen.width, Screen.height) * 0.5f;
 
@@ -27,6 +28,7 @@ namespace Venus.Start
 			switch (words[0].ToLowerInvariant())
 			{
 				case "quit":
+					EngineHost.Quit();
 					return false;
 				case "wait":
 					int frames = words.Length > 1 && int.TryParse(words[1], out int n) ? n : 1;
@@ -38,6 +40,16 @@ namespace Venus.Start
 					{
 						output.WriteLine($"Nothing to click named '{name}'.");
 					}
+					return true;
+				case "type":
+					var field = words.Length > 1 ? GameObject.Find(words[1])?.GetComponent<UnityEngine.UI.InputField>() : null;
+					if (field == null || !field.IsInteractable())
+					{
+						output.WriteLine("Usage: type NAME TEXT, NAME an active input field");
+						return true;
+					}
+					string rest = line.Trim().Substring(words[0].Length).TrimStart();
+					field.text = rest.Substring(words[1].Length).Trim();
 					return true;
 				case "play":
 					if (!GameScene.OpenLevel(words.Length > 1 && int.TryParse(words[1], out int level) ? level : 1))
