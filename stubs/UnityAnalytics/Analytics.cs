@@ -1,6 +1,7 @@
 // Stand-in for Unity Analytics (UnityEngine.Analytics): a tracking service this machine does not reach. It keeps the
-// custom events it is given, in order, for the host to read.
+// custom events it is given, in order, for the host to read, and prints each (its name and data) to the game's log.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine.Analytics
 {
@@ -21,7 +22,9 @@ namespace UnityEngine.Analytics
 			{
 				return AnalyticsResult.InvalidData;
 			}
-			Events.Add(new KeyValuePair<string, Dictionary<string, object>>(customEventName, new Dictionary<string, object>(eventData ?? new Dictionary<string, object>())));
+			var data = new Dictionary<string, object>(eventData ?? new Dictionary<string, object>());
+			Events.Add(new KeyValuePair<string, Dictionary<string, object>>(customEventName, data));
+			Debug.Log($"Unity Analytics: {customEventName} {{{string.Join(", ", data.Select(d => d.Key + "=" + d.Value))}}}");
 			return AnalyticsResult.Ok;
 		}
 	}

@@ -1,0 +1,34 @@
+using System.IO;
+using System.Linq;
+using NORLAFEN.Components.AssetBundleSystem;
+using NORLAFEN.Venus;
+using NORLAFEN.Venus.Performances;
+using UnityEngine;
+using Venus.Start;
+using Venus.Tests.Meta;
+using Xunit;
+
+namespace Venus.Tests.Gameplay
+{
+	/// <summary>What the start's scene joins around the run: its audio, the achievements, the analytics, the device rating, the required bundles.</summary>
+	public class SceneServicesTests : MetaTest
+	{
+		private static void Type(string line) => Commands.Execute(line, TextWriter.Null);
+
+		private bool Played(string clip) => Logged.Any(l => l.StartsWith("Log: AudioSource: plays " + clip));
+
+		[Fact]
+		public void TheRunsAnalyticsEventsAreLoggedByBothServices()
+		{
+			Start();
+			Type("play 1");
+			EngineHost.RunUntil(() => GameObject.Find("DeclineRevive") != null, 3000);
+
+			foreach (string service in new[] { "Unity Analytics", "AppsFlyer" })
+			{
+				Assert.Contains(Logged, l => l.StartsWith($"Log: {service}: venus.gamesparks.local_RunStarted {{Run=1,"));
+				Assert.Contains(Logged, l => l.StartsWith($"Log: {service}: venus.gamesparks.local_PlayerDied {{"));
+			}
+		}
+	}
+}
