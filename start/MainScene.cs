@@ -36,7 +36,7 @@ namespace Venus.Start
 
 			new GameObject("WorkerQueue").AddComponent<WorkerQueue>();
 			BuildAudioManager();
-			CreateAbs(new Uri(Path.Combine(AppContext.BaseDirectory, "AssetBundles")).AbsoluteUri);
+			CreateAbs(new Uri(Path.Combine(AppContext.BaseDirectory, "AssetBundles")).AbsoluteUri, "meta", "characters", "themes");
 			GameScene.Build(MetaScene.GameData, MetaScene.MetaSystem, MetaScene.ConfirmationPopupSystem, MetaScene.MainView);
 		}
 

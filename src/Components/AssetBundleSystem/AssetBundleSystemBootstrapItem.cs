@@ -52,7 +52,8 @@ namespace NORLAFEN.Components.AssetBundleSystem
                 yield break;
             }
 
-            Log.AssetBundleSystem.LogFormat("Loaded {0} required AssetBundle(s)", batchRequest.AbsRequests.Count);
+            Log.AssetBundleSystem.LogFormat("Loaded {0} required AssetBundle(s): {1}", batchRequest.AbsRequests.Count,
+                string.Join(", ", batchRequest.AbsRequests.ConvertAll(request => request.AssetBundleName)));
             OnSuccess.Invoke(this);
         }
     }

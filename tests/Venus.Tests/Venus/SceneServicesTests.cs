@@ -30,5 +30,13 @@ namespace Venus.Tests.Gameplay
 				Assert.Contains(Logged, l => l.StartsWith($"Log: {service}: venus.gamesparks.local_PlayerDied {{"));
 			}
 		}
+
+		[Fact]
+		public void TheBootLoadsTheBundlesTheBuildConfigRequires()
+		{
+			Start();
+			Assert.Contains("Log: [AssetBundleSystem] Loaded 3 required AssetBundle(s): meta, characters, themes", Logged);
+			Assert.True(new[] { "meta", "characters", "themes" }.All(Abs.Instance.HasLoadedAssetBundle));
+		}
 	}
 }
