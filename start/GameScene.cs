@@ -375,9 +375,7 @@ namespace Venus.Start
 			}
 
 			var ratingObject = Inactive("DeviceRatingSystem");
-			var quality = Asset<DeviceQualityConfig>("DeviceQuality");
-			var profile = With(new DeviceQualityProfile(), ("_deviceLevel", DeviceLevels.VeryLow), ("_availableFeatures", Features.Misc_PickupRotation));
-			quality.DeviceQualityProfiles = new[] { profile };
+			var quality = DeviceQualityScene.Fill(Asset<DeviceQualityConfig>("DeviceQuality"));
 			With(ratingObject.AddComponent<DeviceRatingSystem>(), ("_config", quality), ("_infoManager", Child(ratingObject, "DeviceInfo").AddComponent<VenusDeviceInfoManager>()));
 			ratingObject.SetActive(true);
 

@@ -32,6 +32,19 @@ namespace Venus.Tests.Gameplay
 		}
 
 		[Fact]
+		public void TheDeviceIsRatedByTheScenesTablesAndGetsTheProfileOfItsRating()
+		{
+			(SystemInfo.deviceModel, SystemInfo.systemMemorySize, SystemInfo.processorCount) = ("Pixel 2", 2048, 4);
+			(SystemInfo.graphicsDeviceName, SystemInfo.graphicsMemorySize, SystemInfo.maxTextureSize) = ("Mali-G72 MP3", 1024, 4096);
+			(SystemInfo.operatingSystem, SystemInfo.graphicsShaderLevel) = ("Android OS 8.0 / API-26 (OPR1.170623.032)", 45);
+			Start();
+
+			Assert.Contains("Log: [DeviceRatingSystem] gpuQualityLevel: 50", Logged);
+			Assert.Contains("Log: [DeviceRatingSystem] finalDeviceRating -> 175/4*1=43 ", Logged);
+			Assert.Contains("Log: [DeviceRatingSystem] applying the Medium profile.", Logged);
+		}
+
+		[Fact]
 		public void TheBootLoadsTheBundlesTheBuildConfigRequires()
 		{
 			Start();
