@@ -15,7 +15,6 @@ using NORLAFEN.Venus.Analytics;
 using NORLAFEN.Venus.EventsTrackerSystem;
 using NORLAFEN.Venus.Performances;
 using UnityEngine;
-using UnityEngine.Audio;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
@@ -79,9 +78,12 @@ namespace Venus.Start
 
 			BuildViews(mainView);
 			BuildSystems(metaSystem);
+			AudioScene.Build();
 			BuildContent(gameData.Config);
 			BuildSceneObjects();
 			ScreensScene.JoinRunScreens(mainView);
+			AudioScene.AddButtonAudio(PlayLevelView, Get<ViewConfig>("ReviveView"), Get<ViewConfig>("ExtendRunView"), Get<ViewConfig>("RewardsView"),
+				MainScene.Get<ViewConfig>(s_assets["PlayerRewards"], "_rewardsView"), MainScene.Get<ViewConfig>(confirmationPopups, "_popupView"));
 		}
 
 		private static void BuildViews(ViewConfig mainView)
@@ -153,7 +155,7 @@ namespace Venus.Start
 			With(Asset<ThinkingOverlaySystem>("ThinkingOverlay"), ("_thinkingOverlayPrefab", ThinkingOverlayPrefab()));
 			With(Asset<RunContextSystem>("RunContext"), ("_mapSystem", s_assets["Map"]), ("_gameDataSystem", s_assets["GameData"]), ("_metaSystem", metaSystem));
 			With(Get<RainbowWipeSystem>("RainbowWipe"), ("_rainbowOverlayPrefab", RainbowOverlayPrefab()));
-			With(Asset<AudioSystem>("Audio"), ("_mixer", new AudioMixer()));
+			With(Asset<AudioSystem>("Audio"), ("_mixer", AudioScene.Mixer));
 			With(Asset<RunStateMachine>("RunStateMachine"), ("_mapSystem", s_assets["Map"]), ("_gameData", s_assets["GameData"]),
 				("_mainCharacterSystem", s_assets["MainCharacter"]), ("_starTrackerSystem", s_assets["StarTracker"]), ("_levelGen", s_assets["LevelGen"]),
 				("_runStateMachineSchematicContainer", Schematic("RunStateMachine")), ("_endlessRunStateMachineSchematicContainer", Schematic("EndlessRunStateMachine")));
@@ -228,6 +230,7 @@ namespace Venus.Start
 				pad.transform.localPosition = WorldConstants.WorldFromCellPosition(new Vector3i(0, 0, 6));
 				pad.AddComponent<CharacterTrigger>();
 				pad.AddComponent<JumpPad>();
+				AudioScene.AddTriggerAudio(pad, pad.GetComponent<CharacterTrigger>(), "JumpPad");
 				Spawner<EntityLine>(c, coin, new Vector3i(1, 0, 4), ("_endCellOffset", new Vector3(0, 0, 16)));
 			});
 			var end = Chunk("End", 20, c => Spawner<EntitySpawnerBase>(c, rainbow, new Vector3i(0, 0, 10)));
@@ -262,6 +265,7 @@ namespace Venus.Start
 			var animator = Child(root, "Model").AddComponent<Animator>();
 			With(root.AddComponent<CharacterGraphics>(), ("_animator", animator), ("_runAnimatorController", new RuntimeAnimatorController()),
 				("_menuAnimatorController", new RuntimeAnimatorController()));
+			AudioScene.AddCharacterAudio(root.GetComponent<CharacterGraphics>());
 			return root;
 		}
 
@@ -306,6 +310,7 @@ namespace Venus.Start
 			root.AddComponent<ColoredEntity>();
 			With(root.AddComponent<PointPickup>(), ("_characterTrigger", trigger), ("_growable", root.AddComponent<GrowableEntity>()), ("_modelRoot", model.transform),
 				("_pickupScore", 10), ("_tierIncreaseCurve", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.2f, 1f))));
+			AudioScene.AddPickupAudio(root, trigger);
 			return root.GetComponent<EntityController>();
 		}
 
@@ -318,6 +323,7 @@ namespace Venus.Start
 			(power.DurationType, power.ActivationType, power.BaseDuration, power.MutexGroupName) = (Power.DurationType.ExpireAfterDuration, Power.ActivationType.Immediate, 3f, "Invincibility");
 			power.EffectPrefabs = new PowerEffect[] { With(effect.AddComponent<InvincibilityPowerEffect>(), ("_mainCharacter", s_assets["MainCharacter"])) };
 			With(root.AddComponent<PowerupEntity>(), ("_characterTrigger", trigger), ("_powerConfig", power));
+			AudioScene.AddTriggerAudio(root, trigger, "PowerUp");
 			return root.GetComponent<EntityController>();
 		}
 

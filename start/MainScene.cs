@@ -58,7 +58,7 @@ namespace Venus.Start
 			return abs;
 		}
 
-		/// <summary>The AudioManager with its AudioLibrary, whose default AudioLocationConfig gives the default AudioLocation.</summary>
+		/// <summary>The AudioManager with its AudioLibrary, whose default AudioLocationConfig gives the default AudioLocation, on the mixer's effects group.</summary>
 		public static AudioManager BuildAudioManager()
 		{
 			var audioLibrary = ScriptableObject.CreateInstance<AudioLibrary>();
@@ -66,6 +66,8 @@ namespace Venus.Start
 			audioLibrary.DefaultAudioLocationConfig = ScriptableObject.CreateInstance<AudioLocationConfig>();
 			audioLibrary.DefaultAudioLocationConfig.name = "Default";
 			audioLibrary.DefaultAudioLocationConfig.MaxConcurrentAudio = 8;
+			AudioScene.BuildMixer();
+			audioLibrary.DefaultAudioLocationConfig.AudioMixerGroup = AudioScene.Effects;
 
 			var audioManagerObject = new GameObject("AudioManager");
 			audioManagerObject.SetActive(false);

@@ -1,17 +1,37 @@
 // Stand-in for UnityEngine's animation and particle modules: Animation (legacy clips), Animator (states played from its
-// controller's clips), AnimationClip, AnimationState and ParticleSystem. Nothing is drawn or moved: a playing clip's time
-// advances by Time.deltaTime each frame (after Update) while its component is active and enabled; a clip that does not
-// loop stops at its end.
+// controller's clips), AnimationClip with its AnimationEvents, AnimationState and ParticleSystem. Nothing is drawn or
+// moved: a playing clip's time advances by Time.deltaTime each frame (after Update) while its component is active and
+// enabled; a clip that does not loop stops at its end. The Animator sends the events its clip passes to its GameObject.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
+	public class AnimationEvent
+	{
+		public float time { get; set; }
+		public string functionName { get; set; }
+		public Object objectReferenceParameter { get; set; }
+	}
+
 	public partial class AnimationClip : Object
 	{
 		public float length { get; set; }
 		public WrapMode wrapMode { get; set; }
 		public bool isLooping => wrapMode == WrapMode.Loop;
+		public AnimationEvent[] events { get; set; } = new AnimationEvent[0];
+
+		/// <summary>Sends the events of the clip's time from (included) to to (excluded) as messages to the target; a looping clip repeats them.</summary>
+		internal void SendEvents(GameObject target, float from, float to)
+		{
+			if (length <= 0f) return;
+			for (float cycle = isLooping ? Mathf.Floor(from / length) * length : 0f; cycle < to; cycle += length)
+			{
+				foreach (AnimationEvent e in events)
+					if (cycle + e.time >= from && cycle + e.time < to) target.SendMessage(e.functionName, e.objectReferenceParameter);
+				if (!isLooping) break;
+			}
+		}
 	}
 
 	public class AnimationState
@@ -93,7 +113,9 @@ namespace UnityEngine
 
 		internal void Advance(float deltaTime)
 		{
-			if (_stateClip != null) _stateTime += deltaTime;
+			if (_stateClip == null) return;
+			_stateTime += deltaTime;
+			_stateClip.SendEvents(gameObject, _stateTime - deltaTime, _stateTime);
 		}
 	}
 

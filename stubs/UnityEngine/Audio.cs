@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine's audio module: AudioSource, AudioClip, the filter components and UnityEngine.Audio's
 // mixer types. They keep the state set on them and sound nothing; a playing AudioSource's time advances with the
-// player loop (EngineHost.FrameTick) and it stops at the end of a clip that does not loop.
+// player loop (EngineHost.FrameTick) and it stops at the end of a clip that does not loop. What would be heard is
+// logged instead: each clip an AudioSource starts, with its mixer group, and each mixer parameter set.
 using System.Collections.Generic;
 using UnityEngine.Audio;
 
@@ -63,6 +64,7 @@ namespace UnityEngine
 			_delay = Mathf.Max(0f, delay);
 			if (clip != null && _time >= clip.length) _time = 0f;
 			if (!s_playing.Contains(this)) s_playing.Add(this);
+			if (clip != null) Debug.Log($"AudioSource: plays {clip.name} ({(outputAudioMixerGroup != null ? outputAudioMixerGroup.name : "no mixer group")})");
 		}
 
 		public void Stop()
@@ -158,6 +160,7 @@ namespace UnityEngine.Audio
 		public bool SetFloat(string name, float value)
 		{
 			_parameters[name] = value;
+			Debug.Log($"AudioMixer {this.name}: {name} = {value}");
 			return true;
 		}
 

@@ -1,5 +1,6 @@
 // Stand-in for the members of UnityEngine's Animator that the UI's animated transitions call: the controller's
-// parameters (set by the host on the RuntimeAnimatorController), name hashes, and triggers, which it keeps.
+// parameters (set by the host on the RuntimeAnimatorController), name hashes, and triggers, which it keeps; a trigger
+// leads to the state named after it when the controller has a clip of that name.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -23,6 +24,11 @@ namespace UnityEngine
 
 		public static int StringToHash(string name) => name.GetHashCode();
 
-		public void SetTrigger(int id) => _setTriggers.Add(id);
+		public void SetTrigger(int id)
+		{
+			_setTriggers.Add(id);
+			AnimationClip clip = runtimeAnimatorController != null ? System.Array.Find(runtimeAnimatorController.animationClips, c => StringToHash(c.name) == id) : null;
+			if (clip != null) Play(clip.name);
+		}
 	}
 }

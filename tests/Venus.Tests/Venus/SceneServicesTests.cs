@@ -18,6 +18,20 @@ namespace Venus.Tests.Gameplay
 		private bool Played(string clip) => Logged.Any(l => l.StartsWith("Log: AudioSource: plays " + clip));
 
 		[Fact]
+		public void TheRunPlaysItsMusicPickupsAndClicksOnTheMixerGroupsTheMutesSilence()
+		{
+			Start();
+			Type("play 1");
+			Assert.True(EngineHost.RunUntil(() => Played("Coin"), 600));
+			Assert.True(Played("NormalClick (SFX)") && Played("MusicVanilla (Music)"));
+
+			var music = Object.FindObjectsOfType<AudioSource>().Single(s => s.isPlaying && s.clip.name == "MusicVanilla");
+			GameScene.Get<AudioSystem>("Audio").MusicMuted = true;
+			Assert.True(AudioScene.Mixer.GetFloat("MusicVolume", out float volume));
+			Assert.Equal((AudioScene.Music, -80f), (music.outputAudioMixerGroup, volume));
+		}
+
+		[Fact]
 		public void TheRunsAnalyticsEventsAreLoggedByBothServices()
 		{
 			Start();
