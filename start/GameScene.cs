@@ -84,6 +84,7 @@ namespace Venus.Start
 			ScreensScene.JoinRunScreens(mainView);
 			AudioScene.AddButtonAudio(PlayLevelView, Get<ViewConfig>("ReviveView"), Get<ViewConfig>("ExtendRunView"), Get<ViewConfig>("RewardsView"),
 				MainScene.Get<ViewConfig>(s_assets["PlayerRewards"], "_rewardsView"), MainScene.Get<ViewConfig>(confirmationPopups, "_popupView"));
+			AchievementsScene.Join(metaSystem);
 		}
 
 		private static void BuildViews(ViewConfig mainView)

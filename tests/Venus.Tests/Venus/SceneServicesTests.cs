@@ -32,6 +32,21 @@ namespace Venus.Tests.Gameplay
 		}
 
 		[Fact]
+		public void TheFirstRunCompletesTheFirstRunAchievementInTheAccountDataOnTheServer()
+		{
+			Start();
+			Type("play 1");
+			EngineHost.RunUntil(() => GameScene.Character.Motor.WorldPlacerPosition.z > 50f);
+			Type("swipe left");
+			EngineHost.RunUntil(() => GameObject.Find("Continue") != null, 3000);
+			Type("click Continue");
+
+			Done(Account.RefreshAccountData());
+			var progress = Account.Get.AchievementsProgress;
+			Assert.Equal((1, 1), (progress["FirstRun"].Progress, progress["FirstCharacter"].Progress));
+		}
+
+		[Fact]
 		public void TheRunsAnalyticsEventsAreLoggedByBothServices()
 		{
 			Start();
