@@ -10,7 +10,8 @@ namespace Venus.Start
 		public const string Help =
 			"wait N   run N frames\n" +
 			"click X  tap the active GameObject named X (its buttons and pointer handlers)\n" +
-			"play N   open level N of the map (1, 2 finite, 3 endless) and press its play button\n" +
+			"level N  a finger on level N's display on the map (1, 2 finite, 3 endless): a level not locked opens its popup\n" +
+			"play N   the same, then press the popup's play button\n" +
 			"swipe D  a finger swipes across the screen in three frames; D: left, right, up, down\n" +
 			"tap      a finger taps the screen in two frames\n" +
 			"key K    a key is pressed for a frame; K: escape, s, f, t\n" +
@@ -34,19 +35,17 @@ namespace Venus.Start
 					return true;
 				case "click":
 					string name = line.Trim().Substring(words[0].Length).Trim();
-					if (!UnityEngine.EventSystems.PointerInput.Click(GameObject.Find(name)))
+					if (!UnityEngine.EventSystems.PointerInput.Click(MenuScene.Find(name)))
 					{
 						output.WriteLine($"Nothing to click named '{name}'.");
 					}
 					return true;
+				case "level":
 				case "play":
-					if (!GameScene.OpenLevel(words.Length > 1 && int.TryParse(words[1], out int level) ? level : 1))
+					if (MenuScene.OpenLevel(words.Length > 1 && int.TryParse(words[1], out int level) ? level : 1, output) && words[0].ToLowerInvariant() == "play")
 					{
-						output.WriteLine("Usage: play N, N a level of the map");
-						return true;
+						UnityEngine.EventSystems.PointerInput.Click(GameObject.Find("PlayButton"));
 					}
-					EngineHost.RunUntil(() => GameObject.Find("PlayButton") != null, 120);
-					UnityEngine.EventSystems.PointerInput.Click(GameObject.Find("PlayButton"));
 					return true;
 				case "swipe":
 					if (words.Length < 2 || !Enum.TryParse(words[1], true, out SwipeDir dir) || dir == SwipeDir.None)

@@ -47,20 +47,6 @@ namespace Venus.Start
 		/// <summary>A named asset of the scene: a system, an event channel, a variable, a level...</summary>
 		public static T Get<T>(string name) where T : Object => (T)s_assets[name];
 
-		/// <summary>What a level's button on the map does: shows the play view of level number (1 = the first) of the map.</summary>
-		public static bool OpenLevel(int number)
-		{
-			var levels = Get<MapSystem>("Map").GetCurrentMapLevels(LevelType.Normal);
-			if (number < 1 || number > levels.Count)
-			{
-				return false;
-			}
-			var context = new NavigationContext(PlayLevelView);
-			context.Set(new PlayLevelContext { LevelInfo = levels[number - 1] });
-			UIManager.Instance.NavigationManager.NavigateTo(context);
-			return true;
-		}
-
 		public static void Build(GameDataSystem gameData, MetaSystem metaSystem, ConfirmationPopupSystem confirmationPopups, ViewConfig mainView)
 		{
 			s_assets.Clear();
@@ -89,6 +75,8 @@ namespace Venus.Start
 			Asset<ViewConfig>("RunView");
 			Asset<ViewConfig>("RefillEnergyView");
 			Asset<ViewConfig>("NotEnoughCurrencyView");
+			Asset<ViewConfig>("StoreView");
+			Asset<ViewConfig>("CharactersView");
 			PlayLevelView = View("PlayLevel", root => With(root.AddComponent<PlayButtonUI>(), ("_slice", root.GetComponent<Slice>()),
 				("_retryLevelStartedEvent", s_assets["RetryLevelStarted"]), ("_playerStartedSelectedLevelEvent", s_assets["PlayerStartedSelectedLevel"]),
 				("_gameDataSystem", s_assets["GameData"]), ("_accountSystem", s_assets["Account"]), ("_energySystem", s_assets["Energy"]),
@@ -115,7 +103,7 @@ namespace Venus.Start
 		{
 			var go = new GameObject(name);
 			go.transform.SetParent(slice.transform, false);
-			var button = go.AddComponent<NORLAFENButton>();
+			var button = MenuScene.Pressable(go.AddComponent<NORLAFENButton>());
 			if (raise != null)
 			{
 				With(go.AddComponent<SceneButton>(), ("_button", button), ("_goTo", goTo), ("_raise", Array.ConvertAll(raise, r => (EventChannel)s_assets[r])));

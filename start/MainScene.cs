@@ -9,6 +9,7 @@ using NORLAFEN.Components.Bootstraps;
 using NORLAFEN.Venus;
 using NORLAFEN.Venus.Analytics;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 namespace Venus.Start
 {
@@ -20,8 +21,25 @@ namespace Venus.Start
 	{
 		public static Bootstrap Bootstrap { get; private set; }
 
+		/// <summary>
+		/// The scenes of the build, as the player starts them: the Bootstrap scene first; its chain loads the Main scene
+		/// (the game and its menu) from the "scenes" bundle once the player is signed in.
+		/// </summary>
 		/// <param name="manifestServerUrl">Where the manifest is read from; the start's stand-in manifest server by default.</param>
 		public static void Build(string manifestServerUrl = null)
+		{
+			SceneManager.Scenes.RemoveAll(scene => scene.name == "Bootstrap" || scene.name == "Main");
+			SceneManager.Scenes.Insert(0, ("Bootstrap", () => BuildBootstrap(manifestServerUrl)));
+			SceneManager.Scenes.Insert(1, ("Main", () =>
+			{
+				GameScene.Build(MetaScene.GameData, MetaScene.MetaSystem, MetaScene.ConfirmationPopupSystem, MetaScene.MainView);
+				MenuScene.Build();
+			}));
+			SceneManager.LoadScene("Bootstrap");
+		}
+
+		/// <summary>The Bootstrap scene's objects; those the Main scene needs too are kept on load.</summary>
+		private static void BuildBootstrap(string manifestServerUrl)
 		{
 			UnityEngine.Object.DontDestroyOnLoad(new GameObject("AnalyticsSystem").AddComponent<AnalyticsSystem>().gameObject);
 			var bootstrapObject = new GameObject("Bootstrap");
@@ -34,10 +52,9 @@ namespace Venus.Start
 			Bootstrap.OnError.AddListener(errorHandler.OnBootstrapError);
 			bootstrapObject.SetActive(true);
 
-			new GameObject("WorkerQueue").AddComponent<WorkerQueue>();
-			BuildAudioManager();
+			UnityEngine.Object.DontDestroyOnLoad(new GameObject("WorkerQueue").AddComponent<WorkerQueue>().gameObject);
+			UnityEngine.Object.DontDestroyOnLoad(BuildAudioManager().gameObject);
 			CreateAbs(new Uri(Path.Combine(AppContext.BaseDirectory, "AssetBundles")).AbsoluteUri);
-			GameScene.Build(MetaScene.GameData, MetaScene.MetaSystem, MetaScene.ConfirmationPopupSystem, MetaScene.MainView);
 		}
 
 		/// <summary>

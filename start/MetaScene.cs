@@ -31,6 +31,9 @@ namespace Venus.Start
 		public static MetaSystem MetaSystem { get; private set; }
 		public static ConfirmationPopupSystem ConfirmationPopupSystem { get; private set; }
 		public static ViewConfig MainView { get; private set; }
+		/// <summary>The account and settings views (empty for now): the main menu's buttons and the sign-in go to them.</summary>
+		public static ViewConfig AccountView { get; private set; }
+		public static ViewConfig SettingsView { get; private set; }
 
 		/// <summary>The manifest server the start reads: stubs/ManifestServer, copied beside the start.</summary>
 		public static string ManifestServerUrl => new Uri(Path.Combine(AppContext.BaseDirectory, "ManifestServer")).AbsoluteUri;
@@ -47,12 +50,16 @@ namespace Venus.Start
 			GameData = Asset<GameDataSystem>("GameData");
 			GameData.Config = GameConfig();
 			ConfirmationPopupSystem = Asset<ConfirmationPopupSystem>("ConfirmationPopupSystem");
-			MainScene.Set(ConfirmationPopupSystem, "_popupView", ScreensScene.ConfirmationPopupView());
+			MainScene.Set(ConfirmationPopupSystem, "_popupView", MenuScene.Popup(ScreensScene.ConfirmationPopupView()));
 			MetaSystem = BuildMetaSystem(GameData);
 			MainView = Asset<ViewConfig>("MainView");
 			AssetBundle.Builders["MetaSystem"] = () => MetaSystem;
 			AssetBundle.Builders["ConfirmationPopupSystem"] = () => ConfirmationPopupSystem;
 			AssetBundle.Builders["MainView"] = () => MainView;
+			AccountView = Asset<ViewConfig>("AccountView");
+			SettingsView = Asset<ViewConfig>("SettingsView");
+			AssetBundle.Builders["AccountView"] = () => AccountView;
+			AssetBundle.Builders["SettingsView"] = () => SettingsView;
 
 			var splashScreen = Asset<SplashScreenSystem>("SplashScreen");
 			MainScene.Set(splashScreen, "_splashScreen", Asset<ViewConfig>("SplashView"));
@@ -70,7 +77,9 @@ namespace Venus.Start
 			MainScene.Set(gamespark, "_endpointConfigs", new[] { endpoint });
 			var authenticate = Asset<BackendAuthenticateBootstrapItem>("BackendAuthenticate");
 			MainScene.Set(authenticate, "_forceDeviceAuth", true);
+			MainScene.Set(authenticate, "_authScreenReference", new ViewConfigReference("meta", "AccountView"));
 			var ensureInScene = Asset<EnsureInSceneBootstrapItem>("EnsureInScene");
+			MainScene.Set(ensureInScene, "_sceneBundleName", "scenes");
 			MainScene.Set(ensureInScene, "_sceneName", "Main");
 			MainScene.Set(ensureInScene, "_ignoredScenes", new[] { "Main" });
 			MainScene.Set(ensureInScene, "_splashScreenSystem", splashScreen);

@@ -127,7 +127,8 @@ namespace Venus.Start
 			var child = new GameObject(name);
 			child.AddComponent<RectTransform>();
 			child.transform.SetParent(parent);
-			return type == typeof(GameObject) ? child : type == typeof(RectTransform) ? child.transform : (object)child.AddComponent(type);
+			var component = type == typeof(GameObject) ? child : type == typeof(RectTransform) ? child.transform : (object)child.AddComponent(type);
+			return component is NORLAFENButton button ? MenuScene.Pressable(button) : component;
 		}
 
 		private static void Under(Component screen, string parent, params string[] children)
@@ -147,7 +148,9 @@ namespace Venus.Start
 			UnityEngine.Object.FindObjectOfType<SliceManager>()?.AddAllActiveSlices(slices);
 			foreach (var slice in slices)
 			{
-				var texts = slice.GetComponentsInChildren<TMP_Text>().Where(t => t.text.Length > 0).Select(t => $"{t.name}: {t.text}");
+				// A text of a part of the slice is named with its part: "EnergyDisplay/amountLabel".
+				var texts = slice.GetComponentsInChildren<TMP_Text>().Where(t => !string.IsNullOrEmpty(t.text))
+					.Select(t => $"{(t.transform.parent == slice.transform ? "" : t.transform.parent.name + "/")}{t.name}: {t.text}").Concat(MenuScene.Describe(slice));
 				var buttons = slice.GetComponentsInChildren<Clickable>().Select(b => b.name);
 				output.WriteLine($"[{slice.SliceName}] {string.Join(" | ", texts)}{(buttons.Any() ? " | buttons: " + string.Join(", ", buttons) : "")}");
 			}

@@ -1,11 +1,11 @@
-// Stand-in for TextMesh Pro (TMPro): text components that keep their text and colour and draw nothing.
+// Stand-in for TextMesh Pro (TMPro): text components that keep their text (a prefab's too) and colour and draw nothing.
 using UnityEngine.UI;
 
 namespace TMPro
 {
 	public abstract partial class TMP_Text : Graphic
 	{
-		public virtual string text { get; set; } = "";
+		[field: UnityEngine.SerializeField] public virtual string text { get; set; } = "";
 
 		public void SetText(string sourceText)
 		{

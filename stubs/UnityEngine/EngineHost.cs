@@ -92,7 +92,8 @@ namespace UnityEngine
 		/// <summary>Destroys every object, clears the coroutines and resets Time: a new, empty scene.</summary>
 		public static void Reset()
 		{
-			foreach (var go in s_gameObjects.ToArray()) if (!go._destroyed && go.transform.parent == null) DestroyNow(go);
+			// The newest first: what the scene built last goes before the systems it leans on.
+			foreach (var go in s_gameObjects.ToArray().Reverse()) if (!go._destroyed && go.transform.parent == null) DestroyNow(go);
 			foreach (var so in s_scriptables.ToArray()) if (!so._destroyed) DestroyNow(so);
 			s_gameObjects.Clear();
 			s_scriptables.Clear();

@@ -4,6 +4,7 @@ using NORLAFEN.Common;
 using NORLAFEN.Components.UI;
 using NORLAFEN.Venus;
 using NORLAFEN.Venus.Analytics;
+using NORLAFEN.Venus.Backend;
 using UnityEngine;
 using Venus.Start;
 using Venus.Tests.Meta;
@@ -66,6 +67,9 @@ namespace Venus.Tests.Gameplay
 			Start();
 			int softCurrency = Currency.GetBalance(CurrencyType.FluffyCash);
 			var alive = GameScene.Get<BoolVariable>("CharacterIsAlive");
+			// As the debug menu's "Unlock ALL levels" does: the map's last level, the endless one, opens.
+			Done(BackendSystem.API.UnlockLevelsInMapProgression("Map1", "normal", 2, 0));
+			Done(System<ProgressionSystem>("_progressionSystem").RefreshMapProgression());
 			Type("play 3");
 			EngineHost.RunUntil(() => Shown("DeclineRevive"), 3000);
 			// As the revive popup does once the revive is paid.
