@@ -27,11 +27,27 @@ namespace Venus.Tests.Meta
 			_gameSparks = BackendSystem.API as GamesparkBackendAPI;
 		}
 
+		/// <summary>The player quits and starts again on the same data folder.</summary>
+		protected void Restart()
+		{
+			Dispose();
+			(Bootstrapped, BootstrapError) = (false, null);
+			Start();
+		}
+
 		public override void Dispose()
 		{
 			_gameSparks?.UnregisterListeners();
 			BackendSystem.API = null;
 			base.Dispose();
+		}
+
+		/// <summary>What the `screen` line writes: the current view and what its slices display.</summary>
+		protected static string Screen()
+		{
+			var output = new StringWriter();
+			Commands.Execute("screen", output);
+			return output.ToString();
 		}
 
 		protected static T System<T>(string field) where T : class =>

@@ -22,7 +22,7 @@ namespace Venus.Tests.Gameplay
 		private static void Type(string line) => Commands.Execute(line, TextWriter.Null);
 
 		[Fact]
-		public void FiniteRunFromTheMenuEndsOnTheRainbowAndIsRegisteredRewardedAndLeftForTheMenu()
+		public void FiniteRunFromTheMenuEndsOnTheRainbowAndIsRegisteredRewardedAndLeftForTheMenuWhereTheNextLevelOpens()
 		{
 			Start();
 			int softCurrency = Currency.GetBalance(CurrencyType.FluffyCash);
@@ -44,6 +44,9 @@ namespace Venus.Tests.Gameplay
 			EngineHost.Run(10);
 			Assert.False(GameScene.Get<RunStateMachine>("RunStateMachine").IsRunning);
 			Assert.Equal(MetaScene.MainView, UIManager.Instance.NavigationManager.CurrentView);
+			Type("level 2");
+			Assert.Contains("LevelData/levelNumberLabel: Level 2 | LevelData/levelHighScoreLabel: 0", Screen());
+			Assert.Contains("goal stars: 0 of 3 won", Screen());
 		}
 
 		[Fact]

@@ -101,25 +101,23 @@ namespace Venus.Tests.Screens
 		}
 
 		[Fact]
-		public void TheEnergyDisplayShowsTheEnergyOfItsMaximumAndTheTimeToTheNextRecharge()
+		public void TheMainViewsEnergyDisplayShowsTheEnergyOfItsMaximumAndTheTimeToTheNextRecharge()
 		{
 			Start();
 			var energy = System<EnergySystem>("_energySystem");
+			EngineHost.RunUntil(() => UIManager.Instance.NavigationManager.IsReadyForNavigation && UnityEngine.Object.FindObjectOfType<EnergyDisplayUI>() != null, 120);
+			var display = UnityEngine.Object.FindObjectOfType<EnergyDisplayUI>();
 			Account.Get.PetFoodChargeInitiatedTime = DateTime.UtcNow.AddSeconds(-15.5);
-			var display = Screen<EnergyDisplayUI>(("_energyVariable", MainScene.Get<object>(energy, "_energyVariable")),
-				("_energySystem", energy), ("_amountLabel", typeof(TextMeshProUGUI)), ("_energyProgressBar", typeof(ProgressBar)),
-				("_timerLabel", typeof(TextMeshProUGUI)), ("_timerElements", typeof(GameObject)));
+			EngineHost.Frame();
 			var bar = display.GetComponentInChildren<ProgressBar>();
-			MainScene.Set(bar, "_fillImage", bar.gameObject.AddComponent<Image>());
-			GameObject timer = display.transform.Find("timerElements").gameObject;
+			var timer = display.transform.Find("timerElements");
 
-			display.GetComponent<Slice>().PrepareShow();
-			Assert.Equal(("20 / 25", "0:00:44", true, 0.8f), (Text(display, "amountLabel"), Text(display, "timerLabel"), timer.activeSelf, bar.Value));
+			Assert.Equal(("20 / 25", "0:00:44", true, 0.8f), (Text(display, "amountLabel"), Text(timer, "timerLabel"), timer.gameObject.activeSelf, bar.Value));
 			energy.ConsumeEnergy(8);
 			Assert.Equal("12 / 25", Text(display, "amountLabel"));
 			energy.RefillToMax();
-			display.GetComponent<Slice>().UpdateSlice();
-			Assert.Equal(("25 / 25", "0:00:00", false), (Text(display, "amountLabel"), Text(display, "timerLabel"), timer.activeSelf));
+			EngineHost.Frame();
+			Assert.Equal(("25 / 25", "0:00:00", false), (Text(display, "amountLabel"), Text(timer, "timerLabel"), timer.gameObject.activeSelf));
 		}
 
 		[Fact]
@@ -153,19 +151,14 @@ namespace Venus.Tests.Screens
 		}
 
 		[Fact]
-		public void TheLeaderboardListsTheLevelsEntriesAndNamesThePlayerYou()
+		public void TheLevelPopupsLeaderboardListsTheLevelsEntriesAndNamesThePlayerYou()
 		{
 			Start();
 			Done(BackendSystem.API.EndRun("Map1", "Level1", "normal", 0, "Character_UfoCat", true, 100, 1));
 			Done(MetaScene.MetaSystem.RefreshSystems(MetaSystem.RefreshConfig.SocialIdentities));
-			var entry = Prefab<LeaderboardDisplayEntryFragmentUI>(("_socialSystem", System<SocialSystem>("_socialSystem")), ("_overlayYou", typeof(GameObject)),
-				("_labelRank", typeof(TextMeshProUGUI)), ("_labelName", typeof(TextMeshProUGUI)), ("_labelScore", typeof(TextMeshProUGUI)), ("_imagePicture", typeof(Image)));
-			var board = Screen<LeaderboardDisplayUI>(("_gameDataSystem", MetaScene.GameData), ("_leaderboardSystem", ScriptableObject.CreateInstance<LeaderboardSystem>()),
-				("_entryDisplayPrefab", entry), ("_entryDisplayContent", typeof(RectTransform)), ("_labelNoEntries", typeof(GameObject)), ("_imageSpinner", typeof(GameObject)));
-			var level = new PlayLevelContext { LevelInfo = new LevelInfo { MapName = "Map1", LevelType = LevelType.Normal, LevelIndex = 0 } };
-			board.GetComponent<Slice>().SetNavigationContext(new NavigationContext(null, level));
 
-			board.GetComponent<Slice>().PrepareShow();
+			Commands.Execute("level 1", TextWriter.Null);
+			var board = UnityEngine.Object.FindObjectOfType<LeaderboardDisplayUI>();
 			Assert.True(EngineHost.RunUntil(() => !board.transform.Find("imageSpinner").gameObject.activeSelf));
 
 			var shown = Assert.Single(board.transform.Find("entryDisplayContent").Cast<Transform>());

@@ -1,0 +1,87 @@
+using System.IO;
+using System.Linq;
+using NORLAFEN.Components.UI;
+using NORLAFEN.Venus;
+using NORLAFEN.Venus.Backend;
+using UnityEngine;
+using Venus.Start;
+using Venus.Tests.Meta;
+using Xunit;
+
+namespace Venus.Tests.Menu
+{
+	/// <summary>The main menu of the start's scene: the main view on each start, the map, the level popup.</summary>
+	public class MenuTests : MetaTest
+	{
+		private static NavigationManager Navigation => UIManager.Instance.NavigationManager;
+
+		private static string Type(string line)
+		{
+			var output = new StringWriter();
+			Commands.Execute(line, output);
+			return output.ToString();
+		}
+
+		private static bool MainMenuShown() => Navigation.CurrentView == MetaScene.MainView && GameObject.Find("EnergyDisplay") != null;
+
+		[Fact]
+		public void TheFirstAndTheSecondStartShowTheMainMenuWhoseRefillButtonOpensTheRefillView()
+		{
+			Start();
+			Assert.True(EngineHost.RunUntil(MainMenuShown, 120));
+			Assert.Contains("EnergyDisplay/amountLabel: 20 / 25", Screen());
+			Assert.Contains("FluffyCash/amountLabel: 500 | RigidCash/amountLabel: 10 | PlayerExperience/levelNumberLabel: 1 | TotalStars/text: 0", Screen());
+
+			Restart();
+			Assert.True(EngineHost.RunUntil(MainMenuShown, 120));
+			Assert.Contains("FluffyCash/amountLabel: 500 | RigidCash/amountLabel: 10 | PlayerExperience/levelNumberLabel: 1", Screen());
+			Type("click refillButton");
+			Assert.Same(GameScene.Get<ViewConfig>("RefillEnergyView"), Navigation.CurrentView);
+		}
+
+		[Fact]
+		public void ANewPlayersMapOpensTheFirstLevelButNotTheSecondAndThePopupClosesToTheMainView()
+		{
+			Start();
+			Assert.Contains("level 1: open, to play, 0 stars | level 2: locked, 0 stars | level 3: locked, 0 stars", Screen());
+			Assert.Equal("Level 2 did not open: it is locked.", Type("level 2").Trim());
+			Assert.Same(MetaScene.MainView, Navigation.CurrentView);
+
+			Type("click firstLevelButton");
+			Assert.True(EngineHost.RunUntil(() => GameObject.Find("labelNoEntries") != null, 60));
+			Assert.Contains("LevelData/mapNameLabel: Map1 | LevelData/levelNumberLabel: Level 1 | LevelData/levelHighScoreLabel: 0 | Leaderboard/labelNoEntries: NO SCORES YET", Screen());
+			Assert.Contains("goal stars: 0 of 3 won | characters: Character_UfoCat (picked) | buttons: PlayButton, CloseButton", Screen());
+			Assert.Equal(TutorialStepState.Completed, System<AccountSystem>("_accountSystem").Get.GetTutorialState(TutorialStep.SelectFirstLevel));
+
+			Type("click CloseButton");
+			Assert.True(EngineHost.RunUntil(MainMenuShown, 60));
+			Assert.DoesNotContain("firstLevelButton", Screen());
+		}
+
+		[Fact]
+		public void TheCharacterPickedInTheLevelPopupPlaysTheRun()
+		{
+			Start();
+			Done(BackendSystem.API.UnlockCharacter("Character_Dog"));
+			Done(MetaScene.MetaSystem.RefreshSystems(MetaSystem.RefreshConfig.CharacterInventory));
+			Type("level 1");
+			Assert.Contains("characters: Character_UfoCat (picked), Character_Dog", Screen());
+
+			Type("click Character_Dog");
+			Assert.Contains("characters: Character_UfoCat, Character_Dog (picked)", Screen());
+			Type("click PlayButton");
+			EngineHost.RunUntil(() => GameScene.Get<RunStateMachine>("RunStateMachine").IsRunning, 300);
+			Assert.Equal("Character_Dog", UnityEngine.Analytics.Analytics.Events.Last(e => e.Key.EndsWith("RunStarted")).Value["Character"]);
+		}
+
+		[Fact]
+		public void TheChainsErrorPopupStaysOverTheSplashScreen()
+		{
+			Start(new System.Uri(Path.Combine(EngineHost.DataFolder, "no-manifests")).AbsoluteUri);
+			EngineHost.Run(120);
+
+			Assert.Same(MainScene.Get<ViewConfig>(MetaScene.ConfirmationPopupSystem, "_popupView"), Navigation.CurrentView);
+			Assert.Contains("headerLabel: AN ERROR OCCURRED", Screen());
+		}
+	}
+}
