@@ -270,7 +270,7 @@ namespace Venus.Start
 
 		/// <summary>
 		/// A finger on level number's display on the shown map, down and up where the map camera shows it, as the map's
-		/// LevelDisplayInteractionUI takes it: a locked level's display takes no touch. True when the level's popup opened.
+		/// LevelDisplayInteractionUI takes it: a locked level's display takes no touch. True once the level's popup is shown.
 		/// </summary>
 		public static bool OpenLevel(int number, TextWriter output)
 		{
@@ -295,7 +295,8 @@ namespace Venus.Start
 			Vector2 point = MainScene.Get<Camera>(map.GetComponent<LevelDisplayInteractionUI>(), "_mapCamera").WorldToScreenPoint(display.transform.position);
 			Input.QueueTouch(TouchPhase.Began, point);
 			Input.QueueTouch(TouchPhase.Ended, point);
-			if (EngineHost.RunUntil(() => GameObject.Find("PlayButton") != null, 60))
+			var navigation = UIManager.Instance.NavigationManager;
+			if (EngineHost.RunUntil(() => navigation.CurrentView == GameScene.PlayLevelView && navigation.IsReadyForNavigation, 60))
 			{
 				return true;
 			}
