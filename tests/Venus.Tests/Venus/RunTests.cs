@@ -4,6 +4,7 @@ using NORLAFEN.Common;
 using NORLAFEN.Components.UI;
 using NORLAFEN.Venus;
 using NORLAFEN.Venus.Analytics;
+using NORLAFEN.Venus.Backend;
 using UnityEngine;
 using Venus.Start;
 using Venus.Tests.Meta;
@@ -21,7 +22,7 @@ namespace Venus.Tests.Gameplay
 		private static void Type(string line) => Commands.Execute(line, TextWriter.Null);
 
 		[Fact]
-		public void FiniteRunFromTheMenuEndsOnTheRainbowAndIsRegisteredRewardedAndLeftForTheMenu()
+		public void FiniteRunFromTheMenuEndsOnTheRainbowAndIsRegisteredRewardedAndLeftForTheMenuWhereTheNextLevelOpens()
 		{
 			Start();
 			int softCurrency = Currency.GetBalance(CurrencyType.FluffyCash);
@@ -43,6 +44,9 @@ namespace Venus.Tests.Gameplay
 			EngineHost.Run(10);
 			Assert.False(GameScene.Get<RunStateMachine>("RunStateMachine").IsRunning);
 			Assert.Equal(MetaScene.MainView, UIManager.Instance.NavigationManager.CurrentView);
+			Type("level 2");
+			Assert.Contains("LevelData/levelNumberLabel: Level 2 | LevelData/levelHighScoreLabel: 0", Screen());
+			Assert.Contains("goal stars: 0 of 3 won", Screen());
 		}
 
 		[Fact]
@@ -66,6 +70,9 @@ namespace Venus.Tests.Gameplay
 			Start();
 			int softCurrency = Currency.GetBalance(CurrencyType.FluffyCash);
 			var alive = GameScene.Get<BoolVariable>("CharacterIsAlive");
+			// As the debug menu's "Unlock ALL levels" does: the map's last level, the endless one, opens.
+			Done(BackendSystem.API.UnlockLevelsInMapProgression("Map1", "normal", 2, 0));
+			Done(System<ProgressionSystem>("_progressionSystem").RefreshMapProgression());
 			Type("play 3");
 			EngineHost.RunUntil(() => Shown("DeclineRevive"), 3000);
 			// As the revive popup does once the revive is paid.

@@ -77,8 +77,8 @@ namespace Venus.Tests.Gameplay
 		public void TheBootLoadsTheBundlesTheBuildConfigRequires()
 		{
 			Start();
-			Assert.Contains("Log: [AssetBundleSystem] Loaded 3 required AssetBundle(s): meta, characters, themes", Logged);
-			Assert.True(new[] { "meta", "characters", "themes" }.All(Abs.Instance.HasLoadedAssetBundle));
+			Assert.Contains("Log: [AssetBundleSystem] Loaded 5 required AssetBundle(s): meta, characters, themes, scenes, maps", Logged);
+			Assert.True(new[] { "meta", "scenes", "maps", "characters", "themes" }.All(Abs.Instance.HasLoadedAssetBundle));
 		}
 	}
 }
