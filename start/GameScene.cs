@@ -142,7 +142,7 @@ namespace Venus.Start
 				("_onReachedLevelEnd", "ReachedEndOfLevel"), ("_onRunFailed", "RunFailed"), ("_onRunStarted", "RunStarted"), ("_onRunSucceeded", "RunSucceeded"),
 				("_onRewardReceived", "RunRewardsReceived"), ("_currentScore", "Score"));
 			With(Asset<ThinkingOverlaySystem>("ThinkingOverlay"), ("_thinkingOverlayPrefab", ThinkingOverlayPrefab()));
-			With(Asset<RunContextSystem>("RunContext"), ("_mapSystem", s_assets["Map"]), ("_gameDataSystem", s_assets["GameData"]), ("_metaSystem", metaSystem));
+			With(Asset<RunContextSystem>("RunContext"), ("_mapSystem", s_assets["Map"]), ("_leaderboardSystem", s_assets["Leaderboards"]), ("_gameDataSystem", s_assets["GameData"]), ("_metaSystem", metaSystem));
 			With(Get<RainbowWipeSystem>("RainbowWipe"), ("_rainbowOverlayPrefab", RainbowOverlayPrefab()));
 			With(Asset<AudioSystem>("Audio"), ("_mixer", AudioScene.Mixer));
 			With(Asset<RunStateMachine>("RunStateMachine"), ("_mapSystem", s_assets["Map"]), ("_gameData", s_assets["GameData"]),

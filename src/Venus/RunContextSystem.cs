@@ -34,6 +34,7 @@ namespace NORLAFEN.Venus
         [SerializeField] private MapSystem _mapSystem;
         [SerializeField] private GameDataSystem _gameDataSystem;
         [SerializeField] private MetaSystem _metaSystem;
+        [SerializeField] private LeaderboardSystem _leaderboardSystem;
 
         public Promise<RewardsCollection, RegisterRunError> RegisterRun(string characterID, bool succeeded, int score, int stars)
         {
@@ -53,6 +54,8 @@ namespace NORLAFEN.Venus
                         return;
                     }
 
+                    // The run may have set a new high score: the level's board is fetched anew.
+                    _leaderboardSystem.InvalidateLevelLeaderboardCache(level.MapName, level.Config.name);
                     RunEndedResult result = promise.Value;
                     deferred.Resolve(new RewardsCollection
                     {

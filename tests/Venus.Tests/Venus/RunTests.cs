@@ -47,6 +47,10 @@ namespace Venus.Tests.Gameplay
 			Type("level 2");
 			Assert.Contains("LevelData/levelNumberLabel: Level 2 | LevelData/levelHighScoreLabel: 0", Screen());
 			Assert.Contains("goal stars: 0 of 3 won", Screen());
+			Type("click CloseButton");
+			Type("level 1");
+			EngineHost.RunUntil(() => Shown("labelName"), 60);
+			Assert.Contains("labelName: YOU!", Screen());
 		}
 
 		[Fact]
