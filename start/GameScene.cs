@@ -141,7 +141,7 @@ namespace Venus.Start
 				("_onPlayerRetryRun", "RetryLevelStarted"), ("_onPlayerRevive", "CharacterRevived"), ("_onPowerUsed", "PowerActivated"),
 				("_onReachedLevelEnd", "ReachedEndOfLevel"), ("_onRunFailed", "RunFailed"), ("_onRunStarted", "RunStarted"), ("_onRunSucceeded", "RunSucceeded"),
 				("_onRewardReceived", "RunRewardsReceived"), ("_currentScore", "Score"));
-			With(Asset<ThinkingOverlaySystem>("ThinkingOverlay"), ("_thinkingOverlayPrefab", ThinkingOverlayPrefab()));
+			s_assets["ThinkingOverlay"] = AccountScene.ThinkingOverlay;
 			With(Asset<RunContextSystem>("RunContext"), ("_mapSystem", s_assets["Map"]), ("_leaderboardSystem", s_assets["Leaderboards"]), ("_gameDataSystem", s_assets["GameData"]), ("_metaSystem", metaSystem));
 			With(Get<RainbowWipeSystem>("RainbowWipe"), ("_rainbowOverlayPrefab", RainbowOverlayPrefab()));
 			With(Asset<AudioSystem>("Audio"), ("_mixer", AudioScene.Mixer));
@@ -170,7 +170,7 @@ namespace Venus.Start
 			return With(container, ("_references", With(new RuntimeReferenceCollection(), ("_references", references.ToArray()))));
 		}
 
-		private static ThinkingOverlayUI ThinkingOverlayPrefab()
+		internal static ThinkingOverlayUI ThinkingOverlayPrefab()
 		{
 			var root = EngineHost.MakePrefab(new GameObject("ThinkingOverlay"));
 			var spinner = Child(root, "Spinner").AddComponent<Image>();

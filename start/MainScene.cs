@@ -34,6 +34,7 @@ namespace Venus.Start
 			{
 				GameScene.Build(MetaScene.GameData, MetaScene.MetaSystem, MetaScene.ConfirmationPopupSystem, MetaScene.MainView);
 				MenuScene.Build();
+				AccountScene.Build(MetaScene.AccountView, MetaScene.SettingsView);
 			}));
 			SceneManager.LoadScene("Bootstrap");
 		}

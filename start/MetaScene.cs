@@ -31,7 +31,7 @@ namespace Venus.Start
 		public static MetaSystem MetaSystem { get; private set; }
 		public static ConfirmationPopupSystem ConfirmationPopupSystem { get; private set; }
 		public static ViewConfig MainView { get; private set; }
-		/// <summary>The account and settings views (empty for now): the main menu's buttons and the sign-in go to them.</summary>
+		/// <summary>The account view (start/AccountScene.cs) and the settings view (empty for now): the main menu's buttons and the sign-in go to them.</summary>
 		public static ViewConfig AccountView { get; private set; }
 		public static ViewConfig SettingsView { get; private set; }
 
@@ -57,6 +57,7 @@ namespace Venus.Start
 			AssetBundle.Builders["ConfirmationPopupSystem"] = () => ConfirmationPopupSystem;
 			AssetBundle.Builders["MainView"] = () => MainView;
 			AccountView = Asset<ViewConfig>("AccountView");
+			AccountScene.BuildAccountView(AccountView, MainScene.Get<AccountSystem>(MetaSystem, "_accountSystem"), ConfirmationPopupSystem);
 			SettingsView = Asset<ViewConfig>("SettingsView");
 			AssetBundle.Builders["AccountView"] = () => AccountView;
 			AssetBundle.Builders["SettingsView"] = () => SettingsView;
@@ -76,7 +77,6 @@ namespace Venus.Start
 			var gamespark = Asset<GamesparkBootstrapItem>("Gamespark");
 			MainScene.Set(gamespark, "_endpointConfigs", new[] { endpoint });
 			var authenticate = Asset<BackendAuthenticateBootstrapItem>("BackendAuthenticate");
-			MainScene.Set(authenticate, "_forceDeviceAuth", true);
 			MainScene.Set(authenticate, "_authScreenReference", new ViewConfigReference("meta", "AccountView"));
 			var ensureInScene = Asset<EnsureInSceneBootstrapItem>("EnsureInScene");
 			MainScene.Set(ensureInScene, "_sceneBundleName", "scenes");

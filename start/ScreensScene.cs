@@ -131,7 +131,7 @@ namespace Venus.Start
 			return component is NORLAFENButton button ? MenuScene.Pressable(button) : component;
 		}
 
-		private static void Under(Component screen, string parent, params string[] children)
+		public static void Under(Component screen, string parent, params string[] children)
 		{
 			foreach (string child in children)
 			{
@@ -149,9 +149,10 @@ namespace Venus.Start
 			foreach (var slice in slices)
 			{
 				// A text of a part of the slice is named with its part: "EnergyDisplay/amountLabel".
-				var texts = slice.GetComponentsInChildren<TMP_Text>().Where(t => !string.IsNullOrEmpty(t.text))
-					.Select(t => $"{(t.transform.parent == slice.transform ? "" : t.transform.parent.name + "/")}{t.name}: {t.text}").Concat(MenuScene.Describe(slice));
-				var buttons = slice.GetComponentsInChildren<Clickable>().Select(b => b.name);
+				var texts = slice.GetComponentsInChildren<TMP_Text>().Select(t => (t.transform, t.text)).Concat(slice.GetComponentsInChildren<Text>().Select(t => (t.transform, t.text)))
+					.Where(t => !string.IsNullOrEmpty(t.text))
+					.Select(t => $"{(t.transform.parent == slice.transform ? "" : t.transform.parent.name + "/")}{t.transform.name}: {t.text}").Concat(MenuScene.Describe(slice));
+				var buttons = slice.GetComponentsInChildren<Clickable>().Select(b => b.name).Concat(slice.GetComponentsInChildren<Button>().Select(b => b.name));
 				output.WriteLine($"[{slice.SliceName}] {string.Join(" | ", texts)}{(buttons.Any() ? " | buttons: " + string.Join(", ", buttons) : "")}");
 			}
 		}

@@ -121,36 +121,6 @@ namespace Venus.Tests.Screens
 		}
 
 		[Fact]
-		public void TheAccountPopupRefusesAnInvalidEmailAndGivesTheGuestAccountItsCredentials()
-		{
-			Start();
-			var popup = Screen<UserAccountPopup>(("_accountSystem", Account), ("_confirmationPopupSystem", MetaScene.ConfirmationPopupSystem),
-				("_thinkingOverlaySystem", ThinkingOverlay()), ("_title", typeof(TextMeshProUGUI)), ("_createContent", typeof(GameObject)),
-				("_usernameField", typeof(InputField)), ("_passwordField", typeof(InputField)), ("_emailField", typeof(InputField)));
-			var context = new UserAccountPopupContext { IsCreate = true };
-			bool created = false;
-			context.OnPopupClosed += (wasCreate, success) => created = wasCreate && success;
-			popup.GetComponent<Slice>().SetNavigationContext(new NavigationContext(null, context));
-			popup.GetComponent<Slice>().PrepareShow();
-			Assert.Equal("ACCOUNT CREATION", Text(popup, "title"));
-			void Type(string field, string text) => popup.transform.Find(field).GetComponent<InputField>().text = text;
-			Type("usernameField", "venus");
-			Type("passwordField", "secret");
-			Type("emailField", "venus.example.com");
-
-			popup.OnButtonClicked();
-			EngineHost.RunUntil(() => UIManager.Instance.NavigationManager.IsReadyForNavigation);
-			var shown = UnityEngine.Object.FindObjectOfType<ConfirmationPopupUI>();
-			Assert.Equal(("INVALID EMAIL", true), (Text(shown, "headerLabel"), shown.transform.Find("ButtonElements_Ok").gameObject.activeSelf));
-			PointerInput.Click(GameObject.Find("okButton"));
-
-			Type("emailField", "player@venus.com");
-			popup.OnButtonClicked();
-			Assert.True(EngineHost.RunUntil(() => created));
-			Assert.True(Done(BackendSystem.API.AuthenticateWithCredentials("venus", "secret")).Resolved);
-		}
-
-		[Fact]
 		public void TheLevelPopupsLeaderboardListsTheLevelsEntriesAndNamesThePlayerYou()
 		{
 			Start();

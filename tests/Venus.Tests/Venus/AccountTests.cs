@@ -1,0 +1,72 @@
+using System.IO;
+using NORLAFEN.Components.UI;
+using NORLAFEN.Venus;
+using NORLAFEN.Venus.Backend;
+using UnityEngine;
+using Venus.Start;
+using Venus.Tests.Meta;
+using Xunit;
+
+namespace Venus.Tests.Account
+{
+	/// <summary>The account and settings views of the start's scene: the sign-in panel, the auth screen.</summary>
+	public class AccountTests : MetaTest
+	{
+		private static NavigationManager Navigation => UIManager.Instance.NavigationManager;
+
+		private static void Type(params string[] lines)
+		{
+			foreach (string line in lines) Commands.Execute(line, TextWriter.Null);
+		}
+
+		/// <summary>Clicks the button once it is shown, then waits until its view is shown.</summary>
+		private static void Open(string button, ViewConfig view)
+		{
+			EngineHost.RunUntil(() => GameObject.Find(button) != null && Navigation.IsReadyForNavigation, 120);
+			Type("click " + button);
+			Assert.True(EngineHost.RunUntil(() => Navigation.CurrentView == view && Navigation.IsReadyForNavigation, 60));
+		}
+
+		[Fact]
+		public void AGuestRegistersLogsOutIsRefusedAWrongPasswordOrFacebookAndLogsInAgainAsTheSamePlayer()
+		{
+			Start();
+			string guest = BackendSystem.API.UserID;
+			Open("AccountButton", MetaScene.AccountView);
+			Assert.Contains($"userIDText: UID: {guest} | buttons: closeButton, userLogoutButton", Screen());
+
+			Type("click userLogoutButton", "type userCrendentialsUsernameInput ada", "type userCrendentialsPasswordInput secret", "click userCrendentialsRegisterButton", "wait 10");
+			string ada = BackendSystem.API.UserID;
+			Assert.NotEqual(guest, ada);
+			Assert.Contains($"userIDText: UID: {ada} |", Screen());
+
+			Type("click userLogoutButton", "type userCrendentialsPasswordInput wrong", "click userCrendentialsLoginButton", "wait 10");
+			Assert.Contains("dialogContainer/dialogText: CredentialsInvalid |", Screen());
+			Type("click dialogDismissButton", "click facebookCrendentialsLoginButton", "wait 10");
+			Assert.Contains("dialogContainer/dialogText: FacebookAccessTokenInvalid |", Screen());
+			Assert.Null(BackendSystem.API.UserID);
+
+			Type("click dialogDismissButton", "type userCrendentialsPasswordInput secret", "click userCrendentialsLoginButton", "wait 10");
+			Assert.Contains($"userIDText: UID: {ada} | buttons: closeButton, userLogoutButton", Screen());
+		}
+
+		[Fact]
+		public void AReturningPlayerWithoutASessionGetsTheAuthScreenAndGoesOnAsTheGuest()
+		{
+			Start();
+			string guest = BackendSystem.API.UserID;
+			Open("AccountButton", MetaScene.AccountView);
+			Type("click userLogoutButton", "quit");
+			End();
+
+			Build();
+			Assert.True(EngineHost.RunUntil(() => GameObject.Find("closeButton") != null, 600));
+			Assert.Same(MetaScene.AccountView, Navigation.CurrentView);
+			Assert.False(Bootstrapped);
+			Type("click closeButton");
+
+			Assert.True(EngineHost.RunUntil(() => Bootstrapped, 600));
+			Assert.Equal(guest, BackendSystem.API.UserID);
+		}
+	}
+}
