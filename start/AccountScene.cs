@@ -2,17 +2,19 @@ using System;
 using NORLAFEN.Common;
 using NORLAFEN.Components.UI;
 using NORLAFEN.Venus;
+using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
 namespace Venus.Start
 {
 	/// <summary>
-	/// The account view of the "meta" bundle, as its slice prefab holds it (art blank): the auth screen that the
-	/// sign-in step shows a returning player without a session (AccountUI with its AccountContextManager: its close
-	/// button goes on as a guest), which holds the sign-in panel (the player's UID and log out; a user name and password
-	/// to log in or register; the device and Facebook logins; the dialog of an error); the main menu's account button
-	/// opens it too.
+	/// The account and settings views of the "meta" bundle, as their slice prefabs hold them (art blank). The account
+	/// view is the auth screen that the sign-in step shows a returning player without a session (AccountUI with its
+	/// AccountContextManager: its close button goes on as a guest), which holds the sign-in panel (the player's UID and
+	/// log out; a user name and password to log in or register; the device and Facebook logins; the dialog of an
+	/// error); the main menu's account button opens it too. The settings view mutes the music and the effects through
+	/// the game's AudioSystem, connects Facebook, opens the studio's page and shows the version.
 	/// </summary>
 	public static class AccountScene
 	{
@@ -55,10 +57,42 @@ namespace Venus.Start
 			MenuScene.Popup(view);
 		}
 
-		/// <summary>The buttons of the account view click through the Main scene's UIAudioSystem.</summary>
+		/// <summary>
+		/// The settings view's slice, made with the Main scene, whose AudioSystem the GameController initialises: a toggle
+		/// each for the music and the effects, Facebook's connect button, the external link, the version, Close. The
+		/// buttons of both views click.
+		/// </summary>
 		public static void Build(ViewConfig accountView, ViewConfig settingsView)
 		{
-			AudioScene.AddButtonAudio(accountView);
+			var slice = ScreensScene.SlicePrefab<CloseButton>("Settings", ("_closeButton", typeof(NORLAFENButton))).GetComponent<Slice>();
+			var audioSystem = GameScene.Get<AudioSystem>("Audio");
+			Type muteGroup = typeof(AudioSettingsUI).GetNestedType("MuteGroup", System.Reflection.BindingFlags.NonPublic);
+			foreach (var (name, group) in new[] { ("MusicToggle", "Music"), ("EffectsToggle", "SFX") })
+			{
+				var toggle = Part(slice, name);
+				ScreensScene.Fill(toggle.AddComponent<AudioSettingsUI>(), ("_slice", slice), ("_audioSystem", audioSystem), ("_toggleButton", toggle.AddComponent<ToggleButton>()),
+					("_infoLabel", typeof(TextMeshProUGUI)), ("_muteGroup", Enum.Parse(muteGroup, group)));
+			}
+
+			var facebook = Part(slice, "FacebookConnect");
+			var helper = ScreensScene.Fill(facebook.AddComponent<FacebookHelperConfigUI>(), ("_accountSystem", GameScene.Get<AccountSystem>("Account")));
+			var connect = ScreensScene.Fill(facebook.AddComponent<FacebookConnectOnlyUI>(), ("_facebookHelper", helper), ("_buttonRoot", typeof(GameObject)),
+				("_connectButton", typeof(NORLAFENButton)));
+			ScreensScene.Under(connect, "buttonRoot", "connectButton");
+
+			var link = Part(slice, "ExternalLink");
+			var linkConfig = ScriptableObject.CreateInstance<ExternalLinkConfig>();
+			linkConfig.name = "ExternalLinkConfig";
+			ScreensScene.Fill(link.AddComponent<ExternalLinkUI>(), ("_config", linkConfig), ("_button", MenuScene.Pressable(link.AddComponent<NORLAFENButton>())));
+
+			ScreensScene.Fill(Part(slice, "DebugCategory").AddComponent<DebugCategoryUI>(), ("_debugCategory", typeof(GameObject)), ("_versionNumberLabel", typeof(TextMeshProUGUI)));
+
+			settingsView.Slices.Add(slice);
+			MenuScene.Popup(settingsView);
+			AudioScene.AddButtonAudio(accountView, settingsView);
 		}
+
+		/// <summary>A part of a slice: a UI child that holds a screen of its own.</summary>
+		private static GameObject Part(Slice slice, string name) => (GameObject)ScreensScene.Child(slice.transform, name, typeof(GameObject));
 	}
 }

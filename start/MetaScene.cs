@@ -31,7 +31,7 @@ namespace Venus.Start
 		public static MetaSystem MetaSystem { get; private set; }
 		public static ConfirmationPopupSystem ConfirmationPopupSystem { get; private set; }
 		public static ViewConfig MainView { get; private set; }
-		/// <summary>The account view (start/AccountScene.cs) and the settings view (empty for now): the main menu's buttons and the sign-in go to them.</summary>
+		/// <summary>The account and settings views (start/AccountScene.cs): the main menu's buttons and the sign-in go to them.</summary>
 		public static ViewConfig AccountView { get; private set; }
 		public static ViewConfig SettingsView { get; private set; }
 

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Venus.Tests.Account
 {
-	/// <summary>The account and settings views of the start's scene: the sign-in panel, the auth screen.</summary>
+	/// <summary>The account and settings views of the start's scene: the sign-in panel, the auth screen, the audio settings.</summary>
 	public class AccountTests : MetaTest
 	{
 		private static NavigationManager Navigation => UIManager.Instance.NavigationManager;
@@ -67,6 +67,27 @@ namespace Venus.Tests.Account
 
 			Assert.True(EngineHost.RunUntil(() => Bootstrapped, 600));
 			Assert.Equal(guest, BackendSystem.API.UserID);
+		}
+
+		[Fact]
+		public void TheSettingsTogglesMuteTheMusicAndTheEffectsAcrossARestartAndFacebookConnectIsRefused()
+		{
+			Start();
+			Open("SettingsButton", MetaScene.SettingsView);
+			Assert.Contains("MusicToggle/infoLabel: On | EffectsToggle/infoLabel: On | DebugCategory/versionNumberLabel: Vers. 0.0.0", Screen());
+			Type("click MusicToggle", "click EffectsToggle", "click connectButton", "wait 10");
+			var audio = GameScene.Get<AudioSystem>("Audio");
+			Assert.True(audio.MusicMuted && audio.SFXMuted);
+			Assert.Contains(Logged, l => l.Contains("Facebook sign-in failed"));
+			Assert.Contains("buttons: closeButton, MusicToggle, EffectsToggle, connectButton, ExternalLink", Screen());
+
+			Restart();
+			Assert.True(AudioScene.Mixer.GetFloat("SFXVolume", out float effects) && effects == -80f);
+			Open("SettingsButton", MetaScene.SettingsView);
+			Type("click MusicToggle");
+			Assert.Contains("MusicToggle/infoLabel: On | EffectsToggle/infoLabel: Off", Screen());
+			Assert.True(AudioScene.Mixer.GetFloat("MusicVolume", out float music) && music == 0f);
+			Assert.False(GameScene.Get<AudioSystem>("Audio").MusicMuted);
 		}
 	}
 }
