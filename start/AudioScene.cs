@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using NORLAFEN.Common;
 using NORLAFEN.Components.AnimationEvents;
 using NORLAFEN.Components.Audio;
@@ -151,17 +152,20 @@ namespace Venus.Start
 		/// <summary>The click of each button on the views' slices: close, yes (green), no and decline (red), the others normal.</summary>
 		public static void AddButtonAudio(params ViewConfig[] views)
 		{
+			AddButtonAudio(views.SelectMany(view => view.Slices).ToArray());
+		}
+
+		/// <summary>The click of each button under the prefabs (slices, or the parts a slice instantiates), as AddButtonAudio of views gives it.</summary>
+		public static void AddButtonAudio(params Component[] prefabs)
+		{
 			Type buttonType = typeof(ButtonAudio).GetNestedType("ButtonType", System.Reflection.BindingFlags.NonPublic);
-			foreach (var view in views)
+			foreach (var prefab in prefabs)
 			{
-				foreach (var slice in view.Slices)
+				foreach (var button in prefab.GetComponentsInChildren<NORLAFENButton>(true))
 				{
-					foreach (var button in slice.GetComponentsInChildren<NORLAFENButton>(true))
-					{
-						string name = button.name.ToLowerInvariant();
-						string type = name.Contains("close") ? "Close" : name == "yesbutton" ? "Green" : name == "nobutton" || name.Contains("decline") ? "Red" : "Normal";
-						Fill(button.gameObject.AddComponent<ButtonAudio>(), ("_UIAudioSystem", UIAudio), ("_button", button), ("_buttonType", Enum.Parse(buttonType, type)));
-					}
+					string name = button.name.ToLowerInvariant();
+					string type = name.Contains("close") ? "Close" : name == "yesbutton" ? "Green" : name == "nobutton" || name.Contains("decline") ? "Red" : "Normal";
+					Fill(button.gameObject.AddComponent<ButtonAudio>(), ("_UIAudioSystem", UIAudio), ("_button", button), ("_buttonType", Enum.Parse(buttonType, type)));
 				}
 			}
 		}

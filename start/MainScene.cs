@@ -34,6 +34,7 @@ namespace Venus.Start
 			{
 				GameScene.Build(MetaScene.GameData, MetaScene.MetaSystem, MetaScene.ConfirmationPopupSystem, MetaScene.MainView);
 				MenuScene.Build();
+				StoreScene.Build();
 			}));
 			SceneManager.LoadScene("Bootstrap");
 		}

@@ -283,9 +283,12 @@ namespace Venus.Start
 			return false;
 		}
 
-		/// <summary>An object `click` can tap: the active GameObject named so, or the toggle of the shown character of that ID.</summary>
+		/// <summary>
+		/// An object `click` can tap: the active GameObject named so, the toggle of the shown character of that ID, or the
+		/// purchase button of the shown store good of that ID.
+		/// </summary>
 		public static GameObject Find(string name) => GameObject.Find(name) ??
-			Object.FindObjectsOfType<CharacterSelectionDisplayUI>().FirstOrDefault(c => c.CharacterID == name)?.Toggle.gameObject;
+			Object.FindObjectsOfType<CharacterSelectionDisplayUI>().FirstOrDefault(c => c.CharacterID == name)?.Toggle.gameObject ?? StoreScene.Find(name);
 
 		#endregion
 

@@ -120,7 +120,7 @@ namespace Venus.Start
 			var store = System<StoreSystem>(metaSystem, "_storeSystem", null);
 			MainScene.Set(store, "_metaSystem", metaSystem);
 			var icons = Asset<StoreGoodIconsConfig>("StoreGoodIcons");
-			MainScene.Set(icons, "StoreGoodIcons", Array.ConvertAll(new[] { "Character_Dog", "Character_BigBoy", "FluffyPack", "RigidPack" }, Icon));
+			MainScene.Set(icons, "StoreGoodIcons", Array.ConvertAll(new[] { "Character_Dog", "Character_BigBoy", "FluffyPack", "RigidPack", "OfferPack" }, Icon));
 			MainScene.Set(store, "_storeGoodIconsConfig", icons);
 			MainScene.Set(System<AchievementsSystem>(metaSystem, "_achievementsSystem", null), "_accountSystem", account);
 			var energy = System<EnergySystem>(metaSystem, "_energySystem", gameData);

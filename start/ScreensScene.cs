@@ -150,7 +150,7 @@ namespace Venus.Start
 			{
 				// A text of a part of the slice is named with its part: "EnergyDisplay/amountLabel".
 				var texts = slice.GetComponentsInChildren<TMP_Text>().Where(t => !string.IsNullOrEmpty(t.text))
-					.Select(t => $"{(t.transform.parent == slice.transform ? "" : t.transform.parent.name + "/")}{t.name}: {t.text}").Concat(MenuScene.Describe(slice));
+					.Select(t => $"{(t.transform.parent == slice.transform ? "" : t.transform.parent.name + "/")}{t.name}: {t.text}").Concat(MenuScene.Describe(slice)).Concat(StoreScene.Describe(slice));
 				var buttons = slice.GetComponentsInChildren<Clickable>().Select(b => b.name);
 				output.WriteLine($"[{slice.SliceName}] {string.Join(" | ", texts)}{(buttons.Any() ? " | buttons: " + string.Join(", ", buttons) : "")}");
 			}

@@ -34,6 +34,7 @@ namespace GameSparks.Cloud
 			new Good("Character_BigBoy", "Big Boy", new Dictionary<string, int> { { Hard, 50 } }, null, new Item(Character, "Character_BigBoy", 1)),
 			new Good("FluffyPack", "Bag of fluffy cash", new Dictionary<string, int> { { Hard, 10 } }, null, new Item(Currency, Soft, 2000)),
 			new Good("RigidPack", "Chest of rigid cash", null, "com.norlafen.venus.rigidpack", new Item(Currency, Hard, 100)),
+			new Good("OfferPack", "Offer pack", new Dictionary<string, int> { { Soft, 250 } }, null, new Item(Currency, Hard, 10), new Item(Currency, Soft, 100)),
 		};
 
 		private static readonly (string ID, Item[] Rewards)[] s_achievements =

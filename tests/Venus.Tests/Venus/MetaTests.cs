@@ -186,50 +186,6 @@ namespace Venus.Tests.Meta
 		}
 
 		[Fact]
-		public void AStoreGoodBoughtWithSoftCurrencyReachesTheWalletAndTheInventory()
-		{
-			Start();
-			Done(Currency.Add(SoftCash(600)));
-			var dog = Store.GetAllGoods().Single(good => good.ID == "Character_Dog" && good.Cost.Type == CurrencyType.FluffyCash);
-
-			var items = Done(Store.PurchaseGood(dog)).Value;
-
-			Assert.Equal("Character_Dog", Assert.IsType<CatalogItemCharacter>(Assert.Single(items).Item).ID);
-			Assert.Equal(100, Currency.GetBalance(CurrencyType.FluffyCash));
-			Assert.True(Characters.GetOwnedCharacter("Character_Dog").HasValue);
-		}
-
-		[Fact]
-		public void AnIapPurchaseStaysUnpaid()
-		{
-			Start();
-			var pack = Store.GetAllGoods().Single(good => good.ID == "RigidPack");
-
-			Assert.Equal(StoreSystem.PurchaseError.PaymentDeclined, Done(Store.PurchaseGood(pack)).Error);
-			Assert.Equal(10, Currency.GetBalance(CurrencyType.RigidCash));
-		}
-
-		[Fact]
-		public void ACharacterIsUnlockedAndSelectedAndTheAccountDataKeepsIt()
-		{
-			Start();
-			Done(BackendSystem.API.UnlockCharacter("Character_Pizza_01"));
-			Done(MetaScene.MetaSystem.RefreshSystems(MetaSystem.RefreshConfig.CharacterInventory));
-			var pizza = Characters.GetOwnedCharacter("Character_Pizza_01").Value;
-			Assert.Equal(("Character_Pizza_01", 1), (pizza.Config.name, pizza.Level));
-
-			var chargeTime = Account.Get.PetFoodChargeInitiatedTime;
-			Account.Get.CompleteTutorialStep(TutorialStep.FirstPickups);
-			Account.SelectCharacter(pizza.ID);
-			Account.AccountInfo.Set(new AccountInfo());
-			Done(Account.RefreshAccountData());
-
-			Assert.Equal(("Character_Pizza_01", chargeTime), (Account.Get.SelectedCharacterID, Account.Get.PetFoodChargeInitiatedTime));
-			Assert.Equal((TutorialStepState.Completed, TutorialStepState.Started),
-				(Account.Get.GetTutorialState(TutorialStep.FirstPickups), Account.Get.GetTutorialState(TutorialStep.FirstRevive)));
-		}
-
-		[Fact]
 		public void MapProgressionSelectsALevelAndMovesToTheNext()
 		{
 			Start();

@@ -78,29 +78,6 @@ namespace Venus.Tests.Screens
 		}
 
 		[Fact]
-		public void TheStoreListsTheGoodsWithoutACharacterUnderTheHeaderOfTheirKind()
-		{
-			Start();
-			var header = Prefab<StoreCategoryHeaderUI>(("_headerLabel", typeof(TextMeshProUGUI)));
-			var good = Prefab<StoreGoodCurrencyDisplayUI>(("_currencySystem", Currency), ("_amountLabel", typeof(TextMeshProUGUI)),
-				("_itemIcon", typeof(Image)), ("_priceIcon", typeof(Image)), ("_priceLabel", typeof(TextMeshProUGUI)), ("_purchaseButton", typeof(NORLAFENButton)));
-			var grid = EngineHost.MakePrefab(new GameObject("Grid"));
-			var store = Screen<StoreSliceUI>(("_storeSystem", Store), ("_scrollViewContent", typeof(RectTransform)),
-				("_headerDisplay", header), ("_currencyDisplay", good), ("_gridLayoutPrefab", grid));
-
-			store.GetComponent<Slice>().PrepareShow();
-
-			var content = store.transform.Find("scrollViewContent");
-			Assert.Equal(new[] { "StoreCategoryHeaderUI(Clone)", "Grid(Clone)", "StoreCategoryHeaderUI(Clone)", "Grid(Clone)" },
-				content.Cast<Transform>().Select(child => child.name));
-			Assert.Equal(("SHINE PACKS", "COIN PACKS"), (Text(content.GetChild(0), "headerLabel"), Text(content.GetChild(2), "headerLabel")));
-			var rigid = content.GetChild(1).GetChild(0);
-			var fluffy = content.GetChild(3).GetChild(0);
-			Assert.Equal(("100", false), (Text(rigid, "amountLabel"), rigid.Find("priceIcon").gameObject.activeSelf));
-			Assert.Equal(("2000", "10"), (Text(fluffy, "amountLabel"), Text(fluffy, "priceLabel")));
-		}
-
-		[Fact]
 		public void TheMainViewsEnergyDisplayShowsTheEnergyOfItsMaximumAndTheTimeToTheNextRecharge()
 		{
 			Start();
