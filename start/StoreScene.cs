@@ -14,8 +14,8 @@ namespace Venus.Start
 	/// The store, currency and characters screens of the Main scene, as their slice prefabs hold them (art blank): the
 	/// energy refill popup, the not-enough-currency popup over the store, the store (its goods' headers, currency goods
 	/// in grids and offer packs, both balances, Close), the characters screen (one character at a time: its name, energy
-	/// cost, level and experience, its two powers, previous and next, the price and purchase button, select). The menu
-	/// views slide, the popups scale.
+	/// cost, level and experience, its two powers, previous and next, the price and purchase button, select), and the
+	/// main view's tutorials of the endless castle and of collecting characters. The menu views slide, the popups scale.
 	/// </summary>
 	public static class StoreScene
 	{
@@ -33,6 +33,14 @@ namespace Venus.Start
 			var characters = MenuScene.Menu(View("CharactersView", CharactersSlice(gameData)));
 			AudioScene.AddButtonAudio(notEnoughCurrency, refill, characters);
 			AudioScene.AddButtonAudio(StoreGoodPrefabs(store).ToArray());
+
+			var tutorials = new[] { UnlockCastleTutorialSlice(), CollectCharactersTutorialSlice(characters) };
+			MetaScene.MainView.Slices.AddRange(tutorials);
+			MenuScene.Menu(MetaScene.MainView);
+			AudioScene.AddButtonAudio(tutorials);
+			// The run's rewards, once seen, start the step of the endless castle's tutorial.
+			ScreensScene.AddScreen<TutorialStepAdder>(GameScene.Get<ViewConfig>("RewardsView").Slices[0].gameObject,
+				("_accountSystem", GameScene.Get<AccountSystem>("Account")), ("_stepToAdd", TutorialStep.ExplainUnlockEndlessCastle));
 		}
 
 		private static ViewConfig View(string name, params Slice[] slices)
@@ -124,6 +132,31 @@ namespace Venus.Start
 			price.transform.SetParent(characters.transform.Find("purchaseButton"));
 			Close(characters);
 			return characters.GetComponent<Slice>();
+		}
+
+		/// <summary>The main view's tutorial of the endless castle: its continue button ends it and starts the one of the characters.</summary>
+		private static Slice UnlockCastleTutorialSlice()
+		{
+			var tutorial = ScreensScene.SlicePrefab<UnlockCastleTutorial>("UnlockCastleTutorial", ("_accountSystem", GameScene.Get<AccountSystem>("Account")),
+				("_continueButton", typeof(NORLAFENButton)));
+			return TutorialRoot(tutorial, "continueButton");
+		}
+
+		/// <summary>The main view's tutorial of collecting characters: its button ends it and opens the characters screen.</summary>
+		private static Slice CollectCharactersTutorialSlice(ViewConfig characters)
+		{
+			var tutorial = ScreensScene.SlicePrefab<CollectCharactersTutorialSlice>("CollectCharactersTutorial", ("_accountSystem", GameScene.Get<AccountSystem>("Account")),
+				("_openCharacterScreenButton", typeof(NORLAFENButton)), ("_characterScreen", characters));
+			return TutorialRoot(tutorial, "openCharacterScreenButton");
+		}
+
+		/// <summary>The tutorial's button on the root its step shows.</summary>
+		private static Slice TutorialRoot(Component tutorial, string button)
+		{
+			var step = Part(tutorial, "tutorialRoot");
+			tutorial.transform.Find(button).SetParent(step.transform);
+			MainScene.Set(tutorial, "_tutorialActiveRoots", new[] { step });
+			return tutorial.GetComponent<Slice>();
 		}
 
 		#endregion

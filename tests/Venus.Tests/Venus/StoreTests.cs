@@ -126,5 +126,27 @@ namespace Venus.Tests.Store
 			Assert.True(EngineHost.RunUntil(() => GameObject.Find("Continue") != null, 600));
 			Assert.Contains("characterNameLabel: Dog", Screen());
 		}
+
+		[Fact]
+		public void TheFirstRunsRewardsStartTheCastleTutorialWhoseEndStartsTheOneThatOpensTheCharactersAndTheAccountDataKeepsBoth()
+		{
+			Start();
+			Type("play 1");
+			Click("DeclineRevive");
+			Click("Continue");
+			Assert.Equal(TutorialStepState.Started, Account.Get.GetTutorialState(TutorialStep.ExplainUnlockEndlessCastle));
+			Assert.Contains("[UnlockCastleTutorial]  | buttons: continueButton", Screen());
+
+			Click("continueButton");
+			Assert.DoesNotContain("continueButton", Screen());
+			Click("StoreButton");
+			Click("CloseButton");
+			Click("openCharacterScreenButton");
+
+			Assert.True(Shown("CharactersView"));
+			Restart();
+			Assert.Equal((TutorialStepState.Completed, TutorialStepState.Completed),
+				(Account.Get.GetTutorialState(TutorialStep.ExplainUnlockEndlessCastle), Account.Get.GetTutorialState(TutorialStep.ExplainCollectCharacters)));
+		}
 	}
 }
