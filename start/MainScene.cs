@@ -35,6 +35,7 @@ namespace Venus.Start
 				GameScene.Build(MetaScene.GameData, MetaScene.MetaSystem, MetaScene.ConfirmationPopupSystem, MetaScene.MainView);
 				MenuScene.Build();
 				AccountScene.Build(MetaScene.AccountView, MetaScene.SettingsView);
+				StoreScene.Build();
 			}));
 			SceneManager.LoadScene("Bootstrap");
 		}
