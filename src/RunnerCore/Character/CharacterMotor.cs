@@ -242,7 +242,7 @@ namespace NORLAFEN.RunnerCore.Character
         {
             _laneChangeTimer += Time.deltaTime;
             float remaining = Mathf.Max(_laneChangeDuration - _laneChangeTimer, Time.deltaTime);
-            Velocity.x = (_laneTargetX - transform.position.x) / remaining;
+            Velocity.x = remaining > 0f ? (_laneTargetX - transform.position.x) / remaining : 0f;
         }
 
         public void AccelerateToTargetSpeed()
