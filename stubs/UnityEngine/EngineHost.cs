@@ -274,6 +274,8 @@ namespace UnityEngine
 		{
 			var c = new Coroutine(owner, routine);
 			Step(c);
+			// Its GameObject deactivated during the first step stops it too.
+			if (!c.Done && !owner.gameObject.activeInHierarchy) c.Done = true;
 			if (!c.Done) s_coroutines.Add(c);
 			return c;
 		}

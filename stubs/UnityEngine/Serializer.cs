@@ -172,8 +172,8 @@ namespace UnityEngine
 				foreach (var item in (IList)value) copy.Add(CloneValue(item, t.GetGenericArguments()[0], map, depth + 1));
 				return copy;
 			}
-			if (t.IsValueType) return value;
-			if (!IsSerializableClass(t)) return value;
+			// A struct of the game's is copied field by field too: its references into the hierarchy point at the copies.
+			if (t.IsValueType ? !t.IsDefined(typeof(SerializableAttribute), false) || t.Assembly == typeof(Object).Assembly : !IsSerializableClass(t)) return value;
 			var clone = RuntimeHelpers.GetUninitializedObject(t);
 			foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 				f.SetValue(clone, SerializableFields(t).Contains(f) ? CloneValue(f.GetValue(value), f.FieldType, map, depth + 1) : f.GetValue(value));

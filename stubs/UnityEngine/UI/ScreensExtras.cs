@@ -14,7 +14,8 @@ namespace UnityEngine.UI
 
 	public partial class ScrollRect
 	{
-		public RectTransform viewport { get; set; }
+		[SerializeField] private RectTransform _viewport;
+		public RectTransform viewport { get => _viewport; set => _viewport = value; }
 	}
 
 	public class ToggleGroup : UIBehaviour

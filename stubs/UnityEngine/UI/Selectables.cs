@@ -31,7 +31,8 @@ namespace UnityEngine.UI
 
 	public partial class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
 	{
-		public RectTransform content { get; set; }
+		[SerializeField] private RectTransform _content;
+		public RectTransform content { get => _content; set => _content = value; }
 
 		public virtual void OnBeginDrag(PointerEventData eventData) { }
 
