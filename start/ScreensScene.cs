@@ -25,7 +25,7 @@ namespace Venus.Start
 				("_yesButton", typeof(NORLAFENButton)), ("_noButton", typeof(NORLAFENButton)), ("_okButton", typeof(NORLAFENButton)), ("_closeButton", typeof(NORLAFENButton)));
 			Under(popup, "ButtonElements_YesNo", "yesButton", "noButton");
 			Under(popup, "ButtonElements_Ok", "okButton");
-			return View("ConfirmationPopup", popup);
+			return Popup("ConfirmationPopup", popup);
 		}
 
 		/// <summary>A view of the slices, shown and hidden at once.</summary>
@@ -34,6 +34,14 @@ namespace Venus.Start
 			var view = ScriptableObject.CreateInstance<ViewConfig>();
 			view.name = name;
 			view.Slices.AddRange(slices.Select(s => s.GetComponent<Slice>()));
+			return view;
+		}
+
+		/// <summary>A popup of the slices: it shows over the view under it.</summary>
+		public static ViewConfig Popup(string name, params Component[] slices)
+		{
+			var view = View(name, slices);
+			MainScene.Set(view, "_isPopup", true);
 			return view;
 		}
 

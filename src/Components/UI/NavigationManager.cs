@@ -8,15 +8,16 @@ namespace NORLAFEN.Components.UI
 {
     /// <summary>
     /// Moves between views and keeps their history. Going to a view hides the shown slices that the view does not
-    /// hold, shows the view's other slices (the ones shown already get the new context) in the view's order, and once
-    /// every transition is done tells the view's slices that the view is fully shown. Navigations run one at a time.
+    /// hold (a popup leaves those of the view under it shown: what runs on them goes on), shows the view's other
+    /// slices (the ones shown already get the new context) in the view's order, and once every transition is done
+    /// tells the view's slices that the view is fully shown. Navigations run one at a time.
     /// </summary>
     public class NavigationManager
     {
         private readonly SliceManager _sliceManager;
         private readonly MonoBehaviour _coroutineRunner;
         private readonly List<NavigationContext> _history = new List<NavigationContext>();
-        private readonly Queue<NavigationContext> _requests = new Queue<NavigationContext>();
+        private readonly Queue<(NavigationContext context, List<ViewConfig> shown)> _requests = new Queue<(NavigationContext, List<ViewConfig>)>();
         private ViewConfig _shownView;
         private bool _isNavigating;
 
@@ -65,9 +66,19 @@ namespace NORLAFEN.Components.UI
             Request(null);
         }
 
+        /// <summary>Queues the navigation to the context with the views it leaves shown: its own and, under a popup, the one under it.</summary>
         private void Request(NavigationContext context)
         {
-            _requests.Enqueue(context);
+            var shown = new List<ViewConfig>();
+            for (int i = _history.Count - 1; context != null && i >= 0; i--)
+            {
+                shown.Add(_history[i].View);
+                if (_history[i].View == null || !_history[i].View.IsPopup)
+                {
+                    break;
+                }
+            }
+            _requests.Enqueue((context, shown));
             if (!_isNavigating)
             {
                 _coroutineRunner.StartCoroutine(DoRequests());
@@ -79,12 +90,13 @@ namespace NORLAFEN.Components.UI
             _isNavigating = true;
             while (_requests.Count > 0)
             {
-                yield return DoNavigate(_requests.Dequeue());
+                var (context, shown) = _requests.Dequeue();
+                yield return DoNavigate(context, shown);
             }
             _isNavigating = false;
         }
 
-        private IEnumerator DoNavigate(NavigationContext context)
+        private IEnumerator DoNavigate(NavigationContext context, List<ViewConfig> shownViews)
         {
             ViewConfig view = context?.View;
             TransitionConfig hideConfig = _shownView != null ? _shownView.TransitionConfig : null;
@@ -99,7 +111,7 @@ namespace NORLAFEN.Components.UI
             _sliceManager.AddAllActiveSlices(shownSlices);
             foreach (var slice in shownSlices)
             {
-                if (view == null || !view.Slices.Exists(s => s.SliceName == slice.SliceName))
+                if (!shownViews.Exists(shown => shown != null && shown.Slices.Exists(s => s.SliceName == slice.SliceName)))
                 {
                     pendingTransitions++;
                     _sliceManager.HideSlice(slice, hideConfig != null ? hideConfig.GetHideTransition() : null, () => pendingTransitions--);

@@ -4,7 +4,10 @@ using UnityEngine;
 
 namespace NORLAFEN.Components.UI
 {
-    /// <summary>A view of the game: the Slice prefabs it shows, back to front, and the transition they come and go with.</summary>
+    /// <summary>
+    /// A view of the game: the Slice prefabs it shows, back to front, and the transition they come and go with. A popup
+    /// shows over the view under it.
+    /// </summary>
     [CreateAssetMenu(fileName = "New ViewConfig", menuName = "NORLAFEN Tools/UI/Create ViewConfig", order = 5560)]
     public class ViewConfig : ScriptableObject
     {
@@ -15,7 +18,13 @@ namespace NORLAFEN.Components.UI
         [SerializeField]
         private TransitionConfig _transitionConfig;
 
+        [Tooltip("A popup shows over the view under it: the slices shown stay shown.")]
+        [SerializeField]
+        private bool _isPopup;
+
         public List<Slice> Slices => _slices;
+
+        public bool IsPopup => _isPopup;
 
         public TransitionConfig TransitionConfig => _transitionConfig;
 
