@@ -38,6 +38,7 @@ namespace Venus.Start
 			"PlayerStartedSelectedLevel", "RetryLevelStarted", "RunFinished", "IntroCompleted", "PlayerPausedRun", "PlayerResumedRun", "MapChanged",
 			"HasLayedOutWorld", "ReachedEndOfLevel", "PlayerRevive", "PlayerStartedRevive", "PlayerDeclinedRevive", "CharacterRevived", "RunRegistered",
 			"RewardsSeen", "ExtendedRunReady", "PlayerDeclinedExtendRun", "PowerActivated", "RunStarted", "RunFailed", "RunSucceeded", "ReviveOffered", "ExtendRunOffered",
+			"PlayerQuitRun",
 		};
 
 		public static GameController GameController { get; private set; }
@@ -82,6 +83,7 @@ namespace Venus.Start
 			BuildContent(gameData.Config);
 			BuildSceneObjects();
 			ScreensScene.JoinRunScreens(mainView);
+			RunScreens.Build(mainView);
 		}
 
 		private static void BuildViews(ViewConfig mainView)
@@ -338,7 +340,7 @@ namespace Venus.Start
 			Block(root.transform, new Vector3i(-1, -1, 0), new Vector3i(3, 1, cells));
 			build(root.transform);
 			var chunk = root.AddComponent<Chunk>();
-			chunk.Info = new Chunk.ChunkInfo { ExitAnchorOffset = new Vector3i(0, 0, cells), BoundarySlots = new ChunkBoundarySlot[0] };
+			chunk.Info = new Chunk.ChunkInfo { ExitAnchorOffset = new Vector3i(0, 0, cells), BoundarySlots = RunScreens.BoundarySlots(cells), SpawnBoundaryAssets = false };
 			With(chunk, ("_chunkBlockRenderer", root.GetComponent<ChunkBlockRenderer>()));
 			root.AddComponent<VenusChunk>();
 			return chunk;

@@ -54,10 +54,6 @@ namespace Venus.Start
 		{
 			var gameData = GameScene.Get<GameDataSystem>("GameData");
 			gameData.Config.ReviveCosts.AddRange(new[] { new CurrencyValue(CurrencyType.RigidCash, 5), new CurrencyValue(CurrencyType.RigidCash, 10) });
-			foreach (var pet in gameData.Config.Pets)
-			{
-				pet.PowerUpgrades = ScriptableObject.CreateInstance<PowerUpgrades>();
-			}
 
 			var revive = AddScreen<RevivePopupSlice>(GameScene.Get<ViewConfig>("ReviveView").Slices[0].gameObject,
 				("_reviveCounterReference", new IntReference { Variable = GameScene.Get<IntVariable>("ReviveCounter") }),
@@ -146,7 +142,7 @@ namespace Venus.Start
 			}
 		}
 
-		/// <summary>Writes the current view and what its shown slices display: their texts and the buttons that can be clicked.</summary>
+		/// <summary>Writes the current view and what its shown slices display: their texts, sliders and the buttons that can be clicked.</summary>
 		public static void Describe(TextWriter output)
 		{
 			var ui = UnityEngine.Object.FindObjectOfType<UIManager>();
@@ -155,7 +151,8 @@ namespace Venus.Start
 			UnityEngine.Object.FindObjectOfType<SliceManager>()?.AddAllActiveSlices(slices);
 			foreach (var slice in slices)
 			{
-				var texts = slice.GetComponentsInChildren<TMP_Text>().Where(t => t.text.Length > 0).Select(t => $"{t.name}: {t.text}");
+				var texts = slice.GetComponentsInChildren<TMP_Text>().Where(t => t.text.Length > 0).Select(t => $"{t.name}: {t.text}")
+					.Concat(slice.GetComponentsInChildren<Slider>().Select(s => $"{s.name}: {s.normalizedValue:0.00}"));
 				var buttons = slice.GetComponentsInChildren<Clickable>().Select(b => b.name);
 				output.WriteLine($"[{slice.SliceName}] {string.Join(" | ", texts)}{(buttons.Any() ? " | buttons: " + string.Join(", ", buttons) : "")}");
 			}

@@ -43,6 +43,15 @@ namespace Venus.Tests.Meta
 			return promise;
 		}
 
+		/// <summary>As a player who has seen the in-run tutorials: their popups no longer stop the run.</summary>
+		protected void SkipRunTutorials()
+		{
+			foreach (var step in new[] { TutorialStep.FirstPickups, TutorialStep.ExplainCharacterPowers, TutorialStep.FirstEndOfLevel })
+			{
+				Account.CompleteTutorialStep(step);
+			}
+		}
+
 		protected AccountSystem Account => System<AccountSystem>("_accountSystem");
 		protected CurrencySystem Currency => System<CurrencySystem>("_currencySystem");
 		protected CharacterInventorySystem Characters => System<CharacterInventorySystem>("_characterInventorySystem");

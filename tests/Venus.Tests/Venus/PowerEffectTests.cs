@@ -11,17 +11,16 @@ using Xunit;
 
 namespace Venus.Tests.Gameplay
 {
-	/// <summary>Power-ups given to the start's character, as a power-up pickup gives them, their effects updated as the run does.</summary>
+	/// <summary>
+	/// Power-ups of the effects of the characters' powers given to the start's character, as a power-up pickup gives
+	/// them, their effects updated as the run does.
+	/// </summary>
 	public class PowerEffectTests : MetaTest
 	{
-		private static MainCharacterSystem Main => GameScene.Get<MainCharacterSystem>("MainCharacter");
-
-		private static PowerEffect Effect<T>(params (string field, object value)[] fields) where T : PowerEffect
-		{
-			var effect = EngineHost.MakePrefab(new GameObject(typeof(T).Name)).AddComponent<T>();
-			foreach (var (field, value) in fields) MainScene.Set(effect, field, value);
-			return effect;
-		}
+		/// <summary>The start's prefab of the effect, as a character's power holds it.</summary>
+		private static PowerEffect Effect<T>() where T : PowerEffect =>
+			MetaScene.GameData.Config.Pets.SelectMany(pet => pet.PowerUpgrades.PrimaryPowers.Concat(pet.PowerUpgrades.SecondaryPowers))
+				.SelectMany(power => power.EffectPrefabs).OfType<T>().First();
 
 		private static void PickUp(ColorType color, params PowerEffect[] effects)
 		{
@@ -41,16 +40,18 @@ namespace Venus.Tests.Gameplay
 		}
 
 		[Fact]
-		public void PowerEffectsActOnTheCharacterUntilThePowerExpires()
+		public void PowerEffectsActOnTheCharacterAndItsModelUntilThePowerExpires()
 		{
 			Start();
 			var character = GameScene.Character;
 			character.Motor.ResetMotor(); // in the air: no jump without a double jump
 			Assert.False(character.Motor.ProcessInput(SwipeDir.Up));
-			PickUp(ColorType.Blue, Effect<ColoredTrailPowerEffect>(("_mainCharacterSystem", Main))); // lasts as long as the hoop
-			PickUp(ColorType.Blue, Effect<InvincibilityPowerEffect>(("_mainCharacter", Main)), Effect<DoubleJumpPowerEffect>(("_mainCharacterSystem", Main)),
-				Effect<BulletTimePowerEffect>(("_mainCharacterSystem", Main)), Effect<SmokeCloudPowerEffect>(("_mainCharacterSystem", Main)));
+			PickUp(ColorType.Blue, Effect<ColoredTrailPowerEffect>()); // lasts as long as the hoop
+			PickUp(ColorType.Blue, Effect<InvincibilityPowerEffect>(), Effect<DoubleJumpPowerEffect>(),
+				Effect<BulletTimePowerEffect>(), Effect<SmokeCloudPowerEffect>(), Effect<ColoredModelPowerEffect>());
 			Assert.True(character.Stumble.Invincible);
+			var models = character.GetComponentInChildren<ColoredModelPowerEffect>().transform;
+			Assert.Equal((true, false), (models.Find("BlueModel").gameObject.activeSelf, models.Find("RedModel").gameObject.activeSelf));
 			Assert.Equal(ColorType.Blue, character.Score.HoopColor);
 			Assert.True(character.GraphicsController.OverrideSpeedBlendFlag);
 			Run(0.2f);
@@ -63,7 +64,7 @@ namespace Venus.Tests.Gameplay
 		}
 
 		[Fact]
-		public void PowerEffectsRecolourGrowMagnetizeAndSwapTheEntitiesAround()
+		public void PowerEffectsRecolourGrowMagnetizeSwapAndConvertTheEntitiesAround()
 		{
 			Start();
 			var manager = new EntityManager(PoolManager.Pools.Create("Around"));
@@ -85,14 +86,14 @@ namespace Venus.Tests.Gameplay
 			var far = Spawn("Coin", new Vector3(0, 1, 200), ColorType.Blue);
 			var powerUp = Spawn("PowerUp", new Vector3(3, 1, 6), ColorType.None);
 
-			var swap = new EntitySwapPowerEffect.SwapEntry { Target = GameScene.Get<EntityType>("PowerUp"), Replacement = GameScene.Get<EntityType>("Coin") };
-			PickUp(ColorType.Blue, Effect<ColorChangerPowerEffect>(), Effect<ColoredGrowthPowerEffect>(), Effect<EntitySwapPowerEffect>(("_replacements", new[] { swap })),
-				Effect<ColoredMagnetPowerEffect>(("_magnetSystem", GameScene.Get<MagnetSystem>("MagnetSystem")), ("_mainCharacterSystem", Main)));
+			PickUp(ColorType.Blue, Effect<ColorChangerPowerEffect>(), Effect<ColoredGrowthPowerEffect>(), Effect<EntitySwapPowerEffect>(), Effect<ColoredMagnetPowerEffect>(),
+				Effect<EntityConverterPowerEffect>());
 			Run(0.1f);
 
 			Assert.Equal(ColorType.Blue, red.GetComponent<ColoredEntity>().AssignedColor);
 			Assert.Equal((1, 1, 0), (red.GetComponent<GrowableEntity>().Tier, blue.GetComponent<GrowableEntity>().Tier, far.GetComponent<GrowableEntity>().Tier));
 			Assert.True(blue.GetComponent<MagneticEntity>().IsMagnetized);
+			Assert.Equal(("Gem", true, false), (blue.EntityType.name, blue.transform.Find("GemModel").gameObject.activeSelf, blue.transform.Find("Model").gameObject.activeSelf));
 			Assert.False(far.GetComponent<MagneticEntity>().IsMagnetized);
 			Assert.Equal(EntityController.SpawnStateType.Despawned, powerUp.SpawnState);
 			Assert.Contains(Object.FindObjectsOfType<PointPickup>(), coin => coin.transform.position == new Vector3(3, 1, 6));

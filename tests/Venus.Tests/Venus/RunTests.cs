@@ -2,12 +2,15 @@ using System.IO;
 using System.Linq;
 using NORLAFEN.Common;
 using NORLAFEN.Components.UI;
+using NORLAFEN.RunnerCore.Entities;
+using NORLAFEN.RunnerCore.Powers;
 using NORLAFEN.Venus;
 using NORLAFEN.Venus.Analytics;
 using UnityEngine;
 using Venus.Start;
 using Venus.Tests.Meta;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace Venus.Tests.Gameplay
 {
@@ -20,10 +23,20 @@ namespace Venus.Tests.Gameplay
 
 		private static void Type(string line) => Commands.Execute(line, TextWriter.Null);
 
+		private static string View => UIManager.Instance.NavigationManager.CurrentView.name;
+
+		private static string Screen()
+		{
+			var output = new StringWriter();
+			Commands.Execute("screen", output);
+			return output.ToString();
+		}
+
 		[Fact]
 		public void FiniteRunFromTheMenuEndsOnTheRainbowAndIsRegisteredRewardedAndLeftForTheMenu()
 		{
 			Start();
+			SkipRunTutorials();
 			int softCurrency = Currency.GetBalance(CurrencyType.FluffyCash);
 			Type("play 1");
 			EngineHost.RunUntil(() => Z > 50f);
@@ -49,6 +62,7 @@ namespace Venus.Tests.Gameplay
 		public void DeathOffersTheReviveAndTheRunFailsWithoutIt()
 		{
 			Start();
+			SkipRunTutorials();
 			Type("play 1");
 			EngineHost.RunUntil(() => Shown("DeclineRevive"), 3000);
 			Assert.Contains(Logged, l => l.Contains("Killed by [DeathCause: Wall]"));
@@ -61,34 +75,141 @@ namespace Venus.Tests.Gameplay
 		}
 
 		[Fact]
-		public void EndlessRunSchedulesSectionsAndIsRevivedThenExtendedForSoftCurrency()
+		public void EndlessRunIsRevivedByTheTutorialThenExtendedByTheSpinnerForSoftCurrencyAndSchedulesSections()
 		{
 			Start();
+			SkipRunTutorials();
 			int softCurrency = Currency.GetBalance(CurrencyType.FluffyCash);
 			var alive = GameScene.Get<BoolVariable>("CharacterIsAlive");
 			Type("play 3");
-			EngineHost.RunUntil(() => Shown("DeclineRevive"), 3000);
-			// As the revive popup does once the revive is paid.
-			GameScene.Get<EventChannel>("PlayerStartedRevive").Raise();
-			GameScene.Get<ViewConfig>("RunView").NavigateToHere();
+			EngineHost.RunUntil(() => Shown("firstLevelButton"), 3000);
+			Type("click firstLevelButton"); // the first revive is the tutorial's, for free
 			EngineHost.RunUntil(() => alive.Value, 600);
 			Assert.Equal(1, GameScene.Get<IntVariable>("ReviveCounter").Value);
 
 			EngineHost.RunUntil(() => Shown("DeclineRevive"), 3000);
+			Assert.False(Shown("firstLevelButton"));
 			Type("click DeclineRevive");
-			EngineHost.RunUntil(() => Shown("DeclineExtendRun"), 600);
-			var extendRun = GameScene.Get<ExtendRunSystem>("ExtendRun");
-			var bought = extendRun.BuyExtendRun();
+			EngineHost.RunUntil(() => Shown("spinButton"), 600);
+			Type("click spinButton");
 			EngineHost.RunUntil(() => Shown("yesButton"), 60);
+			// The spin goes on under the confirmation popup: once paid, it lays out the extension and the run goes on.
 			Type("click yesButton");
-			EngineHost.RunUntil(() => !bought.Pending, 600);
+			Assert.True(EngineHost.RunUntil(() => alive.Value, 900));
+			Assert.Contains(Logged, l => l.EndsWith("Event raised: CharacterRevived"));
+			var extendRun = GameScene.Get<ExtendRunSystem>("ExtendRun");
 			Assert.Equal((softCurrency - 50, 100), (Currency.GetBalance(CurrencyType.FluffyCash), extendRun.GetCurrentPrice().Amount));
-			GameScene.Get<EventChannel>("ExtendedRunReady").Raise(); // as the spinner does once the extension is laid out
-			EngineHost.RunUntil(() => alive.Value, 600);
+			Assert.Equal(GameScene.Get<ViewConfig>("RunView"), UIManager.Instance.NavigationManager.CurrentView);
 
 			var spawned = GameScene.Get<RepeatingLevelGeneratorSystem>("LevelGen").SpawnedChunkPrefabs.Select(c => c.Chunk.name).ToList();
 			Assert.Equal(new[] { "Obstacle", "JumpPad" }, spawned.Take(2));
 			Assert.Contains(Logged, l => l.Contains("LevelGen: Spawning Jumps"));
+		}
+
+		[Fact]
+		public void TheHudFollowsTheRunAndThePowerButtonActivatesTheCharactersMagnet()
+		{
+			Start();
+			SkipRunTutorials();
+			Type("play 1");
+			EngineHost.RunUntil(() => Z > 3f);
+			string before = Screen();
+			Type("click powerButton");
+			Assert.Contains(Logged, l => l.EndsWith("Event raised: PowerActivated"));
+			Assert.True(EngineHost.RunUntil(() => Object.FindObjectsOfType<MagneticEntity>().Any(coin => coin.IsMagnetized), 120));
+			var score = GameScene.Get<IntVariable>("Score");
+			EngineHost.RunUntil(() => score.Value > 0);
+
+			string after = Screen();
+			Assert.Contains("[RunHud] scoreLabel: 0 |", before);
+			Assert.Contains($"[RunHud] scoreLabel: {score.Value} |", after);
+			foreach (string slider in new[] { "overallProgressSlider", "distanceSlider" })
+			{
+				Assert.Contains(slider + ": 0.00", before);
+				Assert.DoesNotContain(slider + ": 0.00", after);
+			}
+			// Across the six characters, every power effect.
+			var effects = MetaScene.GameData.Config.Pets.SelectMany(pet => pet.PowerUpgrades.GetPowersForLevel(1)).SelectMany(power => power.EffectPrefabs);
+			var all = typeof(PowerButtonUI).Assembly.GetTypes().Where(type => type.IsSubclassOf(typeof(PowerEffect)) && !type.IsAbstract);
+			Assert.Empty(all.Except(effects.Select(effect => effect.GetType())));
+		}
+
+		[Fact]
+		public void ThePauseCountsDownBackToTheRunAndItsQuitAskedAgainAfterTheBackKeyFailsTheRunAsInterrupted()
+		{
+			Start();
+			SkipRunTutorials();
+			Type("play 1");
+			EngineHost.RunUntil(() => Z > 10f);
+			Type("pause");
+			EngineHost.Run(1);
+			Assert.Equal(("PausePopupView", 0f), (View, Time.timeScale));
+			Type("click resumeButton");
+			Assert.True(EngineHost.RunUntil(() => View == "RunView", 200));
+			Assert.Contains(Logged, l => l.EndsWith("Event raised: PlayerResumedRun"));
+			Assert.Equal(1f, Time.timeScale);
+
+			Type("key escape"); // the back key pauses the run
+			EngineHost.Run(1);
+			Type("click quitButton");
+			EngineHost.Run(1);
+			Assert.Equal(("ConfirmationPopup", 0f), (View, Time.timeScale)); // over the pause popup, which stays
+			Type("key escape"); // and leaves the confirmation for the popup under it
+			EngineHost.Run(1);
+			Assert.Equal(("PausePopupView", false, true), (View, Shown("yesButton"), Shown("quitButton")));
+			Type("click quitButton");
+			EngineHost.Run(1);
+			Type("click yesButton");
+			Assert.True(EngineHost.RunUntil(() => Shown("Continue"), 600));
+			Assert.Contains(Logged, l => l.Contains("Run State - Failed Run"));
+			var summary = UnityEngine.Analytics.Analytics.Events.Last(e => e.Key.EndsWith("RunSummary")).Value;
+			Assert.Equal(RunEndReasons.Interrupted, summary["Reason"]);
+			Type("click Continue");
+			EngineHost.Run(10);
+			Assert.Equal(MetaScene.MainView, UIManager.Instance.NavigationManager.CurrentView);
+		}
+
+		[Fact]
+		public void TheTracksEdgeStopsASwipePastTheLastLane()
+		{
+			Start();
+			SkipRunTutorials();
+			Type("play 1");
+			EngineHost.RunUntil(() => Z > 3f);
+			float middle = GameScene.Character.transform.position.x;
+			// Into the edge twice, the second time once the character has recovered from the first.
+			foreach (int wait in new[] { 30, 200, 30 })
+			{
+				Type("swipe left");
+				EngineHost.Run(wait);
+			}
+
+			Assert.Equal(middle - WorldConstants.CellWidth, GameScene.Character.transform.position.x, 2);
+			Assert.Equal(2, Logged.Count(l => l.Contains("Stumbled by [DeathCause: Wall]")));
+			Assert.True(GameScene.Get<BoolVariable>("CharacterIsAlive").Value);
+		}
+
+		[Fact]
+		public void AnInRunTutorialStopsTheRunUntilContinuedAndThePowersOneActivatesThePower()
+		{
+			Start();
+			Type("play 1");
+			Assert.True(EngineHost.RunUntil(() => Shown("continueButton"), 600));
+			Assert.Equal("IngameTutorialFirstPickupsView", View);
+			float z = Z;
+			EngineHost.Run(30);
+			Assert.Equal(z, Z);
+			Type("click continueButton");
+			EngineHost.Run(30);
+			Assert.True(Z > z);
+			Assert.Equal(TutorialStepState.Completed, Account.Get.GetTutorialState(TutorialStep.FirstPickups));
+
+			EngineHost.RunUntil(() => Z > 50f);
+			Type("swipe left");
+			Assert.True(EngineHost.RunUntil(() => Shown("continueButton"), 1200));
+			Assert.Equal("IngamePowerTutorialView", View);
+			Type("click continueButton");
+			Assert.Contains(Logged, l => l.EndsWith("Event raised: PowerActivated"));
 		}
 	}
 }

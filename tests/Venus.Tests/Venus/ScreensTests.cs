@@ -177,6 +177,7 @@ namespace Venus.Tests.Screens
 		public void TheRevivePopupPaysARevivalAndTheRewardsShowWhatTheRunBrought()
 		{
 			Start();
+			SkipRunTutorials();
 			RunContextSystem.RewardsCollection brought = null;
 			GameScene.Get<NORLAFEN.Venus.EventsTrackerSystem.EventChannelRunRewardsReceived>("RunRewardsReceived").OnTriggered += args => brought = args.Rewards;
 			Commands.Execute("play 1", TextWriter.Null);
@@ -195,27 +196,6 @@ namespace Venus.Tests.Screens
 			Assert.Equal(brought.RunRewards.Items.Single().Amount.ToString(), Text(rewards.GetComponentInChildren<RewardPopupWidget>(), "amountLabel"));
 			Assert.Equal(($"+{brought.RunRewards.TotalExperienceGained}", $"{lastStep.ExperienceAfter}/{lastStep.ExperienceTarget}"),
 				(Text(rewards, "experienceTotalGainedLabel"), Text(rewards, "experienceProgressLabel")));
-		}
-
-		[Fact]
-		public void ThePausePopupStopsTimeAndResumesAfterItsCountdown()
-		{
-			var resumed = ScriptableObject.CreateInstance<EventChannel>();
-			int resumes = 0;
-			resumed.AddListener(() => resumes++);
-			var pause = Screen<PausePopupSliceUI>(("_playerResumedRunEvent", resumed), ("_quitButton", typeof(NORLAFENButton)), ("_resumeButton", typeof(NORLAFENButton)),
-				("_debugMenuButton", typeof(NORLAFENButton)), ("_popupGraphics", typeof(GameObject)), ("_countdownElements", typeof(GameObject)),
-				("_countdownLabel", typeof(TextMeshProUGUI)), ("_sliceBackground", typeof(Image)));
-
-			pause.GetComponent<Slice>().PrepareShow();
-			Assert.Equal(0f, Time.timeScale);
-			PointerInput.Click(pause.transform.Find("resumeButton").gameObject);
-			EngineHost.Run(70);
-			Assert.Equal(("2", 0), (Text(pause, "countdownLabel"), resumes));
-			Assert.True(EngineHost.RunUntil(() => resumes == 1, 200));
-			Assert.InRange(Time.unscaledTime, 3f, 3.1f);
-			pause.GetComponent<Slice>().Hide();
-			Assert.Equal(1f, Time.timeScale);
 		}
 	}
 }
