@@ -149,7 +149,7 @@ namespace Venus.Start
 			Fill(graphics.gameObject.AddComponent<BlockerAnimationEventAudioController>(), ("_blockerAudioSystem", s_blockers), ("_animationEventsHandler", events));
 		}
 
-		/// <summary>The click of each button on the views' slices: close, yes (green), no and decline (red), the others normal.</summary>
+		/// <summary>The click of each button on the views' slices: close, yes (green), no and decline (red), power, spin, the others normal.</summary>
 		public static void AddButtonAudio(params ViewConfig[] views)
 		{
 			AddButtonAudio(views.SelectMany(view => view.Slices).ToArray());
@@ -164,7 +164,8 @@ namespace Venus.Start
 				foreach (var button in prefab.GetComponentsInChildren<NORLAFENButton>(true))
 				{
 					string name = button.name.ToLowerInvariant();
-					string type = name.Contains("close") ? "Close" : name == "yesbutton" ? "Green" : name == "nobutton" || name.Contains("decline") ? "Red" : "Normal";
+					string type = name.Contains("close") ? "Close" : name == "yesbutton" ? "Green" : name == "nobutton" || name.Contains("decline") ? "Red"
+						: name == "powerbutton" ? "PowerUp" : name == "spinbutton" ? "PitySpinner" : "Normal";
 					Fill(button.gameObject.AddComponent<ButtonAudio>(), ("_UIAudioSystem", UIAudio), ("_button", button), ("_buttonType", Enum.Parse(buttonType, type)));
 				}
 			}

@@ -37,6 +37,7 @@ namespace Venus.Start
 			"PlayerStartedSelectedLevel", "RetryLevelStarted", "RunFinished", "IntroCompleted", "PlayerPausedRun", "PlayerResumedRun", "MapChanged",
 			"HasLayedOutWorld", "ReachedEndOfLevel", "PlayerRevive", "PlayerStartedRevive", "PlayerDeclinedRevive", "CharacterRevived", "RunRegistered",
 			"RewardsSeen", "ExtendedRunReady", "PlayerDeclinedExtendRun", "PowerActivated", "RunStarted", "RunFailed", "RunSucceeded", "ReviveOffered", "ExtendRunOffered",
+			"PlayerQuitRun",
 		};
 
 		public static GameController GameController { get; private set; }
@@ -68,6 +69,7 @@ namespace Venus.Start
 			BuildContent(gameData.Config);
 			BuildSceneObjects();
 			ScreensScene.JoinRunScreens(mainView);
+			RunScreens.Build(mainView);
 			AudioScene.AddButtonAudio(Get<ViewConfig>("ReviveView"), Get<ViewConfig>("ExtendRunView"), Get<ViewConfig>("RewardsView"),
 				MainScene.Get<ViewConfig>(s_assets["PlayerRewards"], "_rewardsView"), MainScene.Get<ViewConfig>(confirmationPopups, "_popupView"));
 			AchievementsScene.Join(metaSystem);
@@ -333,7 +335,7 @@ namespace Venus.Start
 			Block(root.transform, new Vector3i(-1, -1, 0), new Vector3i(3, 1, cells));
 			build(root.transform);
 			var chunk = root.AddComponent<Chunk>();
-			chunk.Info = new Chunk.ChunkInfo { ExitAnchorOffset = new Vector3i(0, 0, cells), BoundarySlots = new ChunkBoundarySlot[0] };
+			chunk.Info = new Chunk.ChunkInfo { ExitAnchorOffset = new Vector3i(0, 0, cells), BoundarySlots = RunScreens.BoundarySlots(cells), SpawnBoundaryAssets = false };
 			With(chunk, ("_chunkBlockRenderer", root.GetComponent<ChunkBlockRenderer>()));
 			root.AddComponent<VenusChunk>();
 			return chunk;

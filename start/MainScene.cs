@@ -43,6 +43,8 @@ namespace Venus.Start
 		/// <summary>The Bootstrap scene's objects; those the Main scene needs too are kept on load.</summary>
 		private static void BuildBootstrap(string manifestServerUrl)
 		{
+			// The project's DOTween settings: the menus' transitions run while the run is paused (Time.timeScale 0).
+			DG.Tweening.DOTween.defaultTimeScaleIndependent = true;
 			UnityEngine.Object.DontDestroyOnLoad(new GameObject("AnalyticsSystem").AddComponent<AnalyticsSystem>().gameObject);
 			var bootstrapObject = new GameObject("Bootstrap");
 			UnityEngine.Object.DontDestroyOnLoad(bootstrapObject);

@@ -50,7 +50,7 @@ namespace Venus.Start
 			GameData = Asset<GameDataSystem>("GameData");
 			GameData.Config = GameConfig();
 			ConfirmationPopupSystem = Asset<ConfirmationPopupSystem>("ConfirmationPopupSystem");
-			MainScene.Set(ConfirmationPopupSystem, "_popupView", MenuScene.Popup(ScreensScene.ConfirmationPopupView()));
+			MainScene.Set(ConfirmationPopupSystem, "_popupView", ScreensScene.ConfirmationPopupView());
 			MetaSystem = BuildMetaSystem(GameData);
 			MainView = Asset<ViewConfig>("MainView");
 			AssetBundle.Builders["MetaSystem"] = () => MetaSystem;

@@ -25,7 +25,7 @@ namespace Venus.Start
 				("_yesButton", typeof(NORLAFENButton)), ("_noButton", typeof(NORLAFENButton)), ("_okButton", typeof(NORLAFENButton)), ("_closeButton", typeof(NORLAFENButton)));
 			Under(popup, "ButtonElements_YesNo", "yesButton", "noButton");
 			Under(popup, "ButtonElements_Ok", "okButton");
-			return View("ConfirmationPopup", popup);
+			return Popup("ConfirmationPopup", popup);
 		}
 
 		/// <summary>A view of the slices, shown and hidden at once.</summary>
@@ -37,6 +37,14 @@ namespace Venus.Start
 			return view;
 		}
 
+		/// <summary>A popup of the slices: it shows over the view under it, with the popups' transition.</summary>
+		public static ViewConfig Popup(string name, params Component[] slices)
+		{
+			var view = View(name, slices);
+			MainScene.Set(view, "_isPopup", true);
+			return MenuScene.Popup(view);
+		}
+
 		/// <summary>
 		/// The run's screens on the slices of the scene's views (GameScene): the revive popup pays a revive at the cost of
 		/// the revives so far, the rewards show the run's currency and the character's experience, the player's level-up
@@ -46,10 +54,6 @@ namespace Venus.Start
 		{
 			var gameData = GameScene.Get<GameDataSystem>("GameData");
 			gameData.Config.ReviveCosts.AddRange(new[] { new CurrencyValue(CurrencyType.RigidCash, 5), new CurrencyValue(CurrencyType.RigidCash, 10) });
-			foreach (var pet in gameData.Config.Pets)
-			{
-				pet.PowerUpgrades = ScriptableObject.CreateInstance<PowerUpgrades>();
-			}
 
 			var revive = AddScreen<RevivePopupSlice>(GameScene.Get<ViewConfig>("ReviveView").Slices[0].gameObject,
 				("_reviveCounterReference", new IntReference { Variable = GameScene.Get<IntVariable>("ReviveCounter") }),
@@ -139,7 +143,7 @@ namespace Venus.Start
 			}
 		}
 
-		/// <summary>Writes the current view and what its shown slices display: their texts and the buttons that can be clicked.</summary>
+		/// <summary>Writes the current view and what its shown slices display: their texts, sliders and the buttons that can be clicked.</summary>
 		public static void Describe(TextWriter output)
 		{
 			var ui = UnityEngine.Object.FindObjectOfType<UIManager>();
@@ -151,7 +155,8 @@ namespace Venus.Start
 				// A text of a part of the slice is named with its part: "EnergyDisplay/amountLabel".
 				var texts = slice.GetComponentsInChildren<TMP_Text>().Select(t => (t.transform, t.text)).Concat(slice.GetComponentsInChildren<Text>().Select(t => (t.transform, t.text)))
 					.Where(t => !string.IsNullOrEmpty(t.text))
-					.Select(t => $"{(t.transform.parent == slice.transform ? "" : t.transform.parent.name + "/")}{t.transform.name}: {t.text}").Concat(MenuScene.Describe(slice)).Concat(StoreScene.Describe(slice));
+					.Select(t => $"{(t.transform.parent == slice.transform ? "" : t.transform.parent.name + "/")}{t.transform.name}: {t.text}").Concat(MenuScene.Describe(slice)).Concat(StoreScene.Describe(slice))
+					.Concat(slice.GetComponentsInChildren<Slider>().Select(s => $"{s.name}: {s.normalizedValue:0.00}"));
 				var buttons = slice.GetComponentsInChildren<Clickable>().Select(b => b.name).Concat(slice.GetComponentsInChildren<Button>().Select(b => b.name));
 				output.WriteLine($"[{slice.SliceName}] {string.Join(" | ", texts)}{(buttons.Any() ? " | buttons: " + string.Join(", ", buttons) : "")}");
 			}

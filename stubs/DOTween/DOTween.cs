@@ -1,5 +1,5 @@
 // Stand-in for Demigiant's DOTween (DG.Tweening): tweens that advance on each frame of the player loop by the scaled
-// frame time, with DOTween's default ease (OutQuad), calling OnComplete and killing themselves when they end.
+// frame time (the unscaled one while defaultTimeScaleIndependent is set), with DOTween's default ease (OutQuad), calling OnComplete and killing themselves when they end.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -18,6 +18,8 @@ namespace DG.Tweening
 		private readonly float _duration;
 		private float _elapsed;
 		private bool _isActive = true;
+		// Whether the tween runs on unscaled time, as DOTween's default was when it was made.
+		internal readonly bool _isIndependentUpdate = DOTween.defaultTimeScaleIndependent;
 
 		protected Tween(float duration)
 		{
@@ -82,6 +84,9 @@ namespace DG.Tweening
 	{
 		private static readonly List<Tween> s_tweens = new List<Tween>();
 
+		/// <summary>New tweens ignore Time.timeScale (the DOTween settings asset's "Time Scale Independent").</summary>
+		public static bool defaultTimeScaleIndependent;
+
 		static DOTween()
 		{
 			EngineHost.FrameTick += () =>
@@ -90,7 +95,7 @@ namespace DG.Tweening
 				{
 					try
 					{
-						if (tween.IsActive()) tween.Step(Time.deltaTime);
+						if (tween.IsActive()) tween.Step(tween._isIndependentUpdate ? Time.unscaledDeltaTime : Time.deltaTime);
 					}
 					catch (Exception e)
 					{

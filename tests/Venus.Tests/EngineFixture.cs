@@ -20,10 +20,11 @@ namespace Venus.Tests
 			EngineHost.LogSink = (message, type) => Logged.Add($"{type}: {message}");
 		}
 
-		/// <summary>An empty scene, as a new start of the player has it: no objects, and no singleton shutting down.</summary>
+		/// <summary>An empty scene, as a new start of the player has it: no objects, no singleton shutting down, the game's clock running.</summary>
 		protected static void NewScene()
 		{
 			EngineHost.Reset();
+			(NorlafenTime.Instance.IsPaused, NorlafenTime.Instance.BulletTimeModifier) = (false, 1f);
 			typeof(SingletonMonoBehaviour).GetProperty(nameof(SingletonMonoBehaviour.IsShuttingDown)).SetValue(null, false);
 		}
 

@@ -21,6 +21,7 @@ namespace Venus.Tests.Gameplay
 		public void TheRunPlaysItsMusicPickupsAndClicksOnTheMixerGroupsTheMutesSilence()
 		{
 			Start();
+			SkipRunTutorials();
 			Type("play 1");
 			Assert.True(EngineHost.RunUntil(() => Played("Coin"), 600));
 			Assert.True(Played("NormalClick (SFX)") && Played("MusicVanilla (Music)"));
@@ -35,6 +36,7 @@ namespace Venus.Tests.Gameplay
 		public void TheFirstRunCompletesTheFirstRunAchievementInTheAccountDataOnTheServer()
 		{
 			Start();
+			SkipRunTutorials();
 			Type("play 1");
 			EngineHost.RunUntil(() => GameScene.Character.Motor.WorldPlacerPosition.z > 50f);
 			Type("swipe left");
@@ -50,6 +52,7 @@ namespace Venus.Tests.Gameplay
 		public void TheRunsAnalyticsEventsAreLoggedByBothServices()
 		{
 			Start();
+			SkipRunTutorials();
 			Type("play 1");
 			EngineHost.RunUntil(() => GameObject.Find("DeclineRevive") != null, 3000);
 

@@ -31,6 +31,7 @@ namespace Venus.Tests.Store
 		public void WithTheEnergySpentThePlayButtonOpensTheRefillViewWhoseRefillIsPaidAndThenTheRunStarts()
 		{
 			Start();
+			SkipRunTutorials();
 			System<EnergySystem>("_energySystem").ConsumeEnergy(20);
 			Type("play 1");
 			Assert.True(EngineHost.RunUntil(() => Shown("RefillEnergyView"), 60));
@@ -50,6 +51,7 @@ namespace Venus.Tests.Store
 		public void ARevivePricedAboveTheRigidCashOpensTheStoreAndOnceAGoodIsBoughtTheRevivePopupPaysIt()
 		{
 			Start();
+			SkipRunTutorials();
 			Done(Currency.Spend(new CurrencyValue(CurrencyType.RigidCash, 10)));
 			Type("play 1");
 			Click("reviveButton");
@@ -103,10 +105,12 @@ namespace Venus.Tests.Store
 		public void ACharacterTooDearOpensTheStoreThenIsBoughtForItsPriceSelectedAndPlaysTheNextRun()
 		{
 			Start();
+			SkipRunTutorials();
 			Click("CharactersButton");
-			Assert.Contains("[Characters] characterNameLabel: UfoCat | energyCostLabel: 5 | levelLabel: 1 | experienceLabel: 0/500 | buttons: selectedButton, nextCharacterButton", Screen());
+			Assert.Contains("[Characters] characterNameLabel: UfoCat | energyCostLabel: 5 | levelLabel: 1 | experienceLabel: 0/500 | primaryPowerInfoDisplay/durationLabel: 5 | primaryPowerInfoDisplay/cooldownLabel: 10 | secondaryPowerInfoDisplay/durationLabel: 5 | secondaryPowerInfoDisplay/cooldownLabel: 10 | buttons: selectedButton, nextCharacterButton", Screen());
 			Click("nextCharacterButton");
-			Assert.Contains("characterNameLabel: Dog | energyCostLabel: 5 | levelLabel: 1 | priceDisplay/valueText: 1000 | buttons: purchaseButton", Screen());
+			Assert.Contains("characterNameLabel: Dog | energyCostLabel: 5 | levelLabel: 1 | primaryPowerInfoDisplay/durationLabel: 5", Screen());
+			Assert.Contains("priceDisplay/valueText: 1000 | buttons: purchaseButton", Screen());
 			Click("purchaseButton");
 			Assert.Contains("[NotEnoughCurrency] headerText: NOT ENOUGH FLUFFY CASHS", Screen());
 			Click("FluffyPack");
@@ -131,6 +135,7 @@ namespace Venus.Tests.Store
 		public void TheFirstRunsRewardsStartTheCastleTutorialWhoseEndStartsTheOneThatOpensTheCharactersAndTheAccountDataKeepsBoth()
 		{
 			Start();
+			SkipRunTutorials();
 			Type("play 1");
 			Click("DeclineRevive");
 			Click("Continue");
