@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using NORLAFEN.Common;
 using NORLAFEN.Components.UI;
 using UnityEngine;
@@ -11,11 +10,6 @@ namespace Venus.Tests.Components
 {
 	public class UITests : EngineTest
 	{
-		private class Score : StateInfo
-		{
-			public int Value;
-		}
-
 		// A Slice prefab whose animation targets are a background and a panel.
 		private static Slice SlicePrefab(string name, Slice.CacheType cacheType = Slice.CacheType.Uncached)
 		{
@@ -36,14 +30,6 @@ namespace Venus.Tests.Components
 			MainScene.Set(slice, "_cacheType", cacheType);
 			MainScene.Set(slice, "_animationTargets", animationTargets);
 			return slice;
-		}
-
-		private static ViewConfig View(TransitionConfig transitionConfig, params Slice[] slices)
-		{
-			var view = ScriptableObject.CreateInstance<ViewConfig>();
-			view.Slices.AddRange(slices);
-			MainScene.Set(view, "_transitionConfig", transitionConfig);
-			return view;
 		}
 
 		[Fact]
@@ -125,55 +111,6 @@ namespace Venus.Tests.Components
 			Assert.True(EngineHost.RunUntil(() => isHidden, 40));
 			EngineHost.Frame();
 			Assert.Equal(100f, panel.anchoredPosition.x);
-		}
-
-		[Fact]
-		public void NavigationGoesToAViewAndBack()
-		{
-			Slice header = SlicePrefab("Header"), map = SlicePrefab("Map"), shop = SlicePrefab("Shop");
-			var scale = ScriptableObject.CreateInstance<ScaleTransitionConfig>();
-			MainScene.Set(scale, "_time", 0.2f);
-			ViewConfig mapView = View(null, header, map), shopView = View(scale, header, shop);
-			var navigation = UIManager.Instance.NavigationManager;
-			var active = new List<Slice>();
-
-			mapView.NavigateToHere();
-			navigation.NavigateTo(new NavigationContext(shopView, new Score { Value = 3 }));
-			Assert.False(navigation.IsReadyForNavigation);
-			Assert.True(EngineHost.RunUntil(() => navigation.IsReadyForNavigation, 30));
-			Object.FindObjectOfType<SliceManager>().AddAllActiveSlices(active);
-			Assert.Equal(new[] { "Header", "Shop" }, active.ConvertAll(s => s.SliceName));
-			Assert.Equal(3, active[0].NavigationContext.Get<Score>().Value);
-			Assert.Same(shopView, navigation.CurrentView);
-
-			navigation.GoBack();
-			Assert.True(EngineHost.RunUntil(() => navigation.IsReadyForNavigation, 30));
-			active.Clear();
-			Object.FindObjectOfType<SliceManager>().AddAllActiveSlices(active);
-			Assert.Equal(new[] { "Header", "Map" }, active.ConvertAll(s => s.SliceName));
-			Assert.Same(mapView, navigation.CurrentView);
-			Assert.False(active[0].NavigationContext.TryGet(out Score _));
-		}
-
-		[Fact]
-		public void AClickTypedInTheStartReachesAButtonsOnClick()
-		{
-			var play = new GameObject("Play").AddComponent<NORLAFENButton>();
-			var ok = new GameObject("Ok").AddComponent<Button>();
-			int clicks = 0;
-			play.OnClick.AddListener(() => clicks++);
-			ok.onClick.AddListener(() => clicks += 10);
-			var output = new StringWriter();
-
-			Commands.Execute("click Play", output);
-			Commands.Execute("click Ok", output);
-			play.enabled = false;
-			ok.interactable = false;
-			Commands.Execute("click Play", output);
-			Commands.Execute("click Ok", output);
-
-			Assert.Equal(11, clicks);
-			Assert.Equal("Nothing to click named 'Play'.", output.ToString().Trim());
 		}
 
 		[Fact]

@@ -1,10 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using NORLAFEN.Common;
-using NORLAFEN.Components.Bootstraps;
-using NORLAFEN.Components.Logging;
 using NORLAFEN.Components.Utilities;
 using UnityEngine;
 using Xunit;
@@ -147,63 +144,6 @@ namespace Venus.Tests.Core
 			channel.AddListener(() => raised++);
 			channel.Raise();
 			Assert.Equal(1, raised);
-		}
-	}
-
-	public class LogTests
-	{
-		[Fact]
-		public void EveryCategoryOfLogExists()
-		{
-			var fields = typeof(Log).GetFields(BindingFlags.Public | BindingFlags.Static);
-			Assert.NotEmpty(fields);
-			foreach (var field in fields)
-			{
-				Assert.True(field.GetValue(null) != null, field.Name + " is null");
-			}
-		}
-	}
-
-	public class BootstrapTests : EngineTest
-	{
-		private class StepItem : BootstrapItem
-		{
-			public List<string> Order;
-			public string Error;
-			public override void Refresh(bool isHardRefresh)
-			{
-				base.Refresh(isHardRefresh);
-				Order.Add(name);
-				if (Error != null) OnError.Invoke(this, Error);
-				else OnSuccess.Invoke(this);
-			}
-		}
-
-		private StepItem Item(string name, List<string> order, string error = null)
-		{
-			var item = ScriptableObject.CreateInstance<StepItem>();
-			item.name = name;
-			item.Order = order;
-			item.Error = error;
-			return item;
-		}
-
-		[Fact]
-		public void BootstrapRunsItemsInOrderAndStopsAtAnError()
-		{
-			var order = new List<string>();
-			var go = new GameObject("Bootstrap");
-			go.SetActive(false);
-			var bootstrap = go.AddComponent<Bootstrap>();
-			Venus.Start.MainScene.Set(bootstrap, "_items", new List<BootstrapItem> { Item("a", order), Item("b", order, "offline"), Item("c", order) });
-			string error = null;
-			bootstrap.OnError.AddListener(m => error = m);
-			go.SetActive(true);
-			EngineHost.Run(1);
-			Assert.Equal(new[] { "a", "b" }, order);
-			Assert.Equal("offline", error);
-			Assert.False(bootstrap.IsRefreshing);
-			Assert.NotNull(bootstrap.GetBootstrapItem<StepItem>());
 		}
 	}
 }

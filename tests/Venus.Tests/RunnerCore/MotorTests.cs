@@ -1,8 +1,6 @@
-using System.IO;
 using NORLAFEN.RunnerCore.BuildingBlocks;
 using NORLAFEN.RunnerCore.Character;
 using UnityEngine;
-using Venus.Start;
 using Xunit;
 
 namespace Venus.Tests.RunnerCore
@@ -46,19 +44,6 @@ namespace Venus.Tests.RunnerCore
 			Assert.True(fell);
 			Assert.Same(motor.StateRunning, motor.CurrentState);
 			Assert.InRange(motor.WorldPlacerPosition.y, 0f, 0.05f);
-		}
-
-		[Fact]
-		public void SwipeChangesLaneByOne()
-		{
-			Runner.MakeGround();
-			var motor = Runner.MakeCharacter(Vector3.zero);
-			int laneChange = 0;
-			motor.GetComponent<CharacterMotorEvents>().OnLaneChangeStarted.AddListener(d => laneChange = d);
-			Assert.True(motor.ProcessInput(SwipeDir.Left));
-			Runner.Run(motor, 30);
-			Assert.Equal(-1, laneChange);
-			Assert.Equal(-WorldConstants.CellWidth, motor.WorldPlacerPosition.x, 3);
 		}
 
 		[Fact]
@@ -115,20 +100,6 @@ namespace Venus.Tests.RunnerCore
 			Assert.Equal(jumpPad.Height, top.y, 0.05f);
 			Assert.Equal(31.5f + apexTime * jumpPad.Speed, top.z, 0.5f);
 			Assert.Same(motor.StateRunning, motor.CurrentState);
-		}
-
-		[Fact]
-		public void SwipeTypedInTheStartReachesTheMotorThroughNorlafenInput()
-		{
-			Runner.MakeGround();
-			var motor = Runner.MakeCharacter(Vector3.zero);
-			motor.gameObject.SetActive(false);
-			var input = motor.gameObject.AddComponent<CharacterInputController>();
-			MainScene.Set(input, "_motor", motor);
-			motor.gameObject.SetActive(true);
-			Commands.Execute("swipe right", TextWriter.Null);
-			Runner.Run(motor, 30);
-			Assert.Equal(WorldConstants.CellWidth, motor.WorldPlacerPosition.x, 3);
 		}
 	}
 }

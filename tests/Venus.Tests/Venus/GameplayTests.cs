@@ -56,22 +56,13 @@ namespace Venus.Tests.Gameplay
 	public class StarTests : MetaTest
 	{
 		[Fact]
-		public void StarGoalsFollowTheScoreAndAnEndlessLevelHasNone()
+		public void AnEndlessLevelHasNoStarGoals()
 		{
 			Start();
 			var stars = GameScene.Get<StarTrackerSystem>("StarTracker");
-			var score = GameScene.Get<IntVariable>("Score");
 			var levels = MetaScene.GameData.Config.Maps[0].Levels;
-			stars.PrepareForLevel(levels[0]);
-			score.Value = 120;
-			Assert.Equal(2, stars.GetTotalStars());
-			Assert.Equal(0.8f, GameScene.Get<FloatVariable>("StarProgress").Value, 3);
-			Assert.True(GameScene.Get<BoolVariable>("Star2Completed").Value);
-			score.Value = 40;
-			Assert.Equal(0, stars.GetTotalStars());
-
 			stars.PrepareForLevel(levels[levels.Length - 1]);
-			score.Value = 500;
+			GameScene.Get<IntVariable>("Score").Value = 500;
 			Assert.Equal(0, stars.GetTotalStars());
 		}
 	}

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using NORLAFEN.Components.UI;
@@ -7,6 +8,7 @@ using UnityEngine;
 using Venus.Start;
 using Venus.Tests.Meta;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace Venus.Tests.Menu
 {
@@ -37,6 +39,23 @@ namespace Venus.Tests.Menu
 			Assert.Contains("FluffyCash/amountLabel: 500 | RigidCash/amountLabel: 10 | PlayerExperience/levelNumberLabel: 1", Screen());
 			Type("click refillButton");
 			Assert.Same(GameScene.Get<ViewConfig>("RefillEnergyView"), Navigation.CurrentView);
+		}
+
+		[Fact]
+		public void TheEnergyDisplayShowsTheEnergyRechargedOverTimeOfItsMaximumAndTheTimeToTheNextRecharge()
+		{
+			Start();
+			Assert.True(EngineHost.RunUntil(MainMenuShown, 120));
+			var bar = Object.FindObjectOfType<EnergyDisplayUI>().GetComponentInChildren<ProgressBar>();
+			// Two recharges of a minute each, and half a minute of the next.
+			Account.Get.PetFoodChargeInitiatedTime = DateTime.UtcNow.AddSeconds(-150.5);
+			EngineHost.Frame();
+			Assert.Contains("EnergyDisplay/amountLabel: 22 / 25 | timerElements/timerLabel: 0:00:29 |", Screen());
+			Assert.Equal(0.88f, bar.Value, 3);
+
+			System<EnergySystem>("_energySystem").RefillToMax();
+			EngineHost.Frame();
+			Assert.Contains("EnergyDisplay/amountLabel: 25 / 25 | FluffyCash", Screen());
 		}
 
 		[Fact]

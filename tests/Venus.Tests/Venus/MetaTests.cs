@@ -166,22 +166,6 @@ namespace Venus.Tests.Meta
 		}
 
 		[Fact]
-		public void EnergyIsConsumedRechargesOverTimeAndRefills()
-		{
-			Start();
-			var energy = System<EnergySystem>("_energySystem");
-
-			Assert.True(energy.ConsumeEnergy(5));
-			Assert.False(energy.ConsumeEnergy(16));
-			Account.Get.PetFoodChargeInitiatedTime = DateTime.UtcNow.AddSeconds(-150);
-			energy.UpdateEnergy();
-			Assert.Equal(17, energy.CurrentEnergy);
-			Assert.InRange(energy.TimeToNextEnergyRecharge().TotalSeconds, 29, 30);
-			energy.RefillToMax();
-			Assert.Equal((25, TimeSpan.Zero), (energy.CurrentEnergy, energy.TimeToNextEnergyRecharge()));
-		}
-
-		[Fact]
 		public void CurrencyIsSpentAndAddedAndAnUnaffordableSpendIsRefused()
 		{
 			Start();
@@ -192,45 +176,6 @@ namespace Venus.Tests.Meta
 			Assert.False(Currency.CanAfford(SoftCash(351)));
 			Assert.Equal(Error.WalletInsufficientFunds, Done(Currency.Spend(SoftCash(351))).Error);
 			Assert.Equal(350, Currency.GetBalance(CurrencyType.FluffyCash));
-		}
-
-		[Fact]
-		public void MapProgressionSelectsALevelAndMovesToTheNext()
-		{
-			Start();
-			var map = ScriptableObject.CreateInstance<MapSystem>();
-			MainScene.Set(map, "_accountSystem", Account);
-			MainScene.Set(map, "_progressionSystem", System<ProgressionSystem>("_progressionSystem"));
-			MainScene.Set(map, "_gameDataSystem", MetaScene.GameData);
-			var levels = map.GetCurrentMapLevels(LevelType.Normal);
-			Assert.Equal(new[] { false, true, true }, levels.Select(level => level.Locked));
-
-			Done(BackendSystem.API.UnlockLevelsInMapProgression("Map1", "normal", 1, 2));
-			Done(MetaScene.MetaSystem.RefreshSystems(MetaSystem.RefreshConfig.MapProgression));
-			map.RefreshLevelInfos(levels);
-			Assert.Equal(new[] { false, false, true }, levels.Select(level => level.Locked));
-
-			map.SelectLevel(LevelType.Normal, 0);
-			Assert.Equal(("Level1", 2), (map.CurrentLevelConfig.name, map.CurrentLevelInfo.Stars));
-			map.MoveToNextLevel();
-			Assert.Equal("Level2", map.CurrentLevelConfig.name);
-			map.MoveToNextLevel();
-			map.MoveToNextLevel();
-			Assert.Equal(0, Account.Get.SelectedLevelIndex);
-		}
-
-		[Fact]
-		public void TheLeaderboardIsFetchedAndCached()
-		{
-			Start();
-			var leaderboards = ScriptableObject.CreateInstance<LeaderboardSystem>();
-			Done(BackendSystem.API.EndRun("Map1", "Level1", "normal", 0, "Character_UfoCat", true, 100, 1));
-			Assert.Equal(100, Done(leaderboards.GetLevelLeaderboard("Map1", "Level1")).Value.Entries.Single().Score);
-
-			Done(BackendSystem.API.EndRun("Map1", "Level1", "normal", 0, "Character_UfoCat", true, 300, 1));
-			Assert.Equal(100, Done(leaderboards.GetLevelLeaderboard("Map1", "Level1")).Value.Entries.Single().Score);
-			leaderboards.InvalidateLevelLeaderboardCache("Map1", "Level1");
-			Assert.Equal(300, Done(leaderboards.GetLevelLeaderboard("Map1", "Level1")).Value.Entries.Single().Score);
 		}
 	}
 

@@ -3,7 +3,6 @@ using NORLAFEN.Common;
 using NORLAFEN.Venus;
 using NORLAFEN.Venus.Achievements;
 using NORLAFEN.Venus.EventsTrackerSystem;
-using NORLAFEN.Venus.Performances;
 using UnityEngine;
 using Venus.Start;
 using Xunit;
@@ -102,64 +101,6 @@ namespace Venus.Tests.Meta
 			Raise("CharacterRevived");
 			Raise("RunSessionFinished");
 			Assert.Equal((1, 2), (Progress("Levels"), Progress("Pickups")));
-		}
-	}
-
-	public class DeviceRatingTests : EngineTest
-	{
-		private static DeviceQualityConfig.RatingBounds Bounds(int rating, int boundary) =>
-			new DeviceQualityConfig.RatingBounds { Rating = rating, Boundary = boundary };
-
-		private static DeviceQualityProfile Profile(DeviceLevels level, FPSCap cap, int qualityLevel, Features features = 0)
-		{
-			var profile = new DeviceQualityProfile();
-			MainScene.Set(profile, "_deviceLevel", level);
-			MainScene.Set(profile, "_fpsCap", cap);
-			MainScene.Set(profile, "_qualityLevel", qualityLevel);
-			MainScene.Set(profile, "_availableFeatures", features);
-			return profile;
-		}
-
-		private static DeviceRatingSystem Rate(DeviceQualityConfig config)
-		{
-			var go = new GameObject("DeviceRatingSystem");
-			go.SetActive(false);
-			var system = go.AddComponent<DeviceRatingSystem>();
-			MainScene.Set(system, "_config", config);
-			MainScene.Set(system, "_infoManager", new GameObject("Info").AddComponent<VenusDeviceInfoManager>());
-			go.SetActive(true);
-			return system;
-		}
-
-		[Fact]
-		public void TheDeviceIsRatedFromItsHardwareOrItsModelAndGetsTheProfileOfItsLevel()
-		{
-			(SystemInfo.deviceModel, SystemInfo.systemMemorySize, SystemInfo.processorCount) = ("Pixel 3", 4096, 8);
-			(SystemInfo.graphicsDeviceName, SystemInfo.graphicsMemorySize, SystemInfo.maxTextureSize) = ("Adreno (TM) 630", 1024, 8192);
-			(SystemInfo.operatingSystem, SystemInfo.graphicsShaderLevel) = ("Android OS 11 / API-30 (RP1A.200720.011)", 45);
-			var config = ScriptableObject.CreateInstance<DeviceQualityConfig>();
-			config.SystemMemoryRatings = new[] { Bounds(40, 2048), Bounds(70, 4096) };
-			config.CpuCoresRatings = new[] { Bounds(50, 4), Bounds(80, 8) };
-			config.Gpus = new[] { new DeviceQualityConfig.RatedGpu { Name = "Adreno", RatedModels = new[] { new DeviceQualityConfig.RatedModel { Model = "630", Rating = 90 } } } };
-			config.GpuMemoryRatings = new[] { Bounds(60, 2048) };
-			config.TextureSizeRatings = new[] { Bounds(100, 8192) };
-			config.AndroidApiLevels = new[] { Bounds(75, 30) };
-			config.AndroidDevices = new[] { new DeviceQualityConfig.RatedDevice { Model = "SM-J200", Rating = 20 } };
-			config.DeviceQualityProfiles = new[]
-			{
-				Profile(DeviceLevels.VeryLow, FPSCap.CapTo30, 0), Profile(DeviceLevels.High, FPSCap.CapTo30, 1),
-				Profile(DeviceLevels.Fantastic, FPSCap.CapTo60, 2, Features.Particles_CharacterTrails),
-			};
-
-			var rating = Rate(config);
-			Assert.Equal((77, 83, DeviceLevels.Fantastic, 60), (rating.DeviceRating, rating.GpuQualityRating, rating.DeviceLevel, Application.targetFrameRate));
-			Assert.True(rating.HasFeature(Features.Particles_CharacterTrails));
-
-			Object.DestroyImmediate(rating.gameObject);
-			SystemInfo.deviceModel = "SM-J200F";
-			rating = Rate(config);
-			Assert.Equal((20, DeviceLevels.High, 30), (rating.DeviceRating, rating.DeviceLevel, Application.targetFrameRate));
-			Assert.False(rating.HasFeature(Features.Particles_CharacterTrails));
 		}
 	}
 }

@@ -49,7 +49,10 @@ namespace Venus.Tests.Gameplay
 			Assert.Contains(Logged, l => l.Contains("Run State - Succeeded Run"));
 			var level = GameScene.Get<MapSystem>("Map").CurrentLevelProgress;
 			Assert.Equal((130, 2), (level.Score, level.Stars));
-			Assert.True(Currency.GetBalance(CurrencyType.FluffyCash) > softCurrency);
+			int gained = Currency.GetBalance(CurrencyType.FluffyCash) - softCurrency;
+			Assert.True(gained > 0);
+			// The rewards show the currency gained and the character's experience, all of it gained in this first run.
+			Assert.Matches($@"\[Rewards\] RewardWidget\(Clone\)/amountLabel: {gained} \| characterNameLabel: UfoCat \| experienceProgressLabel: (\d+)/500 \| experienceTotalGainedLabel: \+\1 \|", Screen());
 			var summary = UnityEngine.Analytics.Analytics.Events.Last(e => e.Key.EndsWith("RunSummary")).Value;
 			Assert.Equal((130, RunEndReasons.Success), (summary["Score"], summary["Reason"]));
 
@@ -63,7 +66,8 @@ namespace Venus.Tests.Gameplay
 			Type("click CloseButton");
 			Type("level 1");
 			EngineHost.RunUntil(() => Shown("labelName"), 60);
-			Assert.Contains("labelName: YOU!", Screen());
+			Assert.Contains("LeaderboardEntry(Clone)/labelRank: 1 | LeaderboardEntry(Clone)/labelName: YOU! | LeaderboardEntry(Clone)/labelScore: 130 |", Screen());
+			Assert.DoesNotContain("NO SCORES YET", Screen());
 		}
 
 		[Fact]

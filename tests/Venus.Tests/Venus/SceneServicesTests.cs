@@ -64,7 +64,7 @@ namespace Venus.Tests.Gameplay
 		}
 
 		[Fact]
-		public void TheDeviceIsRatedByTheScenesTablesAndGetsTheProfileOfItsRating()
+		public void TheDeviceIsRatedByTheScenesTablesFromItsHardwareOrItsModelAndGetsTheProfileOfItsRating()
 		{
 			(SystemInfo.deviceModel, SystemInfo.systemMemorySize, SystemInfo.processorCount) = ("Pixel 2", 2048, 4);
 			(SystemInfo.graphicsDeviceName, SystemInfo.graphicsMemorySize, SystemInfo.maxTextureSize) = ("Mali-G72 MP3", 1024, 4096);
@@ -74,6 +74,13 @@ namespace Venus.Tests.Gameplay
 			Assert.Contains("Log: [DeviceRatingSystem] gpuQualityLevel: 50", Logged);
 			Assert.Contains("Log: [DeviceRatingSystem] finalDeviceRating -> 175/4*1=43 ", Logged);
 			Assert.Contains("Log: [DeviceRatingSystem] applying the Medium profile.", Logged);
+			Assert.True(DeviceRatingSystem.Instance.HasFeature(Features.Particles_CharacterTrails));
+
+			SystemInfo.deviceModel = "SM-J200F";
+			Restart();
+			Assert.Contains("Log: [DeviceRatingSystem] phone in the custom list: SM-J200[20]", Logged);
+			Assert.Contains("Log: [DeviceRatingSystem] applying the Low profile.", Logged);
+			Assert.False(DeviceRatingSystem.Instance.HasFeature(Features.Particles_CharacterTrails));
 		}
 
 		[Fact]

@@ -62,6 +62,8 @@ namespace Venus.Tests.Store
 			Assert.True(EngineHost.RunUntil(() => Currency.GetBalance(CurrencyType.RigidCash) == 10));
 			Click("CloseButton");
 			Assert.True(Shown("ReviveView"));
+			Assert.Contains("[Revive] levelNumberLabel: Level 1 |", Screen());
+			Assert.Contains("revivePriceDisplay/valueText: 5 |", Screen());
 			Click("reviveButton");
 			Click("yesButton");
 
