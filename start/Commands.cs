@@ -15,8 +15,8 @@ namespace Venus.Start
 			"play N   the same, then press the popup's play button\n" +
 			"swipe D  a finger swipes across the screen in three frames; D: left, right, up, down\n" +
 			"tap      a finger taps the screen in two frames\n" +
-			"key K    a key is pressed for a frame; K: escape, s, f, t\n" +
-			"screen   what the shown views display: their texts and buttons\n" +
+			"key K    key K is pressed for a frame; the game reads only escape, the device's back key\n" +
+			"screen   what the shown views display: their texts, sliders and buttons\n" +
 			"pause    the game goes to the background; resume: it comes back\n" +
 			"quit     close the game: its behaviours get OnApplicationQuit (the end of input closes it too)";
 
@@ -78,7 +78,7 @@ namespace Venus.Start
 					if (words.Length > 1 && Enum.TryParse(words[1], true, out KeyCode key))
 						Input.QueueKey(key);
 					else
-						output.WriteLine("Usage: key escape|s|f|t");
+						output.WriteLine("Usage: key escape");
 					return true;
 				case "pause":
 				case "resume":
