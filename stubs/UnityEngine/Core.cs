@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's static services: Time (a fixed step per frame), Random (seedable), Debug (to the host's
+// Stand-in for UnityEngine's static services: Time (a fixed step per frame), Random, Debug (to the host's
 // log), Application, PlayerPrefs (a file in EngineHost.DataFolder), Resources (assets the start registers), LayerMask,
 // Screen, TextAsset, AnimationCurve and the exception types.
 using System;
@@ -16,13 +16,7 @@ namespace UnityEngine
 		public static float unscaledTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
 		public static float realtimeSinceStartup => unscaledTime;
-		public static float timeSinceLevelLoad => time;
-		public static float fixedTime => time;
-		public static float fixedUnscaledTime => unscaledTime;
-		public static float smoothDeltaTime => deltaTime;
 		public static float fixedDeltaTime { get; set; } = 1f / 60f;
-		public static float fixedUnscaledDeltaTime => fixedDeltaTime;
-		public static float maximumDeltaTime { get; set; } = 0.3333333f;
 		public static int frameCount { get; private set; }
 		public static float timeScale { get => s_timeScale; set => s_timeScale = Mathf.Max(0f, value); }
 
@@ -47,53 +41,35 @@ namespace UnityEngine
 	{
 		private static System.Random s_random = new System.Random();
 
-		public static void InitState(int seed) { s_random = new System.Random(seed); }
-		public static int seed { set => InitState(value); }
 		public static float value => (float)s_random.NextDouble();
 		public static float Range(float min, float max) => min + (max - min) * value;
 		public static int Range(int min, int max) => max <= min ? min : s_random.Next(min, max);
 		public static Vector3 insideUnitSphere { get { Vector3 v; do v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f)); while (v.sqrMagnitude > 1f); return v; } }
-		public static Vector3 onUnitSphere { get { Vector3 v; do v = insideUnitSphere; while (v.sqrMagnitude < 1E-6f); return v.normalized; } }
-		public static Vector2 insideUnitCircle { get { Vector2 v; do v = new Vector2(Range(-1f, 1f), Range(-1f, 1f)); while (v.sqrMagnitude > 1f); return v; } }
-		public static Quaternion rotation => Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f));
-		public static Color ColorHSV() => new Color(value, value, value, 1f);
 	}
 
 	public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
 
 	public static class Debug
 	{
-		public static bool isDebugBuild => true;
-		public static bool developerConsoleVisible { get; set; }
-
 		private static void Write(LogType type, object message, Object context)
 		{
 			string text = message?.ToString() ?? "Null";
 			EngineHost.LogSink?.Invoke(text, type);
-			Application.RaiseLog(text, type);
 		}
 
 		public static void Log(object message) => Write(LogType.Log, message, null);
 		public static void Log(object message, Object context) => Write(LogType.Log, message, context);
 		public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args), null);
-		public static void LogFormat(Object context, string format, params object[] args) => Write(LogType.Log, string.Format(format, args), context);
 		public static void LogWarning(object message) => Write(LogType.Warning, message, null);
 		public static void LogWarning(object message, Object context) => Write(LogType.Warning, message, context);
 		public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args), null);
-		public static void LogWarningFormat(Object context, string format, params object[] args) => Write(LogType.Warning, string.Format(format, args), context);
 		public static void LogError(object message) => Write(LogType.Error, message, null);
 		public static void LogError(object message, Object context) => Write(LogType.Error, message, context);
 		public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args), null);
 		public static void LogErrorFormat(Object context, string format, params object[] args) => Write(LogType.Error, string.Format(format, args), context);
 		public static void LogException(Exception exception) => Write(LogType.Exception, exception, null);
-		public static void LogException(Exception exception, Object context) => Write(LogType.Exception, exception, context);
-		public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed", null); }
-		public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message, null); }
-		public static void Assert(bool condition, object message, Object context) { if (!condition) Write(LogType.Assert, message, context); }
-		public static void AssertFormat(bool condition, string format, params object[] args) { if (!condition) Write(LogType.Assert, string.Format(format, args), null); }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f, bool depthTest = true) { }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0f, bool depthTest = true) { }
-		public static void Break() { }
 	}
 
 	public enum RuntimePlatform
@@ -101,37 +77,18 @@ namespace UnityEngine
 		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16,
 	}
 
-	public enum SystemLanguage { English = 10, French = 14, German = 15, Spanish = 34, Unknown = 42 }
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-
 	public static class Application
 	{
-		public delegate void LogCallback(string condition, string stackTrace, LogType type);
-		public static event LogCallback logMessageReceived;
-		public static event Action quitting;
-		public static event Action<bool> focusChanged;
-		internal static void RaiseLog(string text, LogType type) => logMessageReceived?.Invoke(text, "", type);
-
 		public static bool isPlaying => true;
 		public static bool isEditor => false;
-		public static bool isMobilePlatform => false;
-		public static bool isFocused => true;
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
-		public static string version { get; set; } = "1.0.0";
-		public static string productName { get; set; } = "Venus";
-		public static string companyName { get; set; } = "NORLAFEN";
-		public static string identifier { get; set; } = "com.norlafen.venus";
 		public static string unityVersion => "2019.4.0f1";
-		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
-		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static int targetFrameRate { get; set; } = -1;
-		public static bool runInBackground { get; set; }
 		public static string persistentDataPath { get { var p = Path.Combine(EngineHost.DataFolder, "persistent"); Directory.CreateDirectory(p); return p; } }
 		public static string temporaryCachePath { get { var p = Path.Combine(EngineHost.DataFolder, "cache"); Directory.CreateDirectory(p); return p; } }
 		/// <summary>The start points this at the folder that holds its streaming assets.</summary>
 		public static string streamingAssetsPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
-		public static string dataPath => AppContext.BaseDirectory;
-		public static void Quit() { quitting?.Invoke(); EngineHost.Quit(); }
+		public static void Quit() => EngineHost.Quit();
 		public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
 	}
 
@@ -177,16 +134,11 @@ namespace UnityEngine
 		public static void Save() => File.WriteAllLines(FilePath, Values.Select(kv => Escape(kv.Key) + "\t" + Escape(kv.Value)));
 		public static bool HasKey(string key) => Values.ContainsKey(key);
 		public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 		public static void SetString(string key, string value) { Values[key] = value ?? ""; Save(); }
 		public static void SetInt(string key, int value) => SetString(key, value.ToString(System.Globalization.CultureInfo.InvariantCulture));
-		public static void SetFloat(string key, float value) => SetString(key, value.ToString("R", System.Globalization.CultureInfo.InvariantCulture));
-		public static string GetString(string key) => GetString(key, "");
 		public static string GetString(string key, string defaultValue) => Values.TryGetValue(key, out var v) ? v : defaultValue;
 		public static int GetInt(string key) => GetInt(key, 0);
 		public static int GetInt(string key, int defaultValue) => Values.TryGetValue(key, out var v) && int.TryParse(v, System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out var i) ? i : defaultValue;
-		public static float GetFloat(string key) => GetFloat(key, 0f);
-		public static float GetFloat(string key, float defaultValue) => Values.TryGetValue(key, out var v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var f) ? f : defaultValue;
 	}
 
 	public static class Resources
@@ -195,24 +147,12 @@ namespace UnityEngine
 		public static readonly Dictionary<string, Object> Registry = new Dictionary<string, Object>();
 
 		public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
-		public static Object Load(string path) => Load(path, typeof(Object));
 		public static Object Load(string path, Type type)
 		{
 			if (Registry.TryGetValue(path, out var asset) && type.IsInstanceOfType(asset)) return asset;
 			if (Registry.TryGetValue(path, out asset) && asset is GameObject go && typeof(Component).IsAssignableFrom(type)) return go.GetComponent(type);
 			return null;
 		}
-		public static T[] LoadAll<T>(string path) where T : Object =>
-			Registry.Where(kv => kv.Key == path || kv.Key.StartsWith(path.TrimEnd('/') + "/")).Select(kv => kv.Value).OfType<T>().ToArray();
-		public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
-		public static ResourceRequest LoadAsync(string path, Type type)
-		{
-			var request = new ResourceRequest { _asset = Load(path, type) };
-			request.Complete();
-			return request;
-		}
-		public static void UnloadAsset(Object asset) { }
-		public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
 	}
 
 	public class TextAsset : Object
@@ -221,7 +161,6 @@ namespace UnityEngine
 		public TextAsset() : this("") { }
 		public TextAsset(string text) { _text = text; }
 		public string text => _text;
-		public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(_text);
 		public override string ToString() => _text;
 	}
 
@@ -230,7 +169,6 @@ namespace UnityEngine
 	{
 		private static readonly List<string> s_layers = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
 		private int m_Mask;
-		public int value { get => m_Mask; set => m_Mask = value; }
 		public static implicit operator int(LayerMask mask) => mask.m_Mask;
 		public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
 		/// <summary>Each name gets its own index, the first time it is asked for.</summary>
@@ -243,13 +181,6 @@ namespace UnityEngine
 			s_layers.Add(layerName);
 			return s_layers.Count - 1;
 		}
-		public static string LayerToName(int layer) => layer >= 0 && layer < s_layers.Count ? s_layers[layer] : "";
-		public static int GetMask(params string[] layerNames)
-		{
-			int mask = 0;
-			foreach (var n in layerNames) { int l = NameToLayer(n); if (l >= 0) mask |= 1 << l; }
-			return mask;
-		}
 	}
 
 	public static partial class Screen
@@ -257,19 +188,16 @@ namespace UnityEngine
 		public static int width { get; set; } = 1080;
 		public static int height { get; set; } = 1920;
 		public static float dpi { get; set; } = 440f;
-		public static bool fullScreen { get; set; } = true;
 		public static int sleepTimeout { get; set; }
-		public static Rect safeArea => new Rect(0, 0, width, height);
 	}
 
-	public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
+	public static class SleepTimeout { public const int NeverSleep = -1; }
 
 	[Serializable]
 	public struct Keyframe
 	{
 		public float time, value, inTangent, outTangent;
 		public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = outTangent = 0f; }
-		public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
 	}
 
 	public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
@@ -283,15 +211,6 @@ namespace UnityEngine
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
 		public int length => keys.Length;
 		public Keyframe this[int index] => keys[index];
-		public WrapMode preWrapMode { get; set; }
-		public WrapMode postWrapMode { get; set; }
-		public int AddKey(float time, float value)
-		{
-			var list = keys.ToList();
-			list.Add(new Keyframe(time, value));
-			keys = list.OrderBy(k => k.time).ToArray();
-			return Array.FindIndex(keys, k => k.time == time);
-		}
 		public float Evaluate(float time)
 		{
 			if (keys.Length == 0) return 0f;
@@ -307,35 +226,14 @@ namespace UnityEngine
 			if (float.IsInfinity(m0) || float.IsInfinity(m1)) return a.value;
 			return (2 * t3 - 3 * t2 + 1) * a.value + (t3 - 2 * t2 + t) * m0 + (-2 * t3 + 3 * t2) * b.value + (t3 - t2) * m1;
 		}
-		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			float tangent = (valueEnd - valueStart) / (timeEnd - timeStart);
-			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, tangent), new Keyframe(timeEnd, valueEnd, tangent, 0f));
-		}
-		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd) =>
-			new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
-		public static AnimationCurve Constant(float timeStart, float timeEnd, float value) =>
-			new AnimationCurve(new Keyframe(timeStart, value), new Keyframe(timeEnd, value));
 	}
 
-	public class UnityException : Exception
-	{
-		public UnityException() { }
-		public UnityException(string message) : base(message) { }
-	}
 	public class MissingReferenceException : Exception
 	{
-		public MissingReferenceException() { }
 		public MissingReferenceException(string message) : base(message) { }
 	}
 	public class MissingComponentException : Exception
 	{
-		public MissingComponentException() { }
 		public MissingComponentException(string message) : base(message) { }
-	}
-	public class UnassignedReferenceException : Exception
-	{
-		public UnassignedReferenceException() { }
-		public UnassignedReferenceException(string message) : base(message) { }
 	}
 }

@@ -302,9 +302,6 @@ namespace UnityEngine
 			}
 		}
 
-		internal static bool HasCoroutine(MonoBehaviour owner, Func<Coroutine, bool> match) =>
-			s_coroutines.Any(c => c.Owner == (object)owner && !c.Done && match(c));
-
 		private static void StepCoroutines(bool endOfFrame)
 		{
 			foreach (var c in s_coroutines.ToArray())

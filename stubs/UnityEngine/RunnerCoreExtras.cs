@@ -11,7 +11,6 @@ namespace UnityEngine
 	{
 		private static readonly Dictionary<string, float> s_globalFloats = new Dictionary<string, float>();
 		public static void SetGlobalFloat(string name, float value) => s_globalFloats[name] = value;
-		public static float GetGlobalFloat(string name) => s_globalFloats.TryGetValue(name, out var v) ? v : 0f;
 	}
 
 	public struct CombineInstance
