@@ -38,7 +38,6 @@ namespace UnityEngine
 	{
 		internal AnimationState(AnimationClip clip) { this.clip = clip; }
 		public AnimationClip clip { get; }
-		public string name => clip.name;
 		public float length => clip.length;
 		public float time { get; set; }
 	}

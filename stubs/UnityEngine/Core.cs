@@ -158,7 +158,6 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		private readonly string _text;
-		public TextAsset() : this("") { }
 		public TextAsset(string text) { _text = text; }
 		public string text => _text;
 		public override string ToString() => _text;
@@ -168,9 +167,6 @@ namespace UnityEngine
 	public struct LayerMask
 	{
 		private static readonly List<string> s_layers = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
-		private int m_Mask;
-		public static implicit operator int(LayerMask mask) => mask.m_Mask;
-		public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
 		/// <summary>Each name gets its own index, the first time it is asked for.</summary>
 		public static int NameToLayer(string layerName)
 		{

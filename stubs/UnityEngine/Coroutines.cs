@@ -69,10 +69,4 @@ namespace UnityEngine
 			_completed?.Invoke(this);
 		}
 	}
-
-	public class ResourceRequest : AsyncOperation
-	{
-		internal Object _asset;
-		public Object asset => _asset;
-	}
 }

@@ -7,7 +7,6 @@ namespace UnityEngine
 	public partial class BoxCollider : Collider { }
 	public partial class SphereCollider : Collider { }
 	public partial class CapsuleCollider : Collider { }
-	public partial class MeshCollider : Collider { }
 	public partial class Collision { }
 	public partial class Collider2D : Behaviour { }
 	public partial class Collision2D { }
@@ -20,7 +19,6 @@ namespace UnityEngine
 
 	public partial class AudioSource : Behaviour { }
 	public partial class AudioClip : Object { }
-	public partial class AudioListener : Behaviour { }
 }
 
 namespace UnityEngine.Audio

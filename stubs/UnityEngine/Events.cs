@@ -8,11 +8,6 @@ namespace UnityEngine.Events
 	public delegate void UnityAction();
 	public delegate void UnityAction<T0>(T0 arg0);
 	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-	public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
-	public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
-
-	public enum UnityEventCallState { Off = 0, EditorAndRuntime = 1, RuntimeOnly = 2 }
-	public enum PersistentListenerMode { EventDefined, Void, Object, Int, Float, String, Bool }
 
 	[Serializable]
 	public abstract class UnityEventBase
@@ -39,15 +34,9 @@ namespace UnityEngine.Events
 		}
 
 		public void RemoveAllListeners() => Listeners.Clear();
-		public int GetPersistentEventCount() => 0;
-		public Object GetPersistentTarget(int index) => null;
-		public string GetPersistentMethodName(int index) => null;
-		public void SetPersistentListenerState(int index, UnityEventCallState state) { }
 		/// <summary>Stand-in side: how many runtime listeners the event holds.</summary>
 		internal int ListenerCount => Listeners.Count;
 		public override string ToString() => base.ToString() + " " + GetType().FullName;
-		public static MethodInfo GetValidMethodInfo(object obj, string functionName, Type[] argumentTypes) =>
-			obj.GetType().GetMethod(functionName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, argumentTypes, null);
 	}
 
 	[Serializable]
@@ -70,23 +59,6 @@ namespace UnityEngine.Events
 	public class UnityEvent<T0, T1> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0, T1> call) => AddDelegate(call);
-		public void RemoveListener(UnityAction<T0, T1> call) => RemoveDelegate(call);
 		public void Invoke(T0 arg0, T1 arg1) => InvokeAll(arg0, arg1);
-	}
-
-	[Serializable]
-	public class UnityEvent<T0, T1, T2> : UnityEventBase
-	{
-		public void AddListener(UnityAction<T0, T1, T2> call) => AddDelegate(call);
-		public void RemoveListener(UnityAction<T0, T1, T2> call) => RemoveDelegate(call);
-		public void Invoke(T0 arg0, T1 arg1, T2 arg2) => InvokeAll(arg0, arg1, arg2);
-	}
-
-	[Serializable]
-	public class UnityEvent<T0, T1, T2, T3> : UnityEventBase
-	{
-		public void AddListener(UnityAction<T0, T1, T2, T3> call) => AddDelegate(call);
-		public void RemoveListener(UnityAction<T0, T1, T2, T3> call) => RemoveDelegate(call);
-		public void Invoke(T0 arg0, T1 arg1, T2 arg2, T3 arg3) => InvokeAll(arg0, arg1, arg2, arg3);
 	}
 }

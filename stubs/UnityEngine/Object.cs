@@ -113,7 +113,7 @@ namespace UnityEngine
 			Serializer.FillNullFields(c);
 			EngineHost.Register(c);
 			foreach (var attr in type.GetCustomAttributes(typeof(RequireComponent), true).Cast<RequireComponent>())
-				foreach (var req in new[] { attr.m_Type0, attr.m_Type1, attr.m_Type2 })
+				foreach (var req in new[] { attr.m_Type0, attr.m_Type1 })
 					if (req != null && GetComponent(req) == null && !req.IsAbstract) AddComponent(req);
 			if (activeInHierarchy) EngineHost.Awaken(c);
 			return c;

@@ -11,27 +11,18 @@ namespace UnityEngine.SceneManagement
 	public struct Scene
 	{
 		internal string _name;
-		internal int _buildIndex;
 		public string name => _name;
-		public int buildIndex => _buildIndex;
-		public bool isLoaded => true;
-		public bool IsValid() => _name != null;
-		public string path => "Assets/Scenes/" + _name + ".unity";
 	}
 
 	public static class SceneManager
 	{
 		/// <summary>Host side: the scenes of the build, in build order, each with the code that creates its objects.</summary>
 		public static readonly List<(string name, Action build)> Scenes = new List<(string, Action)>();
-		private static Scene s_active = new Scene { _name = "Main", _buildIndex = 0 };
+		private static Scene s_active = new Scene { _name = "Main" };
 
 		public static event UnityEngine.Events.UnityAction<Scene, LoadSceneMode> sceneLoaded;
-		public static event UnityEngine.Events.UnityAction<Scene> sceneUnloaded;
-		public static int sceneCount => 1;
-		public static int sceneCountInBuildSettings => Scenes.Count;
 		public static Scene GetActiveScene() => s_active;
 
-		public static void LoadScene(int sceneBuildIndex) => LoadScene(Scenes[sceneBuildIndex].name);
 		public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
 		{
 			int index = Scenes.FindIndex(s => s.name == sceneName);
@@ -42,23 +33,12 @@ namespace UnityEngine.SceneManagement
 			}
 			if (mode == LoadSceneMode.Single)
 			{
-				var old = s_active;
 				foreach (var go in EngineHost.AllGameObjects().Where(g => g.transform.parent == null && !g._dontDestroyOnLoad).ToArray())
 					Object.DestroyImmediate(go);
-				sceneUnloaded?.Invoke(old);
-				s_active = new Scene { _name = sceneName, _buildIndex = index };
+				s_active = new Scene { _name = sceneName };
 			}
 			Scenes[index].build?.Invoke();
 			sceneLoaded?.Invoke(s_active, mode);
 		}
-
-		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
-		{
-			LoadScene(sceneName, mode);
-			var op = new AsyncOperation();
-			op.Complete();
-			return op;
-		}
-		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => LoadSceneAsync(Scenes[sceneBuildIndex].name);
 	}
 }

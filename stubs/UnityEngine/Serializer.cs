@@ -23,7 +23,7 @@ namespace UnityEngine
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
-					if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null && f.GetCustomAttribute<SerializeReference>() == null) continue;
+					if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
 					list.Add(f);
 				}
 			// Unity's own serializable classes declare their fields in the stand-in's assembly.
