@@ -102,9 +102,6 @@ namespace GameSparks.Cloud
 		/// <summary>Serves the game of this API key and secret, with the state saved in EngineHost.DataFolder.</summary>
 		public static void Host(string apiKey, string apiSecret) => s_hosted[apiKey] = new GameServer(apiKey, apiSecret);
 
-		/// <summary>Stops serving the game: new connections fail, open ones keep their server.</summary>
-		public static void Stop(string apiKey) => s_hosted.Remove(apiKey);
-
 		/// <summary>A socket's connection to the game its URL names (the URL ends with the API key), or null.</summary>
 		internal static Connection Connect(string url, Action<string> send) =>
 			s_hosted.TryGetValue(url.Substring(url.LastIndexOf('/') + 1), out var server) ? new Connection(server, send) : null;

@@ -159,7 +159,6 @@ namespace UnityEngine
 	{
 		private readonly string _text;
 		public TextAsset(string text) { _text = text; }
-		public string text => _text;
 		public override string ToString() => _text;
 	}
 

@@ -75,15 +75,13 @@ namespace UnityEngine
 		internal bool _isPrefabAsset;
 
 		public GameObject() : this("New Game Object") { }
-		public GameObject(string name) : this(name, new Type[0]) { }
-		public GameObject(string name, params Type[] components)
+		public GameObject(string name)
 		{
 			this.name = name;
 			var t = new Transform();
 			t._gameObject = this;
 			_components.Add(t);
 			EngineHost.Register(this);
-			foreach (var c in components) AddComponent(c);
 		}
 
 		public Transform transform => (Transform)_components[0];
