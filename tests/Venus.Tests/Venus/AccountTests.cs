@@ -16,7 +16,7 @@ namespace Venus.Tests.Account
 
 		private static void Type(params string[] lines)
 		{
-			foreach (string line in lines) Commands.Execute(line, TextWriter.Null);
+			foreach (string line in lines) MetaTest.Type(line);
 		}
 
 		/// <summary>Clicks the button once it is shown, then waits until its view is shown.</summary>

@@ -17,13 +17,6 @@ namespace Venus.Tests.Menu
 	{
 		private static NavigationManager Navigation => UIManager.Instance.NavigationManager;
 
-		private static string Type(string line)
-		{
-			var output = new StringWriter();
-			Commands.Execute(line, output);
-			return output.ToString();
-		}
-
 		private static bool MainMenuShown() => Navigation.CurrentView == MetaScene.MainView && GameObject.Find("EnergyDisplay") != null;
 
 		[Fact]

@@ -55,12 +55,15 @@ namespace Venus.Tests.Meta
 		}
 
 		/// <summary>What the `screen` line writes: the current view and what its slices display.</summary>
-		protected static string Screen()
+		/// <summary>Types a line into the start, as the device does; what the start answers.</summary>
+		protected static string Type(string line)
 		{
 			var output = new StringWriter();
-			Commands.Execute("screen", output);
+			Commands.Execute(line, output);
 			return output.ToString();
 		}
+
+		protected static string Screen() => Type("screen");
 
 		protected static T System<T>(string field) where T : class =>
 			MainScene.Get<T>(MetaScene.MetaSystem, field);
@@ -104,8 +107,8 @@ namespace Venus.Tests.Meta
 			Assert.Contains(UnityEngine.Analytics.Analytics.Events, e => e.Key == "venus.gamesparks.local_SessionStarted" && (int)e.Value["SessionNumber"] == 1);
 
 			Bootstrapped = false;
-			Commands.Execute("pause", TextWriter.Null);
-			Commands.Execute("resume", TextWriter.Null);
+			Type("pause");
+			Type("resume");
 			Assert.True(EngineHost.RunUntil(() => Bootstrapped));
 		}
 
@@ -113,7 +116,7 @@ namespace Venus.Tests.Meta
 		public void EnergySpentBeforeQuitStaysSpentAtTheNextStart()
 		{
 			Start();
-			Commands.Execute("play 1", TextWriter.Null);
+			Type("play 1");
 			int energy = Account.Get.Energy;
 			Assert.True(energy < 20);
 
@@ -192,7 +195,7 @@ namespace Venus.Tests.Meta
 
 			Build();
 			EngineHost.RunUntil(() => BackendSystem.API is GamesparkBackendAPI { HasUser: true });
-			Commands.Execute("pause", TextWriter.Null);
+			Type("pause");
 			EngineHost.RunUntil(() => Bootstrapped);
 			Assert.Equal(15, Account.Get.Energy);
 

@@ -22,16 +22,7 @@ namespace Venus.Tests.Gameplay
 
 		private static bool Shown(string name) => GameObject.Find(name) != null;
 
-		private static void Type(string line) => Commands.Execute(line, TextWriter.Null);
-
 		private static string View => UIManager.Instance.NavigationManager.CurrentView.name;
-
-		private static string Screen()
-		{
-			var output = new StringWriter();
-			Commands.Execute("screen", output);
-			return output.ToString();
-		}
 
 		[Fact]
 		public void FiniteRunFromTheMenuEndsOnTheRainbowAndIsRegisteredRewardedAndLeftForTheMenuWhereTheNextLevelOpens()

@@ -13,8 +13,6 @@ namespace Venus.Tests.Gameplay
 	/// <summary>What the start's scene joins around the run: its audio, the achievements, the analytics, the device rating, the required bundles.</summary>
 	public class SceneServicesTests : MetaTest
 	{
-		private static void Type(string line) => Commands.Execute(line, TextWriter.Null);
-
 		private bool Played(string clip) => Logged.Any(l => l.StartsWith("Log: AudioSource: plays " + clip));
 
 		[Fact]

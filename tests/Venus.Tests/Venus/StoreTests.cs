@@ -14,8 +14,6 @@ namespace Venus.Tests.Store
 	{
 		private static NavigationManager Navigation => UIManager.Instance.NavigationManager;
 
-		private static void Type(string line) => Commands.Execute(line, TextWriter.Null);
-
 		/// <summary>Clicks X once it is shown, then waits for the navigation it starts to end.</summary>
 		private static void Click(string name)
 		{
