@@ -8,7 +8,6 @@ using NORLAFEN.RunnerCore.Character;
 using NORLAFEN.Venus;
 using UnityEngine;
 using UnityEngine.Audio;
-using UnityEngine.Events;
 
 namespace Venus.Start
 {
@@ -92,24 +91,12 @@ namespace Venus.Start
 			}
 			handlerObject.SetActive(true);
 
-			On(root, "RunStarted", () => LoopingAudio.TransitionToIngameSoundscape(1f));
-			On(root, "ReviveOffered", LoopingAudio.PlayCharacterDiedStinger);
-			On(root, "CharacterRevived", LoopingAudio.PlayCharacterRevivedStinger);
-			On(root, "RunFailed", LoopingAudio.PlayPitySpinnerStinger);
-			On(root, "RunSucceeded", LoopingAudio.PlayRunSucceededStinger);
-			On(root, "RunFinished", () => LoopingAudio.TransitionToMenuSoundscape(1f));
-		}
-
-		/// <summary>A handler of the scene that calls the looping audio when the run raises the channel.</summary>
-		private static void On(GameObject parent, string channel, UnityAction call)
-		{
-			var handlerObject = new GameObject(channel + "AudioHandler");
-			handlerObject.SetActive(false);
-			handlerObject.transform.SetParent(parent.transform, false);
-			var handler = handlerObject.AddComponent<EventChannelHandler>();
-			handler.Channel = GameScene.Get<EventChannel>(channel);
-			handler.OnEventFired.AddListener(call);
-			handlerObject.SetActive(true);
+			GameScene.On("RunStarted", () => LoopingAudio.TransitionToIngameSoundscape(1f), root);
+			GameScene.On("ReviveOffered", LoopingAudio.PlayCharacterDiedStinger, root);
+			GameScene.On("CharacterRevived", LoopingAudio.PlayCharacterRevivedStinger, root);
+			GameScene.On("RunFailed", LoopingAudio.PlayPitySpinnerStinger, root);
+			GameScene.On("RunSucceeded", LoopingAudio.PlayRunSucceededStinger, root);
+			GameScene.On("RunFinished", () => LoopingAudio.TransitionToMenuSoundscape(1f), root);
 		}
 
 		/// <summary>The coin prefab's pickup effect: a sample for each of its colours, one when it grows a tier.</summary>

@@ -15,6 +15,7 @@ using NORLAFEN.Venus.Analytics;
 using NORLAFEN.Venus.EventsTrackerSystem;
 using NORLAFEN.Venus.Performances;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
@@ -409,8 +410,9 @@ namespace Venus.Start
 				("_detector", characterObject.AddComponent<CameraZoneDetector>()));
 			cameraObject.SetActive(true);
 
-			Offer("ReviveOffered", "ReviveView");
-			Offer("ExtendRunOffered", "ExtendRunView");
+			// The run's offers (revive, extend run): their views come up when the run raises the channel.
+			On("ReviveOffered", Get<ViewConfig>("ReviveView").NavigateToHere);
+			On("ExtendRunOffered", Get<ViewConfig>("ExtendRunView").NavigateToHere);
 			Get<EventChannelRunRewardsReceived>("RunRewardsReceived").OnTriggered += args => Debug.Log(RewardsLine(args.Rewards));
 
 			var controllerObject = Inactive("GameController");
@@ -421,13 +423,17 @@ namespace Venus.Start
 			controllerObject.SetActive(true);
 		}
 
-		/// <summary>An offer of the run (revive, extend run): its view comes up when the run raises the channel.</summary>
-		private static void Offer(string channel, string view)
+		/// <summary>A handler of the scene (under the parent, if one is given): when the channel is raised, the action runs.</summary>
+		public static void On(string channel, UnityAction action, GameObject parent = null)
 		{
 			var handlerObject = Inactive(channel + "Handler");
+			if (parent != null)
+			{
+				handlerObject.transform.SetParent(parent.transform, false);
+			}
 			var handler = handlerObject.AddComponent<EventChannelHandler>();
 			handler.Channel = Get<EventChannel>(channel);
-			handler.OnEventFired.AddListener(Get<ViewConfig>(view).NavigateToHere);
+			handler.OnEventFired.AddListener(action);
 			handlerObject.SetActive(true);
 		}
 

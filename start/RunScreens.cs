@@ -205,8 +205,8 @@ namespace Venus.Start
 			Nest(pause, "popupGraphics", "quitButton", "resumeButton", "debugMenuButton");
 			Nest(pause, "countdownElements", "countdownLabel");
 			var view = ScreensScene.Popup("PausePopupView", pause);
-			On("PlayerPausedRun", view.NavigateToHere);
-			On("PlayerResumedRun", RunView.NavigateToHere);
+			GameScene.On("PlayerPausedRun", view.NavigateToHere);
+			GameScene.On("PlayerResumedRun", RunView.NavigateToHere);
 			return view;
 		}
 
@@ -323,17 +323,6 @@ namespace Venus.Start
 			{
 				list.Add(entry);
 			}
-			handlerObject.SetActive(true);
-		}
-
-		/// <summary>A handler in the scene: when the channel is raised, the action runs.</summary>
-		private static void On(string channel, UnityAction action)
-		{
-			var handlerObject = new GameObject(channel + "Handler");
-			handlerObject.SetActive(false);
-			var handler = handlerObject.AddComponent<EventChannelHandler>();
-			handler.Channel = GameScene.Get<EventChannel>(channel);
-			handler.OnEventFired.AddListener(action);
 			handlerObject.SetActive(true);
 		}
 

@@ -83,12 +83,7 @@ namespace Venus.Start
 			Fill(goToMain, ("_button", goToMain.GetComponent<NORLAFENButton>()), ("_goTo", mainView), ("_raise", new EventChannel[0]));
 			MainScene.Set(GameScene.Get<PlayerRewardSystem>("PlayerRewards"), "_rewardsView", View("PlayerRewardsView", levelUp));
 
-			var runStarted = new GameObject("RunStartedHandler");
-			runStarted.SetActive(false);
-			var handler = runStarted.AddComponent<EventChannelHandler>();
-			handler.Channel = GameScene.Get<EventChannel>("RunStarted");
-			handler.OnEventFired.AddListener(GameScene.Get<ViewConfig>("RunView").NavigateToHere);
-			runStarted.SetActive(true);
+			GameScene.On("RunStarted", GameScene.Get<ViewConfig>("RunView").NavigateToHere);
 		}
 
 		/// <summary>
