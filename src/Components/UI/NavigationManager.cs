@@ -18,7 +18,7 @@ namespace NORLAFEN.Components.UI
         private readonly MonoBehaviour _coroutineRunner;
         private readonly List<NavigationContext> _history = new List<NavigationContext>();
         private readonly Queue<(NavigationContext context, List<ViewConfig> shown)> _requests = new Queue<(NavigationContext, List<ViewConfig>)>();
-        private ViewConfig _shownView;
+        private List<ViewConfig> _shownViews = new List<ViewConfig>();
         private bool _isNavigating;
 
         public NavigationManager(SliceManager sliceManager, MonoBehaviour coroutineRunner)
@@ -99,7 +99,6 @@ namespace NORLAFEN.Components.UI
         private IEnumerator DoNavigate(NavigationContext context, List<ViewConfig> shownViews)
         {
             ViewConfig view = context?.View;
-            TransitionConfig hideConfig = _shownView != null ? _shownView.TransitionConfig : null;
             TransitionConfig showConfig = view != null ? view.TransitionConfig : null;
             if (showConfig != null && showConfig.Offset > 0f)
             {
@@ -111,8 +110,12 @@ namespace NORLAFEN.Components.UI
             _sliceManager.AddAllActiveSlices(shownSlices);
             foreach (var slice in shownSlices)
             {
-                if (!shownViews.Exists(shown => shown != null && shown.Slices.Exists(s => s.SliceName == slice.SliceName)))
+                Predicate<ViewConfig> holdsSlice = shown => shown != null && shown.Slices.Exists(s => s.SliceName == slice.SliceName);
+                if (!shownViews.Exists(holdsSlice))
                 {
+                    // A slice goes with the transition of the view that showed it (under a popup, the view under it).
+                    ViewConfig holder = _shownViews.Find(holdsSlice);
+                    TransitionConfig hideConfig = holder != null ? holder.TransitionConfig : null;
                     pendingTransitions++;
                     _sliceManager.HideSlice(slice, hideConfig != null ? hideConfig.GetHideTransition() : null, () => pendingTransitions--);
                 }
@@ -133,7 +136,7 @@ namespace NORLAFEN.Components.UI
                     _sliceManager.SendToFront(slice);
                 }
             }
-            _shownView = view;
+            _shownViews = shownViews;
 
             while (pendingTransitions > 0)
             {

@@ -173,6 +173,7 @@ namespace Venus.Tests.Gameplay
 			Type("click Continue");
 			EngineHost.Run(10);
 			Assert.Equal(MetaScene.MainView, UIManager.Instance.NavigationManager.CurrentView);
+			Assert.Contains("level 1: open", Screen()); // the map shows: the HUD kept under the pause popup was hidden
 		}
 
 		[Fact]
