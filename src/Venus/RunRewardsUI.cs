@@ -295,7 +295,7 @@ namespace NORLAFEN.Venus
             }
             else
             {
-                UIManager.Instance.NavigationManager.GoBack();
+                _tapToContinueButton.OnClick.Invoke();
             }
         }
 

@@ -75,6 +75,12 @@ namespace Venus.Tests.Gameplay
 			Assert.Contains(Logged, l => l.Contains("Run State - Failed Run"));
 			var level = GameScene.Get<MapSystem>("Map").CurrentLevelProgress;
 			Assert.Equal((0, 0), (level.Score, level.Stars));
+
+			Type("key escape"); // the back key leaves the rewards as Continue does
+			EngineHost.Run(10);
+			Assert.Contains(Logged, l => l.EndsWith("Event raised: RunFinished"));
+			Assert.False(GameScene.Get<RunStateMachine>("RunStateMachine").IsRunning);
+			Assert.Equal(MetaScene.MainView, UIManager.Instance.NavigationManager.CurrentView);
 		}
 
 		[Fact]
