@@ -43,6 +43,7 @@ namespace NORLAFEN.Venus
 		private void Awake()
 		{
 			_slice.OnPrepareShow += Slice_OnPrepareShow;
+			_slice.OnUpdateContext += Slice_OnPrepareShow;
 			_slice.OnPrepareHide += Slice_OnPrepareHide;
 
 			if (_yesButton != null)

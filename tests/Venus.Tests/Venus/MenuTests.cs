@@ -87,13 +87,24 @@ namespace Venus.Tests.Menu
 		}
 
 		[Fact]
-		public void TheChainsErrorPopupStaysOverTheSplashScreen()
+		public void TheChainsErrorPopupStaysOverTheSplashScreenAndEachOkRunsTheChainAgain()
 		{
-			Start(new System.Uri(Path.Combine(EngineHost.DataFolder, "no-manifests")).AbsoluteUri);
+			string server = Path.Combine(EngineHost.DataFolder, "no-manifests");
+			Start(new System.Uri(server).AbsoluteUri);
 			EngineHost.Run(120);
 
 			Assert.Same(MainScene.Get<ViewConfig>(MetaScene.ConfirmationPopupSystem, "_popupView"), Navigation.CurrentView);
 			Assert.Contains("headerLabel: AN ERROR OCCURRED", Screen());
+			Type("pause");
+			Type("resume"); // a second refresh fails: its popup over the first
+			EngineHost.Run(120);
+			Type("click okButton");
+			EngineHost.Run(120);
+			Assert.Contains("headerLabel: AN ERROR OCCURRED", Screen());
+
+			WriteManifest(server, "development");
+			Type("click okButton");
+			Assert.True(EngineHost.RunUntil(() => Bootstrapped, 600));
 		}
 	}
 }

@@ -65,6 +65,14 @@ namespace Venus.Tests.Meta
 
 		protected static string Screen() => Type("screen");
 
+		/// <summary>The start's manifest, of that life cycle, on a manifest server in that folder.</summary>
+		protected static void WriteManifest(string server, string lifeCycle)
+		{
+			var manifest = Path.Combine(server, "v1.0/venus/0.0.0/ios/undefined/manifest.json");
+			Directory.CreateDirectory(Path.GetDirectoryName(manifest));
+			File.WriteAllText(manifest, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "ManifestServer/v1.0/venus/0.0.0/ios/undefined/manifest.json")).Replace("development", lifeCycle));
+		}
+
 		protected static T System<T>(string field) where T : class =>
 			MainScene.Get<T>(MetaScene.MetaSystem, field);
 
@@ -131,9 +139,7 @@ namespace Venus.Tests.Meta
 		public void ARetiredBuildStopsTheChainAtTheRetiredBuildItem()
 		{
 			var server = Path.Combine(EngineHost.DataFolder, "manifests");
-			var manifest = Path.Combine(server, "v1.0/venus/0.0.0/ios/undefined/manifest.json");
-			Directory.CreateDirectory(Path.GetDirectoryName(manifest));
-			File.WriteAllText(manifest, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "ManifestServer/v1.0/venus/0.0.0/ios/undefined/manifest.json")).Replace("development", "retired"));
+			WriteManifest(server, "retired");
 
 			Start(new Uri(server).AbsoluteUri);
 
