@@ -116,6 +116,12 @@ namespace NORLAFEN.Venus
 		{
 			if (BackendSystem.API.HasUser)
 			{
+				AccountContextState accountContext;
+				if (_contextManager != null && _slice.NavigationContext.TryGet<AccountContextState>(out accountContext))
+				{
+					_contextManager.DismissView(accountContext);
+					return;
+				}
 				UIManager.Instance.NavigationManager.GoBack();
 			}
 			else

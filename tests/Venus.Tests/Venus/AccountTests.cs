@@ -50,21 +50,31 @@ namespace Venus.Tests.Account
 			Assert.Contains($"userIDText: UID: {ada} | buttons: closeButton, userLogoutButton", Screen());
 		}
 
-		[Fact]
-		public void AReturningPlayerWithoutASessionGetsTheAuthScreenAndGoesOnAsTheGuest()
+		/// <summary>The player logs out and quits; the next start's auth screen is shown, the chain waiting on it.</summary>
+		private void StartWithoutASession()
 		{
-			Start();
-			string guest = BackendSystem.API.UserID;
 			Open("AccountButton", MetaScene.AccountView);
 			Type("click userLogoutButton", "quit");
 			End();
-
 			Build();
 			Assert.True(EngineHost.RunUntil(() => GameObject.Find("closeButton") != null, 600));
 			Assert.Same(MetaScene.AccountView, Navigation.CurrentView);
 			Assert.False(Bootstrapped);
-			Type("click closeButton");
+		}
 
+		[Fact]
+		public void AReturningPlayerWithoutASessionGetsTheAuthScreenAndGoesOnAsTheUserItSignsInOrAsTheGuest()
+		{
+			Start();
+			string guest = BackendSystem.API.UserID;
+			StartWithoutASession();
+			Type("type userCrendentialsUsernameInput bob", "type userCrendentialsPasswordInput pw", "click userCrendentialsRegisterButton", "wait 10", "click closeButton");
+
+			Assert.True(EngineHost.RunUntil(() => Bootstrapped && Navigation.CurrentView == MetaScene.MainView, 600));
+			Assert.NotEqual(guest, BackendSystem.API.UserID);
+
+			StartWithoutASession();
+			Type("click closeButton");
 			Assert.True(EngineHost.RunUntil(() => Bootstrapped, 600));
 			Assert.Equal(guest, BackendSystem.API.UserID);
 		}
