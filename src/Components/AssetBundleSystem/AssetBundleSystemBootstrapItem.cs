@@ -28,7 +28,7 @@ namespace NORLAFEN.Components.AssetBundleSystem
 
             if (Abs.Instance.IsInitialized)
             {
-                OnSuccess.Invoke(this);
+                Bootstrap.StartCoroutine(DoLoadRequiredAssetBundles());
                 return;
             }
 

@@ -82,9 +82,29 @@ namespace Venus.Tests.Gameplay
 		}
 
 		[Fact]
-		public void TheBootLoadsTheBundlesTheBuildConfigRequires()
+		public void TheBootLoadsTheBundlesTheBuildConfigRequiresAndItsRetryFailsUntilAMissingOneIsThere()
 		{
-			Start();
+			string themes = Path.Combine(global::System.AppContext.BaseDirectory, "AssetBundles", AssetBundles.AssetBundleManager.GetCurrentPlatform(), "themes");
+			Directory.Move(themes, themes + ".gone");
+			try
+			{
+				Start();
+				Assert.Contains("There is no folder for bundle themes", BootstrapError);
+				BootstrapError = null;
+				EngineHost.Run(120);
+				Type("click okButton");
+				Assert.True(EngineHost.RunUntil(() => BootstrapError != null, 600));
+				Assert.Contains("There is no folder for bundle themes", BootstrapError);
+				Assert.False(Bootstrapped);
+			}
+			finally
+			{
+				Directory.Move(themes + ".gone", themes);
+			}
+
+			EngineHost.Run(120);
+			Type("click okButton");
+			Assert.True(EngineHost.RunUntil(() => Bootstrapped, 600));
 			Assert.Contains("Log: [AssetBundleSystem] Loaded 5 required AssetBundle(s): meta, characters, themes, scenes, maps", Logged);
 			Assert.True(new[] { "meta", "scenes", "maps", "characters", "themes" }.All(Abs.Instance.HasLoadedAssetBundle));
 		}
