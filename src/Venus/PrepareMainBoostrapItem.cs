@@ -9,7 +9,7 @@ using UnityEngine;
 namespace NORLAFEN.Venus
 {
     /// <summary>
-    /// Resets navigation to the main screen when backend authentication has changed.
+    /// Resets navigation to the main screen when backend authentication has changed or the scene was loaded.
     /// </summary>
     [CreateAssetMenu(menuName = "Venus/Bootstrap/PrepareMain")]
     public class PrepareMainBoostrapItem : BootstrapItem
@@ -30,6 +30,8 @@ namespace NORLAFEN.Venus
             {
                 needsReset |= backendItem.HasChanged;
             }
+            var sceneItem = Bootstrap.GetBootstrapItem<EnsureInSceneBootstrapItem>();
+            needsReset |= sceneItem != null && sceneItem.HasChanged;
 
             if (needsReset)
             {

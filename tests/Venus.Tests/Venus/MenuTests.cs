@@ -17,7 +17,7 @@ namespace Venus.Tests.Menu
 	{
 		private static NavigationManager Navigation => UIManager.Instance.NavigationManager;
 
-		private static bool MainMenuShown() => Navigation.CurrentView == MetaScene.MainView && GameObject.Find("EnergyDisplay") != null;
+		private static bool MainMenuShown() => Navigation.CurrentView == MetaScene.MainView && GameObject.Find("EnergyDisplay") != null && Navigation.IsReadyForNavigation;
 
 		[Fact]
 		public void TheFirstAndTheSecondStartShowTheMainMenuWhoseRefillButtonOpensTheRefillView()
@@ -30,6 +30,7 @@ namespace Venus.Tests.Menu
 			Restart();
 			Assert.True(EngineHost.RunUntil(MainMenuShown, 120));
 			Assert.Contains("FluffyCash/amountLabel: 500 | RigidCash/amountLabel: 10 | PlayerExperience/levelNumberLabel: 1", Screen());
+			Assert.Contains("[FirstLevelMapTutorial]  | buttons: firstLevelButton", Screen());
 			Type("click refillButton");
 			Assert.Same(GameScene.Get<ViewConfig>("RefillEnergyView"), Navigation.CurrentView);
 		}
