@@ -16,7 +16,7 @@ namespace Venus.Start
 			"swipe D  a finger swipes across the screen in three frames; D: left, right, up, down\n" +
 			"tap      a finger taps the screen in two frames\n" +
 			"key K    key K is pressed for a frame; the game reads only escape, the device's back key\n" +
-			"screen   what the shown views display: their texts, sliders and buttons\n" +
+			"screen   what the shown views display: their texts, sliders and buttons; the scene's texts outside them\n" +
 			"pause    the game goes to the background; resume: it comes back\n" +
 			"quit     close the game: its behaviours get OnApplicationQuit (the end of input closes it too)";
 

@@ -138,7 +138,7 @@ namespace Venus.Start
 			}
 		}
 
-		/// <summary>Writes the current view and what its shown slices display: their texts, sliders and the buttons that can be clicked.</summary>
+		/// <summary>Writes the current view and what its shown slices display: their texts, sliders and the buttons that can be clicked; then the texts the loaded scene shows outside the views.</summary>
 		public static void Describe(TextWriter output)
 		{
 			var ui = UnityEngine.Object.FindObjectOfType<UIManager>();
@@ -154,6 +154,10 @@ namespace Venus.Start
 					.Concat(slice.GetComponentsInChildren<Slider>().Select(s => $"{s.name}: {s.normalizedValue:0.00}"));
 				var buttons = slice.GetComponentsInChildren<Clickable>().Select(b => b.name).Concat(slice.GetComponentsInChildren<Button>().Select(b => b.name));
 				output.WriteLine($"[{slice.SliceName}] {string.Join(" | ", texts)}{(buttons.Any() ? " | buttons: " + string.Join(", ", buttons) : "")}");
+			}
+			foreach (var text in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.GetComponentInParent<Slice>() == null && !string.IsNullOrEmpty(t.text)))
+			{
+				output.WriteLine($"[{text.name}] {text.text}");
 			}
 		}
 	}

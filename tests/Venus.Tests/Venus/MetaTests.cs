@@ -139,7 +139,7 @@ namespace Venus.Tests.Meta
 
 			Assert.Equal("Build was retired, stopping bootstrap", BootstrapError);
 			Assert.IsNotType<GamesparkBackendAPI>(BackendSystem.API);
-			Assert.StartsWith("This build (0.0.0) is no longer active.", GameObject.Find("RetiredBuild").GetComponent<UnityEngine.UI.Text>().text);
+			Assert.Contains("[RetiredBuild] This build (0.0.0) is no longer active.", Screen());
 		}
 	}
 
