@@ -304,7 +304,7 @@ namespace Venus.Start
 			foreach (var goals in slice.GetComponentsInChildren<GoalStarDisplayUI>())
 			{
 				var stars = MainScene.Get<List<Image>>(goals, "_starImages");
-				yield return $"goal stars: {stars.Count(star => star.gameObject.activeSelf)} of {stars.Count} won";
+				yield return $"goal stars: {stars.Count(star => star.gameObject.activeInHierarchy)} of {stars.Count} won";
 			}
 			var characters = slice.GetComponentsInChildren<CharacterSelectionDisplayUI>();
 			if (characters.Length > 0)

@@ -137,7 +137,7 @@ namespace Venus.Start
 			var config = Asset<GameConfig>("GameConfig");
 			config.Pets = Array.ConvertAll(new[] { "Character_UfoCat", "Character_Dog", "Character_Pizza_01", "Character_BigBoy", "Character_Cactus_01", "Character_FireGuy_01" },
 				id => Asset<CharacterConfig>(id));
-			config.CurrencyConfigs = new[] { Currency(CurrencyType.FluffyCash, "Fluffy cash"), Currency(CurrencyType.RigidCash, "Rigid cash") };
+			config.CurrencyConfigs = new[] { Currency(CurrencyType.FluffyCash, "Fluffy coin"), Currency(CurrencyType.RigidCash, "Rigid gem") };
 			var map = Asset<MapConfig>("Map1");
 			map.Levels = new[] { Asset<LevelConfig>("Level1"), Asset<LevelConfig>("Level2"), Asset<LevelConfig>("Level3") };
 			map.BonusLevels = new LevelConfig[0];

@@ -29,6 +29,7 @@ namespace Venus.Start
 			var store = StoreSlice();
 			var storeView = MenuScene.Menu(View("StoreView", store));
 			var notEnoughCurrency = MenuScene.Popup(View("NotEnoughCurrencyView", NotEnoughCurrencySlice(gameData), store));
+			MainScene.Set(notEnoughCurrency, "_isPopup", true);
 			var refill = MenuScene.Popup(View("RefillEnergyView", RefillEnergySlice(gameData)));
 			var characters = MenuScene.Menu(View("CharactersView", CharactersSlice(gameData)));
 			AudioScene.AddButtonAudio(notEnoughCurrency, refill, characters);

@@ -194,7 +194,7 @@ namespace NORLAFEN.Venus
                     return 0;
                 }
 
-                LevelProgress progress = CurrentMapProgress.GetLevel(LevelType.Normal, CurrentMapConfig.Levels.Length - 1);
+                LevelProgress progress = CurrentMapProgress.Levels[CurrentMapConfig.Levels.Length - 1];
                 return progress.Score;
             }
         }

@@ -8,7 +8,7 @@ namespace NORLAFEN.Venus
 {
     /// <summary>
     /// The player's progress through the maps, as the game server records it: a level is in a map's list once it
-    /// was completed.
+    /// is open, so all but the last one listed were completed (the map's endless level keeps its best score there).
     /// </summary>
     [CreateAssetMenu(menuName = "Venus/Systems/Progression System")]
     public class ProgressionSystem : ScriptableObjectSystem
@@ -36,7 +36,7 @@ namespace NORLAFEN.Venus
                     {
                         Name = map.Name,
                         TotalStars = map.Stars,
-                        LevelsCompleted = map.Normal.Levels?.Length ?? 0
+                        LevelsCompleted = Math.Max(0, (map.Normal.Levels?.Length ?? 0) - 1)
                     };
                     AddLevels(progress.Levels, map.Normal);
                     AddLevels(progress.BonusLevels, map.Bonus);

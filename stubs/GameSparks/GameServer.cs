@@ -1,10 +1,10 @@
 // The host's part of the GameSparks stand-in, not SDK API: the stand-in game server, in place of the GameSparks cloud
 // and the game's cloud code. Host(apiKey, apiSecret) serves a game to the stand-in web socket; it keeps its players
-// (device and user name accounts, wallets, characters, map progression, claimed achievements, blobs) and its
-// leaderboards in a file of EngineHost.DataFolder, and answers each request as the game's backend code reads it
-// (gaps E §1d). Store purchases through Google Play or the App Store are billing: with no store to verify the receipt
-// against, they answer as unverified. There is no Facebook to check an access token against either: Facebook sign-in
-// and connect requests are refused as not authenticated.
+// (device and user name accounts, wallets, characters, map progression, claimed achievements, blobs), its
+// leaderboards and the game operator's live configuration in a file of EngineHost.DataFolder, and answers each request
+// as the game's backend code reads it (gaps E §1d). Store purchases through Google Play or the App Store are billing:
+// with no store to verify the receipt against, they answer as unverified. There is no Facebook to check an access token
+// against either: Facebook sign-in and connect requests are refused as not authenticated.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -86,6 +86,9 @@ namespace GameSparks.Cloud
 		{
 			public List<PlayerData> Players = new List<PlayerData>();
 			public Dictionary<string, Dictionary<string, int>> Leaderboards = new Dictionary<string, Dictionary<string, int>>();
+			// The game operator's live configuration: the next map's unlock, and its date (UTC; none is now).
+			public bool NextMapUnlockEnabled;
+			public string NextMapUnlockDate;
 		}
 
 		private readonly string _secret, _file;
@@ -259,14 +262,16 @@ namespace GameSparks.Cloud
 				case "MapProgressionUnlockLevel":
 					var levels = LevelsOf(player, attributes.GetString("Map"), attributes.GetString("LevelType"));
 					var stars = attributes.GetInt("Stars") ?? 0;
-					for (int i = 0; i < (attributes.GetInt("LevelIndex") ?? 0); i++)
+					// The levels up to LevelIndex open, each with at least the stars.
+					for (int i = 0; i <= (attributes.GetInt("LevelIndex") ?? -1); i++)
 					{
 						if (i == levels.Count) levels.Add(new LevelData());
 						levels[i].Stars = Math.Max(levels[i].Stars, stars);
 					}
 					return Progression(player);
 				case "SocialIdentityFetch":
-					return new { Identities = new[] { new { UserID = player.Id, player.DisplayName, ImageURL = (string)null } } };
+					// Every player's identity, as the leaderboards list every player.
+					return new { Identities = _state.Players.Select(p => new { UserID = p.Id, p.DisplayName, ImageURL = (string)null }) };
 				case "AchievementFetch":
 					return new { Achievements = s_achievements.Select(a => new { a.ID, Claimed = player.Claimed.Contains(a.ID), a.Rewards }) };
 				case "AchievementClaim":
@@ -293,7 +298,7 @@ namespace GameSparks.Cloud
 					if (!player.Characters.Remove(CharacterOf(attributes))) throw new Refusal("Kind", "not_unlocked");
 					return new { };
 				case "ConfigFetch":
-					return new { NextMapUnlockEnabled = false, NextMapUnlockDate = DateTime.UtcNow.ToString("o") };
+					return new { _state.NextMapUnlockEnabled, NextMapUnlockDate = _state.NextMapUnlockDate ?? DateTime.UtcNow.ToString("o") };
 				case "BlobStore":
 					player.Blobs[BlobKindOf(attributes)] = attributes.GetString("Blob") ?? throw new Refusal("Blob", "invalid");
 					return new { };
@@ -336,18 +341,18 @@ namespace GameSparks.Cloud
 			if (!s_characters.Contains(characterID)) throw new Refusal("Character", "invalid_kind");
 			if (!player.Characters.TryGetValue(characterID, out var character)) throw new Refusal("Character", "not_owned");
 
-			if (levelType != "endless")
+			// A map keeps a progress per open level, its first level's from its first run: a won level opens the next one, and
+			// an endless run (which has no end to win) keeps its best score.
+			var levels = LevelsOf(player, map, levelType);
+			bool succeeded = attributes.GetString("Succeeded") == "true";
+			if (levels.Count == 0) levels.Add(new LevelData());
+			if (levelIndex < levels.Count)
 			{
-				var levels = LevelsOf(player, map, levelType);
-				bool succeeded = attributes.GetString("Succeeded") == "true";
-				if (succeeded && levelIndex == levels.Count) levels.Add(new LevelData());
-				if (levelIndex < levels.Count)
-				{
-					var progress = levels[levelIndex];
-					progress.Runs++;
-					progress.Score = succeeded ? Math.Max(progress.Score, score) : progress.Score;
-					progress.Stars = succeeded ? Math.Max(progress.Stars, Math.Min(3, attributes.GetInt("Stars") ?? 0)) : progress.Stars;
-				}
+				var progress = levels[levelIndex];
+				progress.Runs++;
+				progress.Score = succeeded || levelType == "endless" ? Math.Max(progress.Score, score) : progress.Score;
+				progress.Stars = succeeded ? Math.Max(progress.Stars, Math.Min(3, attributes.GetInt("Stars") ?? 0)) : progress.Stars;
+				if (succeeded && levelIndex == levels.Count - 1) levels.Add(new LevelData());
 			}
 
 			var leaderboard = "LevelScore." + map + "_" + level;

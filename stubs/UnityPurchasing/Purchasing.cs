@@ -1,6 +1,6 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing): the store the game's PlatformStore talks to. Purchases are billing,
-// which this machine does not do: the store lists the products it is asked for, and every purchase answers unpaid
-// (OnPurchaseFailed with PaymentDeclined).
+// which this machine does not do: the store lists the products it is asked for, those of its own listing with their
+// price, and every purchase answers unpaid (OnPurchaseFailed with PaymentDeclined).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -101,6 +101,12 @@ namespace UnityEngine.Purchasing
 	{
 		private class StoreController : IStoreController, IExtensionProvider
 		{
+			// The store's own listing: the products it sells (by their store ID), each at its price.
+			private static readonly Dictionary<string, ProductMetadata> s_listing = new Dictionary<string, ProductMetadata>
+			{
+				{ "com.norlafen.venus.rigidpack", new ProductMetadata { isoCurrencyCode = "EUR", localizedPrice = 1.99m, localizedPriceString = "€1.99" } },
+			};
+
 			private readonly IStoreListener _listener;
 
 			public StoreController(IStoreListener listener)
@@ -113,7 +119,7 @@ namespace UnityEngine.Purchasing
 			public void Add(IEnumerable<ProductDefinition> definitions)
 			{
 				var added = definitions.Where(d => products.all.All(p => !p.definition.Equals(d)))
-					.Select(d => new Product { definition = d, availableToPurchase = true, metadata = new ProductMetadata() });
+					.Select(d => new Product { definition = d, availableToPurchase = true, metadata = s_listing.GetValueOrDefault(d.storeSpecificId) ?? new ProductMetadata() });
 				products.all = products.all.Concat(added).ToArray();
 			}
 

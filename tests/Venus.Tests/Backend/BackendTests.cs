@@ -41,7 +41,7 @@ namespace Venus.Tests.Backend
 			Start();
 			var api = BackendSystem.API;
 			var map = Assert.Single(Ok(api.UnlockLevelsInMapProgression("Map1", "normal", 2, 1)).Maps);
-			Assert.Equal(2, map.Normal.Levels.Length);
+			Assert.Equal(3, map.Normal.Levels.Length);
 			var rewards = new ClientEndRunRewards { SoftCurrency = 50, PlayerXP = 1500, CharacterXP = 100 };
 			var run = Ok(api.EndRun("Map1", "Level3", "normal", 2, "Character_UfoCat", true, 1234, 3, rewards));
 			Assert.Equal(50, Assert.Single(run.RunRewardItems).Amount);

@@ -20,16 +20,21 @@ namespace Venus.Tests.Menu
 		private static bool MainMenuShown() => Navigation.CurrentView == MetaScene.MainView && GameObject.Find("EnergyDisplay") != null;
 
 		[Fact]
-		public void TheFirstAndTheSecondStartShowTheMainMenuWhoseRefillButtonOpensTheRefillView()
+		public void TheFirstAndTheSecondStartShowTheMainMenuWithTheNextMapsUnlockTheGameServerSetsAndTheRefillButtonOpensTheRefillView()
 		{
 			Start();
 			Assert.True(EngineHost.RunUntil(MainMenuShown, 120));
 			Assert.Contains("EnergyDisplay/amountLabel: 20 / 25", Screen());
-			Assert.Contains("FluffyCash/amountLabel: 500 | RigidCash/amountLabel: 10 | PlayerExperience/levelNumberLabel: 1 | TotalStars/text: 0", Screen());
+			Assert.Contains("FluffyCash/amountLabel: 500 | RigidCash/amountLabel: 10 | PlayerExperience/levelNumberLabel: 1 | TotalStars/text: 0 | experienceSlider", Screen());
 
-			Restart();
+			// The game operator turns the next map's unlock on in the game server's data, two days ahead.
+			End();
+			var data = Path.Combine(EngineHost.DataFolder, "gameserver-" + MetaScene.GameSparksKey + ".json");
+			File.WriteAllText(data, File.ReadAllText(data).Replace("\"NextMapUnlockEnabled\":false,\"NextMapUnlockDate\":null",
+				"\"NextMapUnlockEnabled\":true,\"NextMapUnlockDate\":\"" + DateTime.UtcNow.AddDays(2).ToString("o") + "\""));
+			Start();
 			Assert.True(EngineHost.RunUntil(MainMenuShown, 120));
-			Assert.Contains("FluffyCash/amountLabel: 500 | RigidCash/amountLabel: 10 | PlayerExperience/levelNumberLabel: 1", Screen());
+			Assert.Matches(@"RigidCash/amountLabel: 10 \| PlayerExperience/levelNumberLabel: 1 \| TotalStars/text: 0 \| newMapButton/timerLabel: \d+d \d+h \d+m \|", Screen());
 			Type("click refillButton");
 			Assert.Same(GameScene.Get<ViewConfig>("RefillEnergyView"), Navigation.CurrentView);
 		}

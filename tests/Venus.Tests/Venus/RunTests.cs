@@ -59,6 +59,13 @@ namespace Venus.Tests.Gameplay
 			EngineHost.RunUntil(() => Shown("labelName"), 60);
 			Assert.Contains("LeaderboardEntry(Clone)/labelRank: 1 | LeaderboardEntry(Clone)/labelName: YOU! | LeaderboardEntry(Clone)/labelScore: 130 |", Screen());
 			Assert.DoesNotContain("NO SCORES YET", Screen());
+
+			// A second player of the device sees the first one's score under the first one's name.
+			Done(BackendSystem.API.RegisterWithCrendentials("ada", "secret", "ada"));
+			Restart();
+			Type("level 1");
+			EngineHost.RunUntil(() => Shown("labelName"), 60);
+			Assert.Contains("LeaderboardEntry(Clone)/labelRank: 1 | LeaderboardEntry(Clone)/labelName: Player 1 | LeaderboardEntry(Clone)/labelScore: 130 |", Screen());
 		}
 
 		[Fact]
@@ -110,6 +117,28 @@ namespace Venus.Tests.Gameplay
 			var spawned = GameScene.Get<RepeatingLevelGeneratorSystem>("LevelGen").SpawnedChunkPrefabs.Select(c => c.Chunk.name).ToList();
 			Assert.Equal(new[] { "Obstacle", "JumpPad" }, spawned.Take(2));
 			Assert.Contains(Logged, l => l.Contains("LevelGen: Spawning Jumps"));
+		}
+
+		[Fact]
+		public void TheEndlessRunsScoreShowsInTheLevelPopupsAsTheEndlessLevelsBestWithoutGoalStars()
+		{
+			Start();
+			SkipRunTutorials();
+			Done(BackendSystem.API.UnlockLevelsInMapProgression("Map1", "normal", 2, 0));
+			Done(System<ProgressionSystem>("_progressionSystem").RefreshMapProgression());
+			Type("play 3");
+			Assert.DoesNotContain(Logged, l => l.Contains("Exception")); // the popup reads the endless level's progress, not played yet
+			EngineHost.RunUntil(() => Shown("DeclineRevive"), 3000);
+			Type("click DeclineRevive");
+			EngineHost.RunUntil(() => Shown("DeclineExtendRun"), 600);
+			Type("click DeclineExtendRun");
+			EngineHost.RunUntil(() => Shown("Continue"), 600);
+			int score = GameScene.Get<IntVariable>("Score").Value;
+			Type("click Continue");
+
+			Type("level 3");
+			Assert.Contains($"levelHighScoreLabel: {score} |", Screen());
+			Assert.Contains($"endlessScoreElements/scoreLabel: {score} | goal stars: 0 of 3 won", Screen());
 		}
 
 		[Fact]

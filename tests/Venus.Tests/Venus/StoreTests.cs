@@ -54,7 +54,7 @@ namespace Venus.Tests.Store
 			Type("play 1");
 			Click("reviveButton");
 			Assert.True(Shown("NotEnoughCurrencyView"));
-			Assert.Contains("[NotEnoughCurrency] headerText: NOT ENOUGH RIGID CASHS", Screen());
+			Assert.Contains("[NotEnoughCurrency] headerText: NOT ENOUGH RIGID GEMS", Screen());
 
 			Click("OfferPack");
 			Assert.True(EngineHost.RunUntil(() => Currency.GetBalance(CurrencyType.RigidCash) == 10));
@@ -76,7 +76,7 @@ namespace Venus.Tests.Store
 			Click("StoreButton");
 			Assert.Contains("[Store] StoreCategoryHeader(Clone)/headerLabel: OFFER PACKS | StorePack(Clone)/packNameLabel: Offer pack | " +
 				"StorePack(Clone)/item1NameLabel: 10 | StorePack(Clone)/item2NameLabel: 100 | StorePack(Clone)/priceLabel: 250 | " +
-				"StoreCategoryHeader(Clone)/headerLabel: SHINE PACKS | StoreGoodCurrency(Clone)/amountLabel: 100 | " +
+				"StoreCategoryHeader(Clone)/headerLabel: SHINE PACKS | StoreGoodCurrency(Clone)/amountLabel: 100 | StoreGoodCurrency(Clone)/priceLabel: €1.99 | " +
 				"StoreCategoryHeader(Clone)/headerLabel: COIN PACKS | StoreGoodCurrency(Clone)/amountLabel: 2000 | StoreGoodCurrency(Clone)/priceLabel: 10 | " +
 				"FluffyCash/amountLabel: 500 | RigidCash/amountLabel: 10 | goods: OfferPack, RigidPack, FluffyPack", Screen());
 
@@ -112,13 +112,12 @@ namespace Venus.Tests.Store
 			Assert.Contains("characterNameLabel: Dog | energyCostLabel: 5 | levelLabel: 1 | primaryPowerInfoDisplay/durationLabel: 5", Screen());
 			Assert.Contains("priceDisplay/valueText: 1000 | buttons: purchaseButton", Screen());
 			Click("purchaseButton");
-			Assert.Contains("[NotEnoughCurrency] headerText: NOT ENOUGH FLUFFY CASHS", Screen());
+			Assert.Contains("[NotEnoughCurrency] headerText: NOT ENOUGH FLUFFY COINS", Screen());
 			Click("FluffyPack");
 			Assert.True(EngineHost.RunUntil(() => Currency.GetBalance(CurrencyType.FluffyCash) == 2500));
 			Click("CloseButton");
 
-			Click("nextCharacterButton");
-			Click("purchaseButton");
+			Click("purchaseButton"); // the characters screen, under the popup, is still at the dog
 			Assert.True(EngineHost.RunUntil(() => Characters.GetOwnedCharacter("Character_Dog").HasValue));
 			Click("selectButton");
 
