@@ -58,6 +58,7 @@ namespace Venus.Start
 			s_blockers = ScriptableObject.CreateInstance<BlockerAudioSystem>();
 			Fill(s_blockers, ("_blockerAudioHandlerPrefab", HandlerPrefab<BlockerAudioHandler>("BlockerAudioHandler", "Blockers", 2)),
 				("_configs", new[] { ClipSound(stumble, "BlockerBump"), ClipSound(die, "BlockerCrash") }));
+			s_blockers.Initialize();
 			s_characterClips = new[]
 			{
 				Clip("jump", 0.5f, jump), Clip("laneChange_left", 0.3f, laneChange), Clip("laneChange_right", 0.3f, laneChange),

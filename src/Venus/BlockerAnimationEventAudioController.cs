@@ -11,7 +11,6 @@ namespace NORLAFEN.Venus
 
         private void Awake()
         {
-            _blockerAudioSystem.Initialize();
             _animationEventsHandler.OnAnimationClipEvent.AddListener(OnAnimationClipEvent);
         }
 

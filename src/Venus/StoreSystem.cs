@@ -228,7 +228,7 @@ namespace NORLAFEN.Venus
 
                         _metaSystem.RefreshSystems(new[] {refreshConfig, refreshConfigReward}).Then(_ =>
                         {
-                            deferred.Resolve(_metaSystem.MakeCatalogItemsWithAmount(purchaseIapPromise.Value));
+                            deferred.Resolve();
                         });
                     });
                 });
@@ -263,7 +263,7 @@ namespace NORLAFEN.Venus
 
                     _metaSystem.RefreshSystems(new[] { currencyRefreshConfig, refreshConfigReward }).Then(_ =>
                     {
-                        deferred.Resolve(_metaSystem.MakeCatalogItemsWithAmount(promise.Value));
+                        deferred.Resolve();
                     });
                 }
             });

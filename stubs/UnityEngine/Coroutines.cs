@@ -54,8 +54,6 @@ namespace UnityEngine
 		private Action<AsyncOperation> _completed;
 		public virtual bool isDone => _isDone;
 		public virtual float progress => isDone ? 1f : 0f;
-		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
 		public event Action<AsyncOperation> completed
 		{
 			add { if (isDone) value(this); else _completed += value; }

@@ -233,7 +233,6 @@ namespace UnityEngine
 		public int childCount => _children.Count;
 		public Transform GetChild(int index) => _children[index];
 		public IEnumerator GetEnumerator() => _children.ToList().GetEnumerator();
-		public bool hasChanged { get; set; }
 
 		public void SetParent(Transform p) => SetParent(p, true);
 		public void SetParent(Transform p, bool worldPositionStays)
@@ -268,9 +267,9 @@ namespace UnityEngine
 		}
 		public void DetachChildren() { foreach (var c in _children.ToArray()) c.SetParent(null); }
 
-		public Vector3 localPosition { get => _localPosition; set { _localPosition = value; hasChanged = true; } }
-		public Quaternion localRotation { get => _localRotation; set { _localRotation = value.normalized; hasChanged = true; } }
-		public Vector3 localScale { get => _localScale; set { _localScale = value; hasChanged = true; } }
+		public Vector3 localPosition { get => _localPosition; set => _localPosition = value; }
+		public Quaternion localRotation { get => _localRotation; set => _localRotation = value.normalized; }
+		public Vector3 localScale { get => _localScale; set => _localScale = value; }
 		public Vector3 localEulerAngles { get => _localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
 		public Vector3 position
 		{

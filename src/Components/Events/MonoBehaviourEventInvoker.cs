@@ -63,23 +63,23 @@ namespace NORLAFEN.Components.Events {
         }
 
 
-        protected void OnTriggerEnter2D(Collider2D collider2D) {
+        protected void OnTrigger2DEnter(Collider2D collider2D) {
             _OnTrigger2DEnter.Invoke(collider2D);
         }
-        protected void OnTriggerStay2D(Collider2D collider2D) {
+        protected void OnTrigger2DStay(Collider2D collider2D) {
             _OnTrigger2DStay.Invoke(collider2D);
         }
-        protected void OnTriggerExit2D(Collider2D collider2D) {
+        protected void OnTrigger2DExit(Collider2D collider2D) {
             _OnTrigger2DExit.Invoke(collider2D);
         }
 
-        protected void OnCollisionEnter2D(Collision2D collision2D) {
+        protected void OnCollision2DEnter(Collision2D collision2D) {
             _OnCollision2DEnter.Invoke(collision2D);
         }
-        protected void OnCollisionStay2D(Collision2D collision2D) {
+        protected void OnCollision2DStay(Collision2D collision2D) {
             _OnCollision2DStay.Invoke(collision2D);
         }
-        protected void OnCollisionExit2D(Collision2D collision2D) {
+        protected void OnCollision2DExit(Collision2D collision2D) {
             _OnCollision2DExit.Invoke(collision2D);
         }
     }
