@@ -393,6 +393,7 @@ namespace Venus.Start
 			With(characterObject.AddComponent<CharacterInputController>(), ("_motor", motor), ("_moveCounter", new IntReference { Variable = Get<IntVariable>("MoveCounter") }));
 			var stumble = With(characterObject.AddComponent<CharacterStumble>(), ("IsAlive", BoolRef("CharacterIsAlive")),
 				("_playerReviveEvent", s_assets["PlayerRevive"]));
+			stumble.OnKilled.AddListener(cause => motor.StopMotor()); // the prefab's listener: a killed character stops where it died
 			var graphics = With(characterObject.AddComponent<CharacterGraphicsController>(), ("_characterGraphicsRoot", Child(characterObject, "GraphicsRoot").transform),
 				("_events", events), ("_motor", motor), ("_stumble", stumble));
 			var power = With(characterObject.AddComponent<CharacterPower>(), ("_petEffectSourceTransform", characterObject.transform), ("_powerSystem", s_assets["PowerSystem"]),

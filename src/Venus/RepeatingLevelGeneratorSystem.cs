@@ -215,7 +215,6 @@ namespace NORLAFEN.Venus
             _worldContext.EntityManager.CleanupAllEntities();
             _worldContext.ChunkBuilder.Prepare(_origin);
             _currentThemeAdapter.ResetSpawnStates(_worldContext.LevelRandom);
-            _scheduler = null;
             _currentSection = section;
             _currentSection.PrepareSection(_worldContext.LevelRandom);
 

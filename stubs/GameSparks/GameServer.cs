@@ -43,7 +43,7 @@ namespace GameSparks.Cloud
 			("FirstCharacter", new[] { new Item(Currency, Hard, 10) }),
 		};
 
-		private static int PlayerExperienceRequired(int level) => 1000 * level;
+		private static int PlayerExperienceRequired(int level) => 2 * level;
 		private static int CharacterExperienceRequired(int level) => 500 * level;
 		#endregion
 

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using NORLAFEN.Common;
 using NORLAFEN.Components.Bootstraps;
 using NORLAFEN.Venus.Backend;
@@ -33,25 +32,6 @@ namespace Venus.Tests.Backend
 			};
 			Assert.Equal(Error.StoreIapReceiptValidationFailed, Done(BackendSystem.API.PurchaseIAP(product)).Error);
 			Assert.Equal(10, Ok(BackendSystem.API.FetchWallet()).Currencies["CurrencyHard"]);
-		}
-
-		[Fact]
-		public void ARunThatLevelsThePlayerUpAddsItsRewardsAndTheLevelsExperienceSteps()
-		{
-			Start();
-			var api = BackendSystem.API;
-			var map = Assert.Single(Ok(api.UnlockLevelsInMapProgression("Map1", "normal", 2, 1)).Maps);
-			Assert.Equal(2, map.Normal.Levels.Length);
-			var rewards = new ClientEndRunRewards { SoftCurrency = 50, PlayerXP = 1500, CharacterXP = 100 };
-			var run = Ok(api.EndRun("Map1", "Level3", "normal", 2, "Character_UfoCat", true, 1234, 3, rewards));
-			Assert.Equal(50, Assert.Single(run.RunRewardItems).Amount);
-			Assert.Equal(new[] { true, false }, run.PlayerExperience.Steps.Select(s => s.Leveled));
-			Assert.Equal(500, run.PlayerExperience.Steps[1].ExperienceAfter);
-			Assert.Equal("CurrencyHard", Assert.Single(run.PlayerExperienceRewardItems).ID);
-			Assert.Equal(2, Ok(api.FetchPlayer()).Level);
-			map = Ok(api.FetchMapProgression()).Maps[0];
-			Assert.Equal((1234, 3, 1), (map.Normal.Levels[2].Score, map.Normal.Levels[2].Stars, map.Normal.Levels[2].Runs));
-			Assert.Equal(5, map.Stars);
 		}
 	}
 

@@ -25,7 +25,7 @@ namespace Venus.Tests.Gameplay
 		private static string View => UIManager.Instance.NavigationManager.CurrentView.name;
 
 		[Fact]
-		public void FiniteRunFromTheMenuEndsOnTheRainbowAndIsRegisteredRewardedAndLeftForTheMenuWhereTheNextLevelOpens()
+		public void FiniteRunFromTheMenuEndsOnTheRainbowAndIsRegisteredRewardedAndLeftForTheMenuWhereTheNextLevelOpensWhoseWinLevelsThePlayerUp()
 		{
 			Start();
 			SkipRunTutorials();
@@ -54,7 +54,19 @@ namespace Venus.Tests.Gameplay
 			Type("level 2");
 			Assert.Contains("LevelData/levelNumberLabel: Level 2 | LevelData/levelHighScoreLabel: 0", Screen());
 			Assert.Contains("goal stars: 0 of 3 won", Screen());
-			Type("click CloseButton");
+			// Level 2 won too: the player levels up, and after the run's rewards come the player's level and its rewards.
+			Type("click PlayButton");
+			EngineHost.RunUntil(() => Z < 50f);
+			EngineHost.RunUntil(() => Z > 50f);
+			Type("swipe left");
+			EngineHost.RunUntil(() => Shown("Continue"), 3000);
+			Type("click Continue");
+			Assert.True(EngineHost.RunUntil(() => Shown("tapToContinueButton"), 600));
+			Assert.Contains("[PlayerRewards] RewardWidget(Clone)/amountLabel: 5 | levelLabel: 2 |", Screen());
+			Type("click tapToContinueButton");
+			EngineHost.Run(30);
+			Assert.Equal(MetaScene.MainView, UIManager.Instance.NavigationManager.CurrentView);
+			Assert.Contains("PlayerExperience/levelNumberLabel: 2 |", Screen());
 			Type("level 1");
 			EngineHost.RunUntil(() => Shown("labelName"), 60);
 			Assert.Contains("LeaderboardEntry(Clone)/labelRank: 1 | LeaderboardEntry(Clone)/labelName: YOU! | LeaderboardEntry(Clone)/labelScore: 130 |", Screen());
@@ -78,7 +90,7 @@ namespace Venus.Tests.Gameplay
 		}
 
 		[Fact]
-		public void EndlessRunIsRevivedByTheTutorialThenExtendedByTheSpinnerForSoftCurrencyAndSchedulesSections()
+		public void EndlessRunIsRevivedByTheTutorialThenExtendedByTheSpinnerForSoftCurrencyAndGoesOnUntilADeathEndsIt()
 		{
 			Start();
 			SkipRunTutorials();
@@ -110,6 +122,20 @@ namespace Venus.Tests.Gameplay
 			var spawned = GameScene.Get<RepeatingLevelGeneratorSystem>("LevelGen").SpawnedChunkPrefabs.Select(c => c.Chunk.name).ToList();
 			Assert.Equal(new[] { "Obstacle", "JumpPad" }, spawned.Take(2));
 			Assert.Contains(Logged, l => l.Contains("LevelGen: Spawning Jumps"));
+
+			// Past the extension's chunks the run goes on, on the track, until a death (into the edge) ends it with its rewards.
+			EngineHost.RunUntil(() => Z > 250f, 1200);
+			Assert.Equal(0f, GameScene.Character.transform.position.y, 1);
+			foreach (int wait in new[] { 30, 30, 30 })
+			{
+				Type("swipe left");
+				EngineHost.Run(wait);
+			}
+			Assert.True(EngineHost.RunUntil(() => Shown("DeclineRevive"), 60));
+			Type("click DeclineRevive");
+			EngineHost.RunUntil(() => Shown("DeclineExtendRun"), 600);
+			Type("click DeclineExtendRun");
+			Assert.True(EngineHost.RunUntil(() => Shown("Continue"), 600));
 		}
 
 		[Fact]
@@ -176,7 +202,7 @@ namespace Venus.Tests.Gameplay
 		}
 
 		[Fact]
-		public void TheTracksEdgeStopsASwipePastTheLastLane()
+		public void TheTracksEdgeStopsASwipePastTheLastLaneAndAHitWhileStumblingKnocksTheCharacterOutWhereItIs()
 		{
 			Start();
 			SkipRunTutorials();
@@ -193,6 +219,17 @@ namespace Venus.Tests.Gameplay
 			Assert.Equal(middle - WorldConstants.CellWidth, GameScene.Character.transform.position.x, 2);
 			Assert.Equal(2, Logged.Count(l => l.Contains("Stumbled by [DeathCause: Wall]")));
 			Assert.True(GameScene.Get<BoolVariable>("CharacterIsAlive").Value);
+
+			// A hit while it still stumbles knocks it out: it stays where it died, and the run ends with the score it died with.
+			Type("swipe left");
+			Assert.True(EngineHost.RunUntil(() => Shown("DeclineRevive"), 60));
+			var (position, score) = (GameScene.Character.transform.position, GameScene.Get<IntVariable>("Score").Value);
+			EngineHost.Run(300);
+			Assert.Equal((position, score), (GameScene.Character.transform.position, GameScene.Get<IntVariable>("Score").Value));
+			Type("click DeclineRevive");
+			Assert.True(EngineHost.RunUntil(() => Shown("Continue"), 600));
+			var summary = UnityEngine.Analytics.Analytics.Events.Last(e => e.Key.EndsWith("RunSummary")).Value;
+			Assert.Equal(score, summary["Score"]);
 		}
 
 		[Fact]
