@@ -69,30 +69,27 @@ namespace Venus.Start
 			Type muteGroup = typeof(AudioSettingsUI).GetNestedType("MuteGroup", System.Reflection.BindingFlags.NonPublic);
 			foreach (var (name, group) in new[] { ("MusicToggle", "Music"), ("EffectsToggle", "SFX") })
 			{
-				var toggle = Part(slice, name);
+				var toggle = MenuScene.Part(slice.gameObject, name);
 				ScreensScene.Fill(toggle.AddComponent<AudioSettingsUI>(), ("_slice", slice), ("_audioSystem", audioSystem), ("_toggleButton", toggle.AddComponent<ToggleButton>()),
 					("_infoLabel", typeof(TextMeshProUGUI)), ("_muteGroup", Enum.Parse(muteGroup, group)));
 			}
 
-			var facebook = Part(slice, "FacebookConnect");
+			var facebook = MenuScene.Part(slice.gameObject, "FacebookConnect");
 			var helper = ScreensScene.Fill(facebook.AddComponent<FacebookHelperConfigUI>(), ("_accountSystem", GameScene.Get<AccountSystem>("Account")));
 			var connect = ScreensScene.Fill(facebook.AddComponent<FacebookConnectOnlyUI>(), ("_facebookHelper", helper), ("_buttonRoot", typeof(GameObject)),
 				("_connectButton", typeof(NORLAFENButton)));
 			ScreensScene.Under(connect, "buttonRoot", "connectButton");
 
-			var link = Part(slice, "ExternalLink");
+			var link = MenuScene.Part(slice.gameObject, "ExternalLink");
 			var linkConfig = ScriptableObject.CreateInstance<ExternalLinkConfig>();
 			linkConfig.name = "ExternalLinkConfig";
 			ScreensScene.Fill(link.AddComponent<ExternalLinkUI>(), ("_config", linkConfig), ("_button", MenuScene.Pressable(link.AddComponent<NORLAFENButton>())));
 
-			ScreensScene.Fill(Part(slice, "DebugCategory").AddComponent<DebugCategoryUI>(), ("_debugCategory", typeof(GameObject)), ("_versionNumberLabel", typeof(TextMeshProUGUI)));
+			ScreensScene.Fill(MenuScene.Part(slice.gameObject, "DebugCategory").AddComponent<DebugCategoryUI>(), ("_debugCategory", typeof(GameObject)), ("_versionNumberLabel", typeof(TextMeshProUGUI)));
 
 			settingsView.Slices.Add(slice);
 			MenuScene.Popup(settingsView);
 			AudioScene.AddButtonAudio(accountView, settingsView);
 		}
-
-		/// <summary>A part of a slice: a UI child that holds a screen of its own.</summary>
-		private static GameObject Part(Slice slice, string name) => (GameObject)ScreensScene.Child(slice.transform, name, typeof(GameObject));
 	}
 }

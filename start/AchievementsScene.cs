@@ -41,8 +41,7 @@ namespace Venus.Start
 		{
 			var criteria = ScriptableObject.CreateInstance<T>();
 			criteria.name = name;
-			foreach (var (field, value) in fields) MainScene.Set(criteria, field, value);
-			return criteria;
+			return GameScene.With(criteria, fields);
 		}
 	}
 }

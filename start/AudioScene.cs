@@ -48,7 +48,7 @@ namespace Venus.Start
 		{
 			UIAudio = ScriptableObject.CreateInstance<UIAudioSystem>();
 			var uiHandler = HandlerPrefab<UIAudioHandler>("UIAudioHandler", "UI", 9);
-			Fill(UIAudio, ("_UIAudioHandlerPrefab", uiHandler), ("_normalClick", Sample("NormalClick")), ("_lockedClick", Sample("LockedClick")),
+			GameScene.With(UIAudio, ("_UIAudioHandlerPrefab", uiHandler), ("_normalClick", Sample("NormalClick")), ("_lockedClick", Sample("LockedClick")),
 				("_closeClick", Sample("CloseClick")), ("_greenClick", Sample("GreenClick")), ("_redClick", Sample("RedClick")), ("_powerUpClick", Sample("PowerUpClick")),
 				("_powerUpFinished", Sample("PowerUpFinished")), ("_powerUpReady", Sample("PowerUpReady")), ("_pitySpinner", Sample("PitySpinner")));
 			s_pickups = ScriptableObject.CreateInstance<PickupAudioSystem>();
@@ -56,7 +56,7 @@ namespace Venus.Start
 			AnimationClipEventType jump = ClipEvent("Jump"), laneChange = ClipEvent("LaneChange"), stumble = ClipEvent("Stumble"), die = ClipEvent("Die");
 			s_characterSounds = new[] { ClipSound(jump, "CharacterJump"), ClipSound(laneChange, "CharacterSwoosh") };
 			s_blockers = ScriptableObject.CreateInstance<BlockerAudioSystem>();
-			Fill(s_blockers, ("_blockerAudioHandlerPrefab", HandlerPrefab<BlockerAudioHandler>("BlockerAudioHandler", "Blockers", 2)),
+			GameScene.With(s_blockers, ("_blockerAudioHandlerPrefab", HandlerPrefab<BlockerAudioHandler>("BlockerAudioHandler", "Blockers", 2)),
 				("_configs", new[] { ClipSound(stumble, "BlockerBump"), ClipSound(die, "BlockerCrash") }));
 			s_blockers.Initialize();
 			s_characterClips = new[]
@@ -75,7 +75,7 @@ namespace Venus.Start
 			handlerObject.SetActive(false);
 			handlerObject.transform.SetParent(root.transform, false);
 			LoopingAudio = handlerObject.AddComponent<LoopingAudioHandler>();
-			Fill(LoopingAudio, ("_mapSystem", GameScene.Get<MapSystem>("Map")), ("_star1Completed", GameScene.Get<BoolVariable>("Star1Completed")),
+			GameScene.With(LoopingAudio, ("_mapSystem", GameScene.Get<MapSystem>("Map")), ("_star1Completed", GameScene.Get<BoolVariable>("Star1Completed")),
 				("_vanillaMusicAudioAsset", Sample("MusicVanilla", 120f, true)), ("_bonusMusicAudioeAsset", Sample("MusicBonus", 120f, true)),
 				("_endlessMusicAudioAsset", Sample("MusicEndless", 120f, true)), ("_menuMusicAudioAsset", Sample("MusicMenu", 120f, true)),
 				("_vanillaAmbienceAudioAsset", Sample("AmbienceVanilla", 60f, true)), ("_bonusAmbienceAudioAsset", Sample("AmbienceBonus", 60f, true)),
@@ -112,15 +112,15 @@ namespace Venus.Start
 				MainScene.Set(entry, "SampleAsset", Sample("Coin" + color));
 				samples.SetValue(entry, i);
 			}
-			Fill(coin.AddComponent<PickupAudio>(), ("_pickupAudioSystem", s_pickups), ("_coloredEntity", coin.GetComponent<ColoredEntity>()), ("_characterTrigger", trigger),
+			GameScene.With(coin.AddComponent<PickupAudio>(), ("_pickupAudioSystem", s_pickups), ("_coloredEntity", coin.GetComponent<ColoredEntity>()), ("_characterTrigger", trigger),
 				("_growable", coin.GetComponent<GrowableEntity>()), ("_tierChangedSampleAsset", Sample("CoinTier")), ("_samples", samples));
 		}
 
 		/// <summary>The sound of a prefab (the jump pad, the power-up) when the character enters its trigger, played at its own location.</summary>
 		public static void AddTriggerAudio(GameObject prefab, TriggerBase trigger, string sound)
 		{
-			var location = Fill(prefab.AddComponent<AudioLocation>(), ("_audioLocationConfig", LocationConfig(sound, Effects, 1)));
-			Fill(prefab.AddComponent<CharacterTriggerAudio>(), ("_characterTrigger", trigger), ("_sampleAsset", Sample(sound)), ("_location", location));
+			var location = GameScene.With(prefab.AddComponent<AudioLocation>(), ("_audioLocationConfig", LocationConfig(sound, Effects, 1)));
+			GameScene.With(prefab.AddComponent<CharacterTriggerAudio>(), ("_characterTrigger", trigger), ("_sampleAsset", Sample(sound)), ("_location", location));
 		}
 
 		/// <summary>
@@ -131,10 +131,10 @@ namespace Venus.Start
 		{
 			MainScene.Get<RuntimeAnimatorController>(graphics, "_runAnimatorController").animationClips = s_characterClips;
 			var events = graphics.Animator.gameObject.AddComponent<AnimationEventsHandler>();
-			var location = Fill(graphics.gameObject.AddComponent<AudioLocation>(), ("_audioLocationConfig", LocationConfig("Character", Effects, s_characterSounds.Length)));
-			Fill(graphics.gameObject.AddComponent<AnimationClipEventAudioController>(), ("_animationEventsHandler", events), ("_characterAudioLocation", location),
+			var location = GameScene.With(graphics.gameObject.AddComponent<AudioLocation>(), ("_audioLocationConfig", LocationConfig("Character", Effects, s_characterSounds.Length)));
+			GameScene.With(graphics.gameObject.AddComponent<AnimationClipEventAudioController>(), ("_animationEventsHandler", events), ("_characterAudioLocation", location),
 				("_configs", s_characterSounds));
-			Fill(graphics.gameObject.AddComponent<BlockerAnimationEventAudioController>(), ("_blockerAudioSystem", s_blockers), ("_animationEventsHandler", events));
+			GameScene.With(graphics.gameObject.AddComponent<BlockerAnimationEventAudioController>(), ("_blockerAudioSystem", s_blockers), ("_animationEventsHandler", events));
 		}
 
 		/// <summary>The click of each button on the views' slices: close, yes (green), no and decline (red), power, spin, the others normal.</summary>
@@ -154,7 +154,7 @@ namespace Venus.Start
 					string name = button.name.ToLowerInvariant();
 					string type = name.Contains("close") ? "Close" : name == "yesbutton" ? "Green" : name == "nobutton" || name.Contains("decline") ? "Red"
 						: name == "powerbutton" ? "PowerUp" : name == "spinbutton" ? "PitySpinner" : "Normal";
-					Fill(button.gameObject.AddComponent<ButtonAudio>(), ("_UIAudioSystem", UIAudio), ("_button", button), ("_buttonType", Enum.Parse(buttonType, type)));
+					GameScene.With(button.gameObject.AddComponent<ButtonAudio>(), ("_UIAudioSystem", UIAudio), ("_button", button), ("_buttonType", Enum.Parse(buttonType, type)));
 				}
 			}
 		}
@@ -163,8 +163,8 @@ namespace Venus.Start
 		private static T HandlerPrefab<T>(string name, string location, int sources) where T : Component
 		{
 			var root = EngineHost.MakePrefab(new GameObject(name));
-			var audioLocation = Fill(root.AddComponent<AudioLocation>(), ("_audioLocationConfig", LocationConfig(location, Effects, sources)));
-			return Fill(root.AddComponent<T>(), ("_audioLocation", audioLocation));
+			var audioLocation = GameScene.With(root.AddComponent<AudioLocation>(), ("_audioLocationConfig", LocationConfig(location, Effects, sources)));
+			return GameScene.With(root.AddComponent<T>(), ("_audioLocation", audioLocation));
 		}
 
 		/// <summary>An AudioLocation of the scene, on its own child.</summary>
@@ -173,7 +173,7 @@ namespace Venus.Start
 			var locationObject = new GameObject(name);
 			locationObject.SetActive(false);
 			locationObject.transform.SetParent(parent.transform, false);
-			var location = Fill(locationObject.AddComponent<AudioLocation>(), ("_audioLocationConfig", LocationConfig(name, group, sources)));
+			var location = GameScene.With(locationObject.AddComponent<AudioLocation>(), ("_audioLocationConfig", LocationConfig(name, group, sources)));
 			locationObject.SetActive(true);
 			return location;
 		}
@@ -207,7 +207,7 @@ namespace Venus.Start
 		{
 			var config = ScriptableObject.CreateInstance<AnimationClipEventAudioConfig>();
 			config.name = sound;
-			return Fill(config, ("_animationClipEventType", clipEvent), ("_audioAsset", Sample(sound)));
+			return GameScene.With(config, ("_animationClipEventType", clipEvent), ("_audioAsset", Sample(sound)));
 		}
 
 		/// <summary>A clip of the character's run animations that raises its clip event as it starts.</summary>
@@ -217,11 +217,5 @@ namespace Venus.Start
 			length = length,
 			events = new[] { new AnimationEvent { time = 0f, functionName = ClipEventFunction, objectReferenceParameter = clipEvent } },
 		};
-
-		private static T Fill<T>(T target, params (string field, object value)[] fields)
-		{
-			foreach (var (field, value) in fields) MainScene.Set(target, field, value);
-			return target;
-		}
 	}
 }

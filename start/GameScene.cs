@@ -112,7 +112,7 @@ namespace Venus.Start
 			var button = MenuScene.Pressable(go.AddComponent<NORLAFENButton>());
 			if (raise != null)
 			{
-				With(go.AddComponent<SceneButton>(), ("_button", button), ("_goTo", goTo), ("_raise", Array.ConvertAll(raise, r => (EventChannel)s_assets[r])));
+				With(go.AddComponent<SceneEvent>(), ("_target", button), ("_event", nameof(button.OnClick)), ("_goTo", goTo), ("_raise", Array.ConvertAll(raise, r => (EventChannel)s_assets[r])));
 			}
 			return button;
 		}
@@ -480,7 +480,8 @@ namespace Venus.Start
 			foreach (var (field, name) in fields) MainScene.Set(Asset<T>(asset), field, s_assets[name]);
 		}
 
-		private static T With<T>(T target, params (string field, object value)[] fields)
+		/// <summary>Sets the target's fields by name, as the scene file does.</summary>
+		public static T With<T>(T target, params (string field, object value)[] fields)
 		{
 			foreach (var (field, value) in fields) MainScene.Set(target, field, value);
 			return target;

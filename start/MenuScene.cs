@@ -187,7 +187,7 @@ namespace Venus.Start
 				("AccountButton", MetaScene.AccountView), ("SettingsButton", MetaScene.SettingsView) })
 			{
 				var button = (NORLAFENButton)ScreensScene.Child(root.transform, name, typeof(NORLAFENButton));
-				ScreensScene.Fill(button.gameObject.AddComponent<SceneButton>(), ("_button", button), ("_goTo", view), ("_raise", new EventChannel[0]));
+				ScreensScene.Fill(button.gameObject.AddComponent<SceneEvent>(), ("_target", button), ("_event", nameof(button.OnClick)), ("_goTo", view), ("_raise", new EventChannel[0]));
 			}
 			return slice;
 		}
@@ -330,7 +330,7 @@ namespace Venus.Start
 		}
 
 		/// <summary>A part of a slice: a UI child that holds a screen of its own.</summary>
-		private static GameObject Part(GameObject parent, string name) => (GameObject)ScreensScene.Child(parent.transform, name, typeof(GameObject));
+		public static GameObject Part(GameObject parent, string name) => (GameObject)ScreensScene.Child(parent.transform, name, typeof(GameObject));
 
 		private static GameObject Node(Transform parent, string name, Vector3 localPosition)
 		{

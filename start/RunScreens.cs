@@ -223,7 +223,7 @@ namespace Venus.Start
 			GameScene.Get<ViewConfig>("ReviveView").Slices.Add(TutorialElements(revive, "firstLevelButton"));
 
 			var entry = Prefab<SpinEntryUI>("SpinEntry", ("_titleText", typeof(TextMeshProUGUI)));
-			MainScene.Set(entry, "_ratingRoots", Enumerable.Range(1, 3).Select(i => Child(entry, "rating" + i)).ToArray());
+			MainScene.Set(entry, "_ratingRoots", Enumerable.Range(1, 3).Select(i => MenuScene.Part(entry.gameObject, "rating" + i)).ToArray());
 			Array.ForEach(config.ExtendRunConfig.Levels, level => level.SpinEntryPrefab = entry);
 
 			var freeSpin = ScriptableObject.CreateInstance<EventChannel>();
@@ -258,7 +258,7 @@ namespace Venus.Start
 		/// <summary>A tutorial slice's elements, shown while its step is started: its button.</summary>
 		private static Slice TutorialElements(Component tutorial, string button)
 		{
-			MainScene.Set(tutorial, "_tutorialActiveRoots", new[] { Child(tutorial, "tutorialElements") });
+			MainScene.Set(tutorial, "_tutorialActiveRoots", new[] { MenuScene.Part(tutorial.gameObject, "tutorialElements") });
 			Nest(tutorial, "tutorialElements", button);
 			return tutorial.GetComponent<Slice>();
 		}
@@ -334,8 +334,6 @@ namespace Venus.Start
 			return ScreensScene.Fill(root.AddComponent<T>(), fields);
 		}
 
-		private static GameObject Child(Component parent, string name) => (GameObject)ScreensScene.Child(parent.transform, name, typeof(GameObject));
-
 		/// <summary>Moves the named children of the screen's root under its child named parent.</summary>
 		private static void Nest(Component screen, string parent, params string[] children)
 		{
@@ -364,8 +362,9 @@ namespace Venus.Start
 	}
 
 	/// <summary>
-	/// What the scene file's persistent calls on a UnityEvent of a prefab's component do (runtime listeners are not
-	/// copied with a prefab): go to that view, then raise these event channels.
+	/// What the scene file's persistent calls on a UnityEvent of a prefab's component (a button's OnClick, say) do
+	/// (runtime listeners are not copied with a prefab): go to that view, then raise these event channels (what they
+	/// start may show a view of its own).
 	/// </summary>
 	public class SceneEvent : MonoBehaviour
 	{

@@ -79,8 +79,8 @@ namespace Venus.Start
 			var levelUp = SlicePrefab<PlayerRewardsUI>("PlayerRewards", ("_backHandlingEvent", back), ("_playerRewardSystem", GameScene.Get<PlayerRewardSystem>("PlayerRewards")),
 				("_currencyRewardWidget", widget), ("_currencyRewardWidgetParent", typeof(RectTransform)), ("_levelLabel", typeof(TextMeshProUGUI)),
 				("_experienceSlider", typeof(Slider)), ("_tapToSkipButton", typeof(NORLAFENButton)), ("_tapToContinueButton", typeof(NORLAFENButton)));
-			var goToMain = levelUp.transform.Find("tapToContinueButton").gameObject.AddComponent<SceneButton>();
-			Fill(goToMain, ("_button", goToMain.GetComponent<NORLAFENButton>()), ("_goTo", mainView), ("_raise", new EventChannel[0]));
+			var goToMain = levelUp.transform.Find("tapToContinueButton").gameObject.AddComponent<SceneEvent>();
+			Fill(goToMain, ("_target", goToMain.GetComponent<NORLAFENButton>()), ("_event", nameof(NORLAFENButton.OnClick)), ("_goTo", mainView), ("_raise", new EventChannel[0]));
 			MainScene.Set(GameScene.Get<PlayerRewardSystem>("PlayerRewards"), "_rewardsView", View("PlayerRewardsView", levelUp));
 
 			GameScene.On("RunStarted", GameScene.Get<ViewConfig>("RunView").NavigateToHere);

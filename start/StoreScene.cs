@@ -74,7 +74,7 @@ namespace Venus.Start
 			var slice = store.GetComponent<Slice>();
 			foreach (var type in new[] { CurrencyType.FluffyCash, CurrencyType.RigidCash })
 			{
-				ScreensScene.Fill(Part(store, type.ToString()).AddComponent<CurrencyDisplay>(), ("_parentSlice", slice), ("_currencySystem", currency),
+				ScreensScene.Fill(MenuScene.Part(store.gameObject, type.ToString()).AddComponent<CurrencyDisplay>(), ("_parentSlice", slice), ("_currencySystem", currency),
 					("_currencyTypeToDisplay", type), ("_amountLabel", typeof(TextMeshProUGUI)), ("_currencyIcon", typeof(Image)));
 			}
 			Close(store);
@@ -154,7 +154,7 @@ namespace Venus.Start
 		/// <summary>The tutorial's button on the root its step shows.</summary>
 		private static Slice TutorialRoot(Component tutorial, string button)
 		{
-			var step = Part(tutorial, "tutorialRoot");
+			var step = MenuScene.Part(tutorial.gameObject, "tutorialRoot");
 			tutorial.transform.Find(button).SetParent(step.transform);
 			MainScene.Set(tutorial, "_tutorialActiveRoots", new[] { step });
 			return tutorial.GetComponent<Slice>();
@@ -214,7 +214,5 @@ namespace Venus.Start
 			root.AddComponent<RectTransform>();
 			return ScreensScene.Fill(root.AddComponent<T>(), fields);
 		}
-
-		private static GameObject Part(Component parent, string name) => (GameObject)ScreensScene.Child(parent.transform, name, typeof(GameObject));
 	}
 }

@@ -16,15 +16,8 @@ namespace Venus.Tests.Meta
 		private readonly List<AchievementConfig> _achievements = new List<AchievementConfig>();
 		private AchievementsSystem _system;
 
-		private static T Asset<T>(params (string field, object value)[] fields) where T : ScriptableObject
-		{
-			var asset = ScriptableObject.CreateInstance<T>();
-			foreach (var (field, value) in fields)
-			{
-				MainScene.Set(asset, field, value);
-			}
-			return asset;
-		}
+		private static T Asset<T>(params (string field, object value)[] fields) where T : ScriptableObject =>
+			GameScene.With(ScriptableObject.CreateInstance<T>(), fields);
 
 		private void Achievement(string id, int target, EventCriteria criteria) =>
 			_achievements.Add(new AchievementConfig { ID = id, Criteria = criteria, Target = target });
