@@ -224,7 +224,7 @@ namespace Venus.Start
 			ScreensScene.Fill(goals.AddComponent<GoalStarDisplayUI>(), ("_slice", slice), ("_starDisplay", starDisplay),
 				("_starImages", new[] { 1, 2, 3 }.Select(i => (Image)ScreensScene.Child(starDisplay.transform, "star" + i, typeof(Image))).ToList()));
 
-			var entry = Prefab<LeaderboardDisplayEntryFragmentUI>("LeaderboardEntry", ("_socialSystem", MainScene.Get<SocialSystem>(MetaScene.MetaSystem, "_socialSystem")),
+			var entry = ScreensScene.Prefab<LeaderboardDisplayEntryFragmentUI>("LeaderboardEntry", ("_socialSystem", MainScene.Get<SocialSystem>(MetaScene.MetaSystem, "_socialSystem")),
 				("_overlayYou", typeof(GameObject)), ("_labelRank", typeof(TextMeshProUGUI)), ("_labelName", typeof(TextMeshProUGUI)), ("_labelScore", typeof(TextMeshProUGUI)),
 				("_imagePicture", typeof(Image)));
 			var leaderboard = ScreensScene.Fill(Part(root, "Leaderboard").AddComponent<LeaderboardDisplayUI>(), ("_slice", slice), ("_gameDataSystem", gameData),
@@ -232,7 +232,7 @@ namespace Venus.Start
 				("_labelNoEntries", typeof(GameObject)), ("_imageSpinner", typeof(GameObject)));
 			leaderboard.transform.Find("labelNoEntries").gameObject.AddComponent<TextMeshProUGUI>().text = "NO SCORES YET";
 
-			var character = Prefab<CharacterSelectionDisplayUI>("CharacterEntry", ("_characterIconImage", typeof(Image)), ("_nameText", typeof(TextMeshProUGUI)),
+			var character = ScreensScene.Prefab<CharacterSelectionDisplayUI>("CharacterEntry", ("_characterIconImage", typeof(Image)), ("_nameText", typeof(TextMeshProUGUI)),
 				("_costText", typeof(TextMeshProUGUI)), ("_toggleButton", typeof(Toggle)), ("_levelText", typeof(TextMeshProUGUI)));
 			var characters = ScreensScene.Fill(Part(root, "Characters").AddComponent<CharacterSelectionUI>(), ("_slice", slice), ("_accountSystem", GameScene.Get<AccountSystem>("Account")),
 				("_characterInventorySystem", GameScene.Get<CharacterInventorySystem>("Characters")), ("_mapSystem", mapSystem), ("_characterDisplayPrefab", character),
@@ -319,14 +319,6 @@ namespace Venus.Start
 			root.AddComponent<RectTransform>();
 			MainScene.Set(root.AddComponent<Slice>(), "_sliceName", name);
 			return root;
-		}
-
-		/// <summary>A prefab (not a slice) of the component T, its fields set as ScreensScene.Fill sets them.</summary>
-		private static T Prefab<T>(string name, params (string field, object value)[] fields) where T : Component
-		{
-			var root = EngineHost.MakePrefab(new GameObject(name));
-			root.AddComponent<RectTransform>();
-			return ScreensScene.Fill(root.AddComponent<T>(), fields);
 		}
 
 		/// <summary>A part of a slice: a UI child that holds a screen of its own.</summary>

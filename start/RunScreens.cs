@@ -68,10 +68,10 @@ namespace Venus.Start
 			var gameData = GameScene.Get<GameDataSystem>("GameData");
 			var hud = ScreensScene.SlicePrefab<RunScoreUI>("RunHud", ("_currentScore", score), ("_mainCharacterSystem", main), ("_gameDataSystem", gameData),
 				("_mapSystem", map), ("_scoreLabel", typeof(TextMeshProUGUI)), ("_scoreStreakParent", typeof(RectTransform)),
-				("_scoreStreakPrefab", Prefab<ScoreStreakUI>("ScoreStreak", ("_gameDataSystem", gameData), ("_text", typeof(TextMeshProUGUI)))),
+				("_scoreStreakPrefab", ScreensScene.Prefab<ScoreStreakUI>("ScoreStreak", ("_gameDataSystem", gameData), ("_text", typeof(TextMeshProUGUI)))),
 				("_announcer", typeof(AnnouncerUI)), ("_endlessScoreDisplay", typeof(GameObject)), ("_endlessScoreLabel", typeof(TextMeshProUGUI)));
 			ScreensScene.Fill(hud.transform.Find("announcer").GetComponent<AnnouncerUI>(),
-				("_messagePrefab", Prefab<AnnoucerMessageUI>("AnnouncerMessage", ("MessageText", typeof(TextMeshProUGUI)))));
+				("_messagePrefab", ScreensScene.Prefab<AnnoucerMessageUI>("AnnouncerMessage", ("MessageText", typeof(TextMeshProUGUI)))));
 			Nest(hud, "endlessScoreDisplay", "endlessScoreLabel");
 			var root = hud.gameObject;
 
@@ -164,7 +164,7 @@ namespace Venus.Start
 		}
 
 		private static PowerEffect Effect<T>(params (string field, object value)[] fields) where T : PowerEffect =>
-			Prefab<T>(typeof(T).Name, fields);
+			ScreensScene.Prefab<T>(typeof(T).Name, fields);
 
 		private static PowerEffect Particles<T>() where T : PowerEffect =>
 			Effect<T>(("_particleController", typeof(ParticleSystem)));
@@ -222,7 +222,7 @@ namespace Venus.Start
 				("_accountSystem", account), ("_firstLevelButton", typeof(NORLAFENButton)));
 			GameScene.Get<ViewConfig>("ReviveView").Slices.Add(TutorialElements(revive, "firstLevelButton"));
 
-			var entry = Prefab<SpinEntryUI>("SpinEntry", ("_titleText", typeof(TextMeshProUGUI)));
+			var entry = ScreensScene.Prefab<SpinEntryUI>("SpinEntry", ("_titleText", typeof(TextMeshProUGUI)));
 			MainScene.Set(entry, "_ratingRoots", Enumerable.Range(1, 3).Select(i => MenuScene.Part(entry.gameObject, "rating" + i)).ToArray());
 			Array.ForEach(config.ExtendRunConfig.Levels, level => level.SpinEntryPrefab = entry);
 
@@ -324,14 +324,6 @@ namespace Venus.Start
 				list.Add(entry);
 			}
 			handlerObject.SetActive(true);
-		}
-
-		/// <summary>A prefab (not a slice) holding the component T, its fields set as ScreensScene.Fill sets them.</summary>
-		private static T Prefab<T>(string name, params (string field, object value)[] fields) where T : Component
-		{
-			var root = EngineHost.MakePrefab(new GameObject(name));
-			root.AddComponent<RectTransform>();
-			return ScreensScene.Fill(root.AddComponent<T>(), fields);
 		}
 
 		/// <summary>Moves the named children of the screen's root under its child named parent.</summary>

@@ -110,6 +110,14 @@ namespace Venus.Start
 			return Fill(screen, fields);
 		}
 
+		/// <summary>A prefab (not a slice) holding the component T, its fields set as Fill sets them.</summary>
+		public static T Prefab<T>(string name, params (string field, object value)[] fields) where T : Component
+		{
+			var root = EngineHost.MakePrefab(new GameObject(name));
+			root.AddComponent<RectTransform>();
+			return Fill(root.AddComponent<T>(), fields);
+		}
+
 		/// <summary>Sets the fields of a component of a prefab; a Type value is a child object named after the field.</summary>
 		public static T Fill<T>(T component, params (string field, object value)[] fields) where T : Component
 		{

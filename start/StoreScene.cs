@@ -60,10 +60,10 @@ namespace Venus.Start
 		private static Slice StoreSlice()
 		{
 			var currency = GameScene.Get<CurrencySystem>("Currency");
-			var header = Prefab<StoreCategoryHeaderUI>("StoreCategoryHeader", ("_headerLabel", typeof(TextMeshProUGUI)));
-			var good = Prefab<StoreGoodCurrencyDisplayUI>("StoreGoodCurrency", ("_currencySystem", currency), ("_amountLabel", typeof(TextMeshProUGUI)),
+			var header = ScreensScene.Prefab<StoreCategoryHeaderUI>("StoreCategoryHeader", ("_headerLabel", typeof(TextMeshProUGUI)));
+			var good = ScreensScene.Prefab<StoreGoodCurrencyDisplayUI>("StoreGoodCurrency", ("_currencySystem", currency), ("_amountLabel", typeof(TextMeshProUGUI)),
 				("_itemIcon", typeof(Image)), ("_priceIcon", typeof(Image)), ("_priceLabel", typeof(TextMeshProUGUI)), ("_purchaseButton", typeof(NORLAFENButton)));
-			var pack = Prefab<StorePackDisplayUI>("StorePack", ("_currencySystem", currency), ("_packNameLabel", typeof(TextMeshProUGUI)),
+			var pack = ScreensScene.Prefab<StorePackDisplayUI>("StorePack", ("_currencySystem", currency), ("_packNameLabel", typeof(TextMeshProUGUI)),
 				("_item1NameLabel", typeof(TextMeshProUGUI)), ("_item2NameLabel", typeof(TextMeshProUGUI)), ("_priceLabel", typeof(TextMeshProUGUI)),
 				("_priceTypeIcon", typeof(Image)), ("_purchaseButton", typeof(NORLAFENButton)));
 			var grid = EngineHost.MakePrefab(new GameObject("Grid"));
@@ -205,14 +205,6 @@ namespace Venus.Start
 		{
 			var close = (NORLAFENButton)ScreensScene.Child(screen.transform, "CloseButton", typeof(NORLAFENButton));
 			ScreensScene.Fill(screen.gameObject.AddComponent<CloseButton>(), ("_slice", screen.GetComponent<Slice>()), ("_closeButton", close));
-		}
-
-		/// <summary>A prefab (not a slice) of the component T, its fields set as ScreensScene.Fill sets them.</summary>
-		private static T Prefab<T>(string name, params (string field, object value)[] fields) where T : Component
-		{
-			var root = EngineHost.MakePrefab(new GameObject(name));
-			root.AddComponent<RectTransform>();
-			return ScreensScene.Fill(root.AddComponent<T>(), fields);
 		}
 	}
 }
