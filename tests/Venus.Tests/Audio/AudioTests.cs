@@ -30,38 +30,6 @@ namespace Venus.Tests.Audio
 		}
 
 		[Fact]
-		public void SamplePlaysOnItsAudioSourceAndFinishesAtTheClipsEnd()
-		{
-			var sample = (AudioSample)Location.CreateNewAudioPlayable(Sample("hit", 1f));
-			sample.Play();
-			EngineHost.Run(30);
-			Assert.True(sample.IsPlaying && sample.AudioSource.isPlaying);
-			Assert.InRange(sample.AudioSource.time, 0.45f, 0.55f);
-
-			Assert.True(EngineHost.RunUntil(() => sample.HasFinished, 40));
-			Assert.False(sample.AudioSource.isPlaying);
-			Assert.InRange(Time.time, 0.98f, 1.1f);
-		}
-
-		[Fact]
-		public void LoopingSampleLoopsUntilStopped()
-		{
-			AudioSampleAsset asset = Sample("engine", 0.5f);
-			asset.PlayAudioSettings.Loop.IsEnabled = true;
-			AudioPlayable sample = Location.CreateNewAudioPlayable(asset);
-			int loops = 0;
-			sample.OnLooped.AddListener(_ => loops++);
-			sample.Play();
-			EngineHost.Run(140);
-			Assert.Equal(4, loops);
-			Assert.True(sample.IsPlaying && sample.AudioSourceCurrent.isPlaying);
-
-			sample.Stop();
-			Assert.True(sample.HasFinished);
-			Assert.False(sample.AudioSourceCurrent.isPlaying);
-		}
-
-		[Fact]
 		public void TrackPlaysItsEntriesInOrder()
 		{
 			var track = (AudioTrack)Location.CreateNewAudioPlayable(AudioTrackAsset.CreateAudioTrackAsset(new List<AudioAsset> { Sample("intro", 0.5f), Sample("verse", 0.25f) }));

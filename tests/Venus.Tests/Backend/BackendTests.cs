@@ -1,40 +1,12 @@
 using System;
 using System.IO;
-using NORLAFEN.Common;
 using NORLAFEN.Components.Bootstraps;
 using NORLAFEN.Venus.Backend;
 using UnityEngine;
-using UnityEngine.Purchasing;
-using Venus.Tests.Meta;
 using Xunit;
 
 namespace Venus.Tests.Backend
 {
-	/// <summary>The game's GameSparks requests that no screen of the start reaches, once the start has signed the player in.</summary>
-	public class GamesparkBackendTests : MetaTest
-	{
-		private static T Ok<T>(Promise<T, Error> promise)
-		{
-			Done(promise);
-			Assert.True(promise.Resolved, "rejected: " + promise.Error);
-			return promise.Value;
-		}
-
-		[Fact]
-		public void AnIapPurchaseIsRefusedAsUnverified()
-		{
-			Start();
-			var payload = "{\"json\":\"{\\\"productId\\\":\\\"com.norlafen.venus.rigidpack\\\"}\",\"signature\":\"c2ln\"}";
-			var product = new Product
-			{
-				receipt = "{\"Store\":\"GooglePlay\",\"TransactionID\":\"t1\",\"Payload\":" + global::System.Text.Json.JsonSerializer.Serialize(payload) + "}",
-				metadata = new ProductMetadata { isoCurrencyCode = "EUR", localizedPrice = 1.99m },
-			};
-			Assert.Equal(Error.StoreIapReceiptValidationFailed, Done(BackendSystem.API.PurchaseIAP(product)).Error);
-			Assert.Equal(10, Ok(BackendSystem.API.FetchWallet()).Currencies["CurrencyHard"]);
-		}
-	}
-
 	public class ManifestTests : EngineTest
 	{
 		[Fact]

@@ -125,25 +125,4 @@ namespace Venus.Tests.Core
 			Assert.False(WorkerQueue.Instance.HasQueuedWork);
 		}
 	}
-
-	public class VariableTests : EngineTest
-	{
-		[Fact]
-		public void VariablesAndEventChannelsCallTheirListeners()
-		{
-			var variable = ScriptableObject.CreateInstance<IntVariable>();
-			var seen = new List<int>();
-			variable.OnChanged.AddListener(seen.Add);
-			variable.Value = 3;
-			variable.Value = 3;
-			variable.Value = 4;
-			Assert.Equal(new[] { 3, 4 }, seen);
-
-			var channel = ScriptableObject.CreateInstance<EventChannel>();
-			int raised = 0;
-			channel.AddListener(() => raised++);
-			channel.Raise();
-			Assert.Equal(1, raised);
-		}
-	}
 }

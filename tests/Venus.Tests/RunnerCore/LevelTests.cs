@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using NORLAFEN.Common;
@@ -6,13 +7,28 @@ using NORLAFEN.RunnerCore.BuildingBlocks;
 using NORLAFEN.RunnerCore.Entities;
 using UnityEngine;
 using Venus.Start;
+using Venus.Tests.Meta;
 using Xunit;
 
 namespace Venus.Tests.RunnerCore
 {
-	public class LevelTests : EngineTest
+	/// <summary>How levels are laid out: chunks placed and recycled, sections dealt, chunks randomized, the start's entities spawned and recycled.</summary>
+	public class LevelTests : MetaTest
 	{
-		private static readonly (Vector3i, Vector3i)[] Floor = { (new Vector3i(-1, -1, 0), new Vector3i(3, 1, 10)) };
+		/// <summary>A chunk prefab of bare ground, so many cells deep, with what build puts on it (no entities).</summary>
+		private static Chunk Bare(int cells, Action<Transform> build = null)
+		{
+			var root = EngineHost.MakePrefab(new GameObject("Chunk"));
+			var ground = new GameObject("Ground");
+			ground.transform.SetParent(root.transform, false);
+			ground.transform.localPosition = WorldConstants.WorldFromCellPosition(new Vector3i(-1, -1, 0));
+			MainScene.Set(ground.AddComponent<Block>(), "_size", new Vector3i(3, 1, cells));
+			build?.Invoke(root.transform);
+			var chunk = root.AddComponent<Chunk>();
+			MainScene.Set(chunk, "_chunkBlockRenderer", root.GetComponent<ChunkBlockRenderer>());
+			chunk.Info = new Chunk.ChunkInfo { ExitAnchorOffset = new Vector3i(0, 0, cells), BoundarySlots = new ChunkBoundarySlot[0] };
+			return chunk;
+		}
 
 		private static NorlafenRandom Seeded() => new NorlafenRandom(new MTRandomGen(7, 0));
 
@@ -29,9 +45,8 @@ namespace Venus.Tests.RunnerCore
 		[Fact]
 		public void ChunkBuilderPlacesChunksEndToEndAndRecyclesThoseBehind()
 		{
-			var pool = MakePool("Chunks");
-			var prefab = Runner.MakeChunk(true, 10, Floor);
-			var builder = new ChunkBuilder(pool);
+			var prefab = Bare(10);
+			var builder = new ChunkBuilder(MakePool("Chunks"));
 			builder.Prepare(new Vector3(0, 0, 6));
 			var placed = new List<Chunk>();
 			for (int i = 0; i < 3; i++)
@@ -55,8 +70,7 @@ namespace Venus.Tests.RunnerCore
 		[Fact]
 		public void EachKindOfSectionHandsOutItsChunkPrefabs()
 		{
-			var none = new (Vector3i, Vector3i)[0];
-			Chunk a = Runner.MakeChunk(true, 4, none), b = Runner.MakeChunk(true, 4, none), c = Runner.MakeChunk(true, 4, none);
+			Chunk a = Bare(4), b = Bare(4), c = Bare(4);
 			var sections = new GameObject("Sections");
 			var sequential = sections.AddComponent<SectionSequential>();
 			MainScene.Set(sequential, "_chunks", new[] { a, b });
@@ -82,15 +96,14 @@ namespace Venus.Tests.RunnerCore
 		[Fact]
 		public void RandomizerAppliesToAChunkWhenItSpawns()
 		{
-			RandomChildRandomizer randomizer = null;
-			var chunk = Runner.MakeChunk(false, 10, Floor, root =>
+			var chunk = UnityEngine.Object.Instantiate(Bare(10, root =>
 			{
 				var holder = new GameObject("Props");
 				holder.transform.SetParent(root, false);
 				for (int i = 0; i < 3; i++) new GameObject("Prop" + i).transform.SetParent(holder.transform, false);
-				randomizer = holder.AddComponent<RandomChildRandomizer>();
-				MainScene.Set(randomizer, "_activationProbability", 1f);
-			});
+				MainScene.Set(holder.AddComponent<RandomChildRandomizer>(), "_activationProbability", 1f);
+			}));
+			var randomizer = chunk.GetComponentInChildren<RandomChildRandomizer>();
 			int spawned = 0;
 			chunk.OnSpawned.AddListener(c => spawned++);
 			chunk.Spawn(Seeded());
@@ -105,12 +118,9 @@ namespace Venus.Tests.RunnerCore
 		[Fact]
 		public void EntitiesSpawnAreCleanedUpBehindThePlayerAndReturnToThePool()
 		{
-			new GameObject("WorkerQueue").AddComponent<WorkerQueue>();
-			var type = ScriptableObject.CreateInstance<EntityType>();
-			var prefab = new GameObject("Coin");
-			EngineHost.MakePrefab(prefab);
-			type.Prefab = prefab.AddComponent<EntityController>();
-			var manager = new EntityManager(MakePool("Entities"));
+			Start();
+			var type = GameScene.Get<EntityType>("Coin");
+			var manager = new EntityManager(MakePool("Spawned"));
 			var entities = new List<EntityController>();
 			foreach (float z in new[] { 10f, 100f })
 				manager.AddEntity(type.Prefab, new Vector3(0, 1, z), Quaternion.identity, e =>
@@ -130,36 +140,6 @@ namespace Venus.Tests.RunnerCore
 			manager.AddEntity(type.Prefab, Vector3.zero, Quaternion.identity, e => again = e);
 			EngineHost.Run(2);
 			Assert.Same(entities[0], again);
-		}
-
-		[Fact]
-		public void MagnetPullsTheEntitiesItFinds()
-		{
-			var magnets = ScriptableObject.CreateInstance<MagnetSystem>();
-			var prefab = new GameObject("Coin");
-			EngineHost.MakePrefab(prefab);
-			prefab.layer = Layers.Entity.Value;
-			prefab.AddComponent<Rigidbody>();
-			prefab.AddComponent<SphereCollider>();
-			prefab.AddComponent<EntityController>();
-			MainScene.Set(prefab.AddComponent<MagneticEntity>(), "_magnetSystem", magnets);
-			var near = Object.Instantiate(prefab, new Vector3(3, 1, 8), Quaternion.identity);
-			Object.Instantiate(prefab, new Vector3(0, 1, 40), Quaternion.identity);
-
-			var found = new List<MagneticEntity>();
-			magnets.FindMagneticEntities(Vector3.zero, 10f, found);
-			Assert.Same(near, Assert.Single(found).gameObject);
-			var character = new GameObject("Character").transform;
-			found[0].Magnetize(character);
-			EngineHost.Frame();
-			magnets.UpdateMagneticEntities(25f);
-			Assert.Equal(new Vector3(3, 1, 8).magnitude - 50f * EngineHost.FrameStep, near.transform.position.magnitude, 3);
-			for (int i = 0; i < 10; i++)
-			{
-				EngineHost.Frame();
-				magnets.UpdateMagneticEntities(25f);
-			}
-			Assert.Equal(Vector3.zero, near.transform.position);
 		}
 	}
 }

@@ -1,5 +1,3 @@
-using System.IO;
-using NORLAFEN.Components.UI;
 using NORLAFEN.Venus;
 using NORLAFEN.Venus.Backend;
 using UnityEngine;
@@ -12,27 +10,13 @@ namespace Venus.Tests.Account
 	/// <summary>The account and settings views of the start's scene: the sign-in panel, the auth screen, the audio settings.</summary>
 	public class AccountTests : MetaTest
 	{
-		private static NavigationManager Navigation => UIManager.Instance.NavigationManager;
-
-		private static void Type(params string[] lines)
-		{
-			foreach (string line in lines) MetaTest.Type(line);
-		}
-
-		/// <summary>Clicks the button once it is shown, then waits until its view is shown.</summary>
-		private static void Open(string button, ViewConfig view)
-		{
-			EngineHost.RunUntil(() => GameObject.Find(button) != null && Navigation.IsReadyForNavigation, 120);
-			Type("click " + button);
-			Assert.True(EngineHost.RunUntil(() => Navigation.CurrentView == view && Navigation.IsReadyForNavigation, 60));
-		}
-
 		[Fact]
 		public void AGuestRegistersLogsOutIsRefusedAWrongPasswordOrFacebookAndLogsInAgainAsTheSamePlayer()
 		{
 			Start();
 			string guest = BackendSystem.API.UserID;
-			Open("AccountButton", MetaScene.AccountView);
+			Click("AccountButton");
+			Assert.Equal("AccountView", View);
 			Assert.Contains($"userIDText: UID: {guest} | buttons: closeButton, userLogoutButton", Screen());
 
 			Type("click userLogoutButton", "type userCrendentialsUsernameInput ada", "type userCrendentialsPasswordInput secret", "click userCrendentialsRegisterButton", "wait 10");
@@ -53,11 +37,12 @@ namespace Venus.Tests.Account
 		/// <summary>The player logs out and quits; the next start's auth screen is shown, the chain waiting on it.</summary>
 		private void StartWithoutASession()
 		{
-			Open("AccountButton", MetaScene.AccountView);
+			Click("AccountButton");
+			Assert.Equal("AccountView", View);
 			Type("click userLogoutButton", "quit");
 			End();
 			Build();
-			Assert.True(EngineHost.RunUntil(() => GameObject.Find("closeButton") != null, 600));
+			Assert.True(EngineHost.RunUntil(() => Shown("closeButton"), 600));
 			Assert.Same(MetaScene.AccountView, Navigation.CurrentView);
 			Assert.False(Bootstrapped);
 		}
@@ -83,7 +68,8 @@ namespace Venus.Tests.Account
 		public void TheSettingsTogglesMuteTheMusicAndTheEffectsAcrossARestartAndFacebookConnectIsRefused()
 		{
 			Start();
-			Open("SettingsButton", MetaScene.SettingsView);
+			Click("SettingsButton");
+			Assert.Equal("SettingsView", View);
 			Assert.Contains("MusicToggle/infoLabel: On | EffectsToggle/infoLabel: On | DebugCategory/versionNumberLabel: Vers. 0.0.0", Screen());
 			Type("click MusicToggle", "click EffectsToggle", "click connectButton", "wait 10");
 			var audio = GameScene.Get<AudioSystem>("Audio");
@@ -93,7 +79,8 @@ namespace Venus.Tests.Account
 
 			Restart();
 			Assert.True(AudioScene.Mixer.GetFloat("SFXVolume", out float effects) && effects == -80f);
-			Open("SettingsButton", MetaScene.SettingsView);
+			Click("SettingsButton");
+			Assert.Equal("SettingsView", View);
 			Type("click MusicToggle");
 			Assert.Contains("MusicToggle/infoLabel: On | EffectsToggle/infoLabel: Off", Screen());
 			Assert.True(AudioScene.Mixer.GetFloat("MusicVolume", out float music) && music == 0f);

@@ -8,14 +8,13 @@ using Xunit;
 
 namespace Venus.Tests.Gameplay
 {
-	public class ScoreTests : EngineTest
+	public class ScoreTests : MetaTest
 	{
 		[Fact]
 		public void StreakScoreIsBankedWhenItEndsAndTheMatchingHoopDoublesIt()
 		{
-			var total = ScriptableObject.CreateInstance<IntVariable>();
-			var score = new ScoreManager();
-			MainScene.Set(score, "_currentScore", new IntReference { Variable = total });
+			Start();
+			var (total, score) = (GameScene.Get<IntVariable>("Score"), GameScene.Character.Score);
 			score.PrepareForRun(5, 1.5f);
 			score.HoopColor = ColorType.Red;
 

@@ -15,9 +15,7 @@ namespace Venus.Tests.Menu
 	/// <summary>The main menu of the start's scene: the main view on each start, the map, the level popup.</summary>
 	public class MenuTests : MetaTest
 	{
-		private static NavigationManager Navigation => UIManager.Instance.NavigationManager;
-
-		private static bool MainMenuShown() => Navigation.CurrentView == MetaScene.MainView && GameObject.Find("EnergyDisplay") != null && Navigation.IsReadyForNavigation;
+		private static bool MainMenuShown() => Showing("MainView") && Shown("EnergyDisplay");
 
 		[Fact]
 		public void TheFirstAndTheSecondStartShowTheMainMenuWithTheNextMapsUnlockTheGameServerSetsAndTheRefillButtonOpensTheRefillView()
@@ -66,7 +64,7 @@ namespace Venus.Tests.Menu
 			Assert.Same(MetaScene.MainView, Navigation.CurrentView);
 
 			Type("click firstLevelButton");
-			Assert.True(EngineHost.RunUntil(() => GameObject.Find("labelNoEntries") != null, 60));
+			Assert.True(EngineHost.RunUntil(() => Shown("labelNoEntries"), 60));
 			Assert.Contains("LevelData/mapNameLabel: Map1 | LevelData/levelNumberLabel: Level 1 | LevelData/levelHighScoreLabel: 0 | Leaderboard/labelNoEntries: NO SCORES YET", Screen());
 			Assert.Contains("goal stars: 0 of 3 won | characters: Character_UfoCat (picked) | buttons: PlayButton, CloseButton", Screen());
 			Assert.Equal(TutorialStepState.Completed, System<AccountSystem>("_accountSystem").Get.GetTutorialState(TutorialStep.SelectFirstLevel));

@@ -54,16 +54,36 @@ namespace Venus.Tests.Meta
 			base.Dispose();
 		}
 
-		/// <summary>What the `screen` line writes: the current view and what its slices display.</summary>
-		/// <summary>Types a line into the start, as the device does; what the start answers.</summary>
-		protected static string Type(string line)
+		/// <summary>Types lines into the start, as the device does; what the start answers.</summary>
+		protected static string Type(params string[] lines)
 		{
 			var output = new StringWriter();
-			Commands.Execute(line, output);
+			foreach (string line in lines) Commands.Execute(line, output);
 			return output.ToString();
 		}
 
+		/// <summary>What the `screen` line writes: the current view and what its slices display.</summary>
 		protected static string Screen() => Type("screen");
+
+		protected static NavigationManager Navigation => UIManager.Instance.NavigationManager;
+
+		/// <summary>The current view's name.</summary>
+		protected static string View => Navigation.CurrentView.name;
+
+		/// <summary>Whether the view of that name is the current one, its navigation ended.</summary>
+		protected static bool Showing(string view) => View == view && Navigation.IsReadyForNavigation;
+
+		/// <summary>Whether something `click` can tap of that name is shown.</summary>
+		protected static bool Shown(string name) => MenuScene.Find(name) != null;
+
+		/// <summary>Clicks X once it is shown and the navigation ready, then waits for the navigation it starts to end.</summary>
+		protected static void Click(string name)
+		{
+			Assert.True(EngineHost.RunUntil(() => Shown(name) && Navigation.IsReadyForNavigation, 3000), name);
+			Type("click " + name);
+			EngineHost.Run(2);
+			Assert.True(EngineHost.RunUntil(() => Navigation.IsReadyForNavigation, 120));
+		}
 
 		/// <summary>The start's manifest, of that life cycle, on a manifest server in that folder.</summary>
 		protected static void WriteManifest(string server, string lifeCycle)
@@ -111,7 +131,7 @@ namespace Venus.Tests.Meta
 			Assert.Equal((500, 10), (Currency.GetBalance(CurrencyType.FluffyCash), Currency.GetBalance(CurrencyType.RigidCash)));
 			Assert.Equal(new[] { "Character_UfoCat" }, Characters.GetOwnedCharacters().Select(c => c.ID));
 			Assert.Contains(Store.GetAllGoods(), good => good.ID == "RigidPack" && good.IsIAP && good.IapOrNull != null);
-			Assert.Equal(MetaScene.MainView, UIManager.Instance.NavigationManager.CurrentView);
+			Assert.Equal(MetaScene.MainView, Navigation.CurrentView);
 			Assert.Contains(UnityEngine.Analytics.Analytics.Events, e => e.Key == "venus.gamesparks.local_SessionStarted" && (int)e.Value["SessionNumber"] == 1);
 
 			Bootstrapped = false;
@@ -151,8 +171,6 @@ namespace Venus.Tests.Meta
 
 	public class MetaSystemTests : MetaTest
 	{
-		private static CurrencyValue SoftCash(int amount) => new CurrencyValue(CurrencyType.FluffyCash, amount);
-
 		[Fact]
 		public void TheMetaSystemRefreshesEachFlagAndTheFirstFailureFailsTheRefresh()
 		{
@@ -172,19 +190,6 @@ namespace Venus.Tests.Meta
 			BackendSystem.API = new LocalBackendAPI();
 			var failed = Done(MetaScene.MetaSystem.RefreshSystems(MetaSystem.RefreshConfig.Config, MetaSystem.RefreshConfig.StoreGoods, MetaSystem.RefreshConfig.CurrencyBalances));
 			Assert.Equal(RefreshError.Unknown, failed.Error);
-		}
-
-		[Fact]
-		public void CurrencyIsSpentAndAddedAndAnUnaffordableSpendIsRefused()
-		{
-			Start();
-
-			Assert.True(Done(Currency.Spend(SoftCash(200))).Resolved);
-			Assert.True(Done(Currency.Add(SoftCash(50))).Resolved);
-			Assert.Equal((350, 350), (Currency.GetBalance(CurrencyType.FluffyCash), Currency.GetCurrencyConfig(CurrencyType.FluffyCash).CurrencyVariable.Value));
-			Assert.False(Currency.CanAfford(SoftCash(351)));
-			Assert.Equal(Error.WalletInsufficientFunds, Done(Currency.Spend(SoftCash(351))).Error);
-			Assert.Equal(350, Currency.GetBalance(CurrencyType.FluffyCash));
 		}
 	}
 

@@ -12,8 +12,9 @@ using Xunit;
 namespace Venus.Tests.Gameplay
 {
 	/// <summary>
-	/// Power-ups of the effects of the characters' powers given to the start's character, as a power-up pickup gives
-	/// them, their effects updated as the run does.
+	/// The start's power system: its powers' activation, expiry, cooldown and property values; power-ups of the effects
+	/// of the characters' powers given to the start's character, as a power-up pickup gives them, their effects updated as
+	/// the run does.
 	/// </summary>
 	public class PowerEffectTests : MetaTest
 	{
@@ -30,6 +31,18 @@ namespace Venus.Tests.Gameplay
 			GameScene.Character.AddPower(config, color);
 		}
 
+		private static PowerConfig MakeConfig(Power.DurationType duration, Power.ActivationType activation, PropertyType property)
+		{
+			var config = ScriptableObject.CreateInstance<PowerConfig>();
+			config.DurationType = duration;
+			config.ActivationType = activation;
+			config.BaseDuration = 1f;
+			config.BaseCooldown = 2f;
+			config.PassivePropertyValues = new[] { new PropertyValue { Name = property, Value = 2f } };
+			config.ActivePropertyValues = new[] { new PropertyValue { Name = property, Value = 3f } };
+			return config;
+		}
+
 		private static void Run(float seconds)
 		{
 			for (float t = 0; t < seconds; t += Time.deltaTime)
@@ -39,6 +52,34 @@ namespace Venus.Tests.Gameplay
 			}
 		}
 
+		[Fact]
+		public void PowerActivatesExpiresOrCoolsDownAndItsPropertyValuesAddUp()
+		{
+			Start();
+			var powers = GameScene.Get<PowerSystem>("PowerSystem");
+			var speed = ScriptableObject.CreateInstance<PropertyType>();
+
+			Power boost = powers.AddPower(MakeConfig(Power.DurationType.ExpireAfterDuration, Power.ActivationType.Immediate, speed));
+			Assert.Equal(Power.StatusType.Active, boost.Status);
+			Assert.Equal(5f, boost.PropertyValues.GetPropertySum(speed));
+			Run(1.1f);
+			Assert.Equal(Power.StatusType.Expired, boost.Status);
+			Assert.Equal(-1f, boost.PropertyValues.GetPropertySumOrDefault(speed, -1f));
+			Assert.True(boost == null);
+
+			Power shield = powers.AddPower(MakeConfig(Power.DurationType.Permanent, Power.ActivationType.DoubleTap, speed));
+			Assert.Equal(Power.StatusType.Inactive, shield.Status);
+			Assert.Equal(2f, shield.PropertyValues.GetPropertySum(speed));
+			Assert.True(powers.TriggerDoubleTap());
+			Assert.Equal(5f, shield.PropertyValues.GetPropertySum(speed));
+			Run(1.1f);
+			Assert.Equal(Power.StatusType.OnCooldown, shield.Status);
+			Assert.Equal(2f, shield.PropertyValues.GetPropertySum(speed));
+			Assert.False(powers.TriggerDoubleTap());
+			Run(2.1f);
+			Assert.Equal(Power.StatusType.Inactive, shield.Status);
+			Assert.True(powers.TriggerDoubleTap());
+		}
 		[Fact]
 		public void PowerEffectsActOnTheCharacterAndItsModelUntilThePowerExpires()
 		{

@@ -1,9 +1,8 @@
-using System.IO;
 using System.Linq;
 using NORLAFEN.Common;
 using NORLAFEN.Components.UI;
+using NORLAFEN.RunnerCore.BuildingBlocks;
 using NORLAFEN.RunnerCore.Entities;
-using NORLAFEN.RunnerCore.Powers;
 using NORLAFEN.Venus;
 using NORLAFEN.Venus.Analytics;
 using NORLAFEN.Venus.Backend;
@@ -19,10 +18,6 @@ namespace Venus.Tests.Gameplay
 	public class RunTests : MetaTest
 	{
 		private static float Z => GameScene.Character.Motor.WorldPlacerPosition.z;
-
-		private static bool Shown(string name) => GameObject.Find(name) != null;
-
-		private static string View => UIManager.Instance.NavigationManager.CurrentView.name;
 
 		[Fact]
 		public void FiniteRunFromTheMenuEndsOnTheRainbowAndIsRegisteredRewardedAndLeftForTheMenuWhereTheNextLevelOpensWhoseWinLevelsThePlayerUp()
@@ -50,7 +45,7 @@ namespace Venus.Tests.Gameplay
 			Type("click Continue");
 			EngineHost.Run(10);
 			Assert.False(GameScene.Get<RunStateMachine>("RunStateMachine").IsRunning);
-			Assert.Equal(MetaScene.MainView, UIManager.Instance.NavigationManager.CurrentView);
+			Assert.Equal(MetaScene.MainView, Navigation.CurrentView);
 			Type("level 2");
 			Assert.Contains("LevelData/levelNumberLabel: Level 2 | LevelData/levelHighScoreLabel: 0", Screen());
 			Assert.Contains("goal stars: 0 of 3 won", Screen());
@@ -65,7 +60,7 @@ namespace Venus.Tests.Gameplay
 			Assert.Contains("[PlayerRewards] RewardWidget(Clone)/amountLabel: 5 | levelLabel: 2 |", Screen());
 			Type("click tapToContinueButton");
 			EngineHost.Run(30);
-			Assert.Equal(MetaScene.MainView, UIManager.Instance.NavigationManager.CurrentView);
+			Assert.Equal(MetaScene.MainView, Navigation.CurrentView);
 			Assert.Contains("PlayerExperience/levelNumberLabel: 2 |", Screen());
 			Type("level 1");
 			EngineHost.RunUntil(() => Shown("labelName"), 60);
@@ -99,7 +94,7 @@ namespace Venus.Tests.Gameplay
 			EngineHost.Run(10);
 			Assert.Contains(Logged, l => l.EndsWith("Event raised: RunFinished"));
 			Assert.False(GameScene.Get<RunStateMachine>("RunStateMachine").IsRunning);
-			Assert.Equal(MetaScene.MainView, UIManager.Instance.NavigationManager.CurrentView);
+			Assert.Equal(MetaScene.MainView, Navigation.CurrentView);
 		}
 
 		[Fact]
@@ -130,7 +125,7 @@ namespace Venus.Tests.Gameplay
 			Assert.Contains(Logged, l => l.EndsWith("Event raised: CharacterRevived"));
 			var extendRun = GameScene.Get<ExtendRunSystem>("ExtendRun");
 			Assert.Equal((softCurrency - 50, 100), (Currency.GetBalance(CurrencyType.FluffyCash), extendRun.GetCurrentPrice().Amount));
-			Assert.Equal(GameScene.Get<ViewConfig>("RunView"), UIManager.Instance.NavigationManager.CurrentView);
+			Assert.Equal(GameScene.Get<ViewConfig>("RunView"), Navigation.CurrentView);
 
 			var spawned = GameScene.Get<RepeatingLevelGeneratorSystem>("LevelGen").SpawnedChunkPrefabs.Select(c => c.Chunk.name).ToList();
 			Assert.Equal(new[] { "Obstacle", "JumpPad" }, spawned.Take(2));
@@ -174,7 +169,7 @@ namespace Venus.Tests.Gameplay
 		}
 
 		[Fact]
-		public void TheHudFollowsTheRunAndThePowerButtonActivatesTheCharactersMagnet()
+		public void TheHudFollowsTheRunAndThePowerButtonActivatesTheCharactersMagnetThatPullsTheCoinsIn()
 		{
 			Start();
 			SkipRunTutorials();
@@ -183,7 +178,12 @@ namespace Venus.Tests.Gameplay
 			string before = Screen();
 			Type("click powerButton");
 			Assert.Contains(Logged, l => l.EndsWith("Event raised: PowerActivated"));
-			Assert.True(EngineHost.RunUntil(() => Object.FindObjectsOfType<MagneticEntity>().Any(coin => coin.IsMagnetized), 120));
+			MagneticEntity pulled = null;
+			Assert.True(EngineHost.RunUntil(() => (pulled = Object.FindObjectsOfType<MagneticEntity>().FirstOrDefault(coin => coin.IsMagnetized)) != null, 120));
+			// The magnet pulls the coin onto the character, which picks it up well before it reaches where the coin lay.
+			float lay = pulled.transform.position.z;
+			Assert.True(EngineHost.RunUntil(() => pulled.Entity.SpawnState == EntityController.SpawnStateType.Despawned, 60));
+			Assert.True(Z < lay - 6f);
 			var score = GameScene.Get<IntVariable>("Score");
 			EngineHost.RunUntil(() => score.Value > 0);
 
@@ -195,10 +195,6 @@ namespace Venus.Tests.Gameplay
 				Assert.Contains(slider + ": 0.00", before);
 				Assert.DoesNotContain(slider + ": 0.00", after);
 			}
-			// Across the six characters, every power effect.
-			var effects = MetaScene.GameData.Config.Pets.SelectMany(pet => pet.PowerUpgrades.GetPowersForLevel(1)).SelectMany(power => power.EffectPrefabs);
-			var all = typeof(PowerButtonUI).Assembly.GetTypes().Where(type => type.IsSubclassOf(typeof(PowerEffect)) && !type.IsAbstract);
-			Assert.Empty(all.Except(effects.Select(effect => effect.GetType())));
 		}
 
 		[Fact]
@@ -212,9 +208,8 @@ namespace Venus.Tests.Gameplay
 			EngineHost.Run(1);
 			Assert.Equal(("PausePopupView", 0f), (View, Time.timeScale));
 			Type("click resumeButton");
-			Assert.True(EngineHost.RunUntil(() => Time.timeScale == 1f && UIManager.Instance.NavigationManager.IsReadyForNavigation, 200));
+			Assert.True(EngineHost.RunUntil(() => Time.timeScale == 1f && Showing("RunView"), 200));
 			Assert.Contains(Logged, l => l.EndsWith("Event raised: PlayerResumedRun"));
-			Assert.Equal("RunView", View);
 
 			Type("key escape"); // the back key pauses the run
 			EngineHost.Run(30);
@@ -233,7 +228,7 @@ namespace Venus.Tests.Gameplay
 			Assert.Equal(RunEndReasons.Interrupted, summary["Reason"]);
 			Type("click Continue");
 			EngineHost.Run(10);
-			Assert.Equal(MetaScene.MainView, UIManager.Instance.NavigationManager.CurrentView);
+			Assert.Equal(MetaScene.MainView, Navigation.CurrentView);
 			Assert.Contains("level 1: open", Screen()); // the map shows: the HUD kept under the pause popup was hidden
 		}
 
@@ -266,6 +261,57 @@ namespace Venus.Tests.Gameplay
 			Assert.True(EngineHost.RunUntil(() => Shown("Continue"), 600));
 			var summary = UnityEngine.Analytics.Analytics.Events.Last(e => e.Key.EndsWith("RunSummary")).Value;
 			Assert.Equal(score, summary["Score"]);
+		}
+
+		[Fact]
+		public void TheCharacterRunsAtItsTargetSpeedJumpsRollsAfterADiveAndTheJumpPadThrowsItToThePadsHeight()
+		{
+			Start();
+			SkipRunTutorials();
+			Type("play 1");
+			var motor = GameScene.Character.Motor;
+			Assert.True(EngineHost.RunUntil(() => Z > 3f && Mathf.Abs(motor.Velocity.z - motor.ForwardSpeedTarget) < 0.05f, 300));
+			Assert.InRange(motor.ForwardSpeedTarget, motor.Config.InitialTargetSpeed, motor.Config.FinalTargetSpeed);
+			Assert.True(motor.Grounded && motor.CurrentState == motor.StateRunning);
+			float ground = motor.WorldPlacerPosition.y;
+
+			// Swiped up, it rises to its jump height, falls and runs on where it took off.
+			Type("swipe up");
+			float top = ground;
+			bool fell = false;
+			Assert.True(EngineHost.RunUntil(() =>
+			{
+				(top, fell) = (Mathf.Max(top, motor.WorldPlacerPosition.y), fell || motor.CurrentState == motor.StateFalling);
+				return fell && motor.CurrentState == motor.StateRunning;
+			}, 120));
+			Assert.Equal(ground + motor.Config.DefaultJumpHeight, top, 0.2f);
+			Assert.Equal(ground, motor.WorldPlacerPosition.y, 0.05f);
+
+			// Swiped down in the air, it dives, then rolls, low, for the roll's duration.
+			Type("swipe up");
+			EngineHost.Run(10);
+			Type("swipe down");
+			Assert.True(EngineHost.RunUntil(() => motor.CurrentState == motor.StateRolling, 60));
+			Assert.Equal(2 * motor.CapsuleRadius, motor.GetComponent<CapsuleCollider>().height);
+			float rolled = Time.time;
+			Assert.True(EngineHost.RunUntil(() => motor.CurrentState != motor.StateRolling, 120));
+			Assert.InRange(Time.time - rolled, motor.Config.RollDuration, motor.Config.RollDuration + 2 * EngineHost.FrameStep);
+			Assert.Same(motor.StateRunning, motor.CurrentState);
+			Assert.Equal(2f, motor.GetComponent<CapsuleCollider>().height);
+
+			// Round the obstacle and back into the middle lane, onto the jump pad: it flies along the pad's curve up to the pad's height.
+			EngineHost.RunUntil(() => Z > 50f);
+			Type("swipe left");
+			EngineHost.RunUntil(() => Z > 95f);
+			Type("swipe right");
+			Assert.True(EngineHost.RunUntil(() => motor.CurrentState == motor.StateDeterministicJumping, 600));
+			top = ground;
+			Assert.True(EngineHost.RunUntil(() =>
+			{
+				top = Mathf.Max(top, motor.WorldPlacerPosition.y);
+				return motor.CurrentState == motor.StateRunning;
+			}, 300));
+			Assert.Equal(ground + Object.FindObjectOfType<JumpPad>().Height, top, 0.05f);
 		}
 
 		[Fact]

@@ -38,7 +38,7 @@ namespace Venus.Tests.Gameplay
 			Type("play 1");
 			EngineHost.RunUntil(() => GameScene.Character.Motor.WorldPlacerPosition.z > 50f);
 			Type("swipe left");
-			EngineHost.RunUntil(() => GameObject.Find("Continue") != null, 3000);
+			EngineHost.RunUntil(() => Shown("Continue"), 3000);
 			Type("click Continue");
 
 			Done(Account.RefreshAccountData());
@@ -52,7 +52,7 @@ namespace Venus.Tests.Gameplay
 			Start();
 			SkipRunTutorials();
 			Type("play 1");
-			EngineHost.RunUntil(() => GameObject.Find("DeclineRevive") != null, 3000);
+			EngineHost.RunUntil(() => Shown("DeclineRevive"), 3000);
 
 			foreach (string service in new[] { "Unity Analytics", "AppsFlyer" })
 			{

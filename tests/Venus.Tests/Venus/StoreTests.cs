@@ -1,6 +1,4 @@
-using System.IO;
 using NORLAFEN.Common;
-using NORLAFEN.Components.UI;
 using NORLAFEN.Venus;
 using UnityEngine;
 using Venus.Start;
@@ -12,19 +10,6 @@ namespace Venus.Tests.Store
 	/// <summary>The store, currency and characters screens of the start's scene, reached with the typed lines.</summary>
 	public class StoreTests : MetaTest
 	{
-		private static NavigationManager Navigation => UIManager.Instance.NavigationManager;
-
-		/// <summary>Clicks X once it is shown, then waits for the navigation it starts to end.</summary>
-		private static void Click(string name)
-		{
-			Assert.True(EngineHost.RunUntil(() => GameObject.Find(name) != null || StoreScene.Find(name) != null, 3000), name);
-			Type("click " + name);
-			EngineHost.Run(2);
-			Assert.True(EngineHost.RunUntil(() => Navigation.IsReadyForNavigation, 120));
-		}
-
-		private static bool Shown(string view) => Navigation.CurrentView == GameScene.Get<ViewConfig>(view) && Navigation.IsReadyForNavigation;
-
 		[Fact]
 		public void WithTheEnergySpentThePlayButtonOpensTheRefillViewWhoseRefillIsPaidAndThenTheRunStarts()
 		{
@@ -32,7 +17,7 @@ namespace Venus.Tests.Store
 			SkipRunTutorials();
 			System<EnergySystem>("_energySystem").ConsumeEnergy(20);
 			Type("play 1");
-			Assert.True(EngineHost.RunUntil(() => Shown("RefillEnergyView"), 60));
+			Assert.True(EngineHost.RunUntil(() => Showing("RefillEnergyView"), 60));
 			Assert.Contains("[RefillEnergy] priceDisplay/valueText: 100", Screen());
 
 			Click("refillButton");
@@ -53,13 +38,13 @@ namespace Venus.Tests.Store
 			Done(Currency.Spend(new CurrencyValue(CurrencyType.RigidCash, 10)));
 			Type("play 1");
 			Click("reviveButton");
-			Assert.True(Shown("NotEnoughCurrencyView"));
+			Assert.True(Showing("NotEnoughCurrencyView"));
 			Assert.Contains("[NotEnoughCurrency] headerText: NOT ENOUGH RIGID GEMS", Screen());
 
 			Click("OfferPack");
 			Assert.True(EngineHost.RunUntil(() => Currency.GetBalance(CurrencyType.RigidCash) == 10));
 			Click("CloseButton");
-			Assert.True(Shown("ReviveView"));
+			Assert.True(Showing("ReviveView"));
 			Assert.Contains("[Revive] levelNumberLabel: Level 1 |", Screen());
 			Assert.Contains("revivePriceDisplay/valueText: 5 |", Screen());
 			Click("reviveButton");
@@ -98,7 +83,7 @@ namespace Venus.Tests.Store
 			Assert.Contains("headerLabel: PURCHASE FAILED | messageLabel: Error was: PaymentDeclined", Screen());
 			Assert.Equal(10, Currency.GetBalance(CurrencyType.RigidCash));
 			Click("closeButton");
-			Assert.True(Shown("StoreView"));
+			Assert.True(Showing("StoreView"));
 		}
 
 		[Fact]
@@ -126,7 +111,7 @@ namespace Venus.Tests.Store
 			Click("CloseButton");
 			Type("play 1");
 			Click("DeclineRevive");
-			Assert.True(EngineHost.RunUntil(() => GameObject.Find("Continue") != null, 600));
+			Assert.True(EngineHost.RunUntil(() => Shown("Continue"), 600));
 			Assert.Contains("characterNameLabel: Dog", Screen());
 		}
 
@@ -147,7 +132,7 @@ namespace Venus.Tests.Store
 			Click("CloseButton");
 			Click("openCharacterScreenButton");
 
-			Assert.True(Shown("CharactersView"));
+			Assert.True(Showing("CharactersView"));
 			Restart();
 			Assert.Equal((TutorialStepState.Completed, TutorialStepState.Completed),
 				(Account.Get.GetTutorialState(TutorialStep.ExplainUnlockEndlessCastle), Account.Get.GetTutorialState(TutorialStep.ExplainCollectCharacters)));
