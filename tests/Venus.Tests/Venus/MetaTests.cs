@@ -44,7 +44,6 @@ namespace Venus.Tests.Meta
 		protected void Restart()
 		{
 			Dispose();
-			(Bootstrapped, BootstrapError) = (false, null);
 			Start();
 		}
 
