@@ -51,7 +51,8 @@ namespace NORLAFEN.Common
             }
 
             var instance = default(T);
-            Set(instance);
+            if (instance != null)
+                Set(instance);
 
             return instance;
         }
