@@ -42,7 +42,10 @@ namespace NORLAFEN.Common
             {
                 if (listener.Variable == _variable)
                 {
+                    var wasEnabled = listener.enabled;
+                    listener.enabled = false;
                     listener.Variable = _instance;
+                    listener.enabled = wasEnabled;
                 }
             }
         }
