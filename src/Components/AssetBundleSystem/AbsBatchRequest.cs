@@ -43,6 +43,7 @@ namespace NORLAFEN.Components.AssetBundleSystem
         private bool _hasShownUnknownProgress;
         private float _lastProgress = UnknownProgress;
         private bool _hasInvokedOnSuccess;
+        private bool _hasInvokedOnIsDone;
 
         private readonly List<AbsRequest> _absRequests;
 
@@ -59,7 +60,11 @@ namespace NORLAFEN.Components.AssetBundleSystem
             {
                 absRequest.OnIsDone.AddListener(() =>
                 {
-                    OnIsDone.Invoke();
+                    if (!_hasInvokedOnIsDone && _absRequests.TrueForAll(request => request.IsDone()))
+                    {
+                        _hasInvokedOnIsDone = true;
+                        OnIsDone.Invoke();
+                    }
 
                     if ((_lastProgress == UnknownProgress && !_hasShownUnknownProgress) || 
                         (_lastProgress != Progress))
@@ -168,13 +173,20 @@ namespace NORLAFEN.Components.AssetBundleSystem
             if (isDone && !_hasInvokedOnSuccess)
             {
                 _hasInvokedOnSuccess = true;
-                OnSuccess.Invoke(this);
+                if (_absRequests.TrueForAll(request => request.IsSuccess()))
+                {
+                    OnSuccess.Invoke(this);
+                }
+                else
+                {
+                    OnError.Invoke(this);
+                }
             }
         }
 
         public override bool IsSuccess()
         {
-            return _hasInvokedOnSuccess;
+            return _hasInvokedOnSuccess && _absRequests.TrueForAll(request => request.IsSuccess());
         }
 
         #endregion
