@@ -113,6 +113,8 @@ namespace NORLAFEN.Components.AssetBundleSystem
             catch (System.Exception exception)
             {
                 Logging.Log.AssetBundleSystem.LogErrorFormat("{0}", exception.Message);
+                ErrorMessage = exception.Message;
+                CheckOnError(result);
             }
 
             OnProgress.Invoke(this);
