@@ -467,7 +467,7 @@ namespace NORLAFEN.Components.Audio
 
 		public static float ConvertVolumeToDB(float volume)
 		{
-			return -80 + EditorButtonWidth3 * volume;
+			return 20f * Mathf.Log10(Mathf.Max(volume, 0.0001f));
 		}
 
 		public static string GetAudioAssetShortName(AudioAsset audioAsset)

@@ -70,7 +70,7 @@ namespace Venus.Tests.Audio
 			trigger.SFXIsMuted = true;
 			Assert.True(mixer.GetFloat("MusicVolume", out float music));
 			Assert.True(mixer.GetFloat("SFXVolume", out float sfx));
-			Assert.Equal(-40f, music);
+			Assert.Equal(-6.02f, music, 2);
 			Assert.Equal(-80f, sfx);
 		}
 
