@@ -120,6 +120,10 @@ namespace NORLAFEN.Components.Audio
 			}
 
 			Log.Audio.LogWarningFormat(3, "AudioLocation.OnDestroy() AudioLocationConfig={0}, go={1}", name, gameObject.name);
+			if (_audioLocationConfig != null)
+			{
+				_audioLocationConfig.OnValidated.RemoveListener(Asset_OnValidated);
+			}
 			OnDestroyed.Invoke();
 		}
 
