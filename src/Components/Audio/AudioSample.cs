@@ -403,7 +403,7 @@ namespace NORLAFEN.Components.Audio
             }
             else
             {
-                Log.Audio.LogErrorFormat(LogLevel.Trace, "{0}.Stop() FAILED. AudioSource={1}", GetType(), AudioSource.gameObject);
+                Log.Audio.LogErrorFormat(LogLevel.Trace, "{0}.Stop() FAILED. AudioSource={1}", GetType(), AudioSource);
             }
         }
 
