@@ -88,6 +88,7 @@ namespace NORLAFEN.Components.Audio
                     }
                 }
 
+                count = Mathf.Max(count, 1f);
                 _durationOriginal = durationOriginal / count;
                 _durationPitched = durationPitched / count;
                 _durationEnvelope = durationEnvelope / count;
