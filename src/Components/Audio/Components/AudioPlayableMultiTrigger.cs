@@ -19,6 +19,8 @@ namespace NORLAFEN.Components.Audio.Components
     {
         private bool _isInitialized;
 
+        private bool _triggersInitialized;
+
         [HideInInspector]
         public AudioPlayableTriggersEvent OnInitialized = new AudioPlayableTriggersEvent();
 
@@ -55,6 +57,8 @@ namespace NORLAFEN.Components.Audio.Components
             {
                 audioPlayableTrigger.Initialize();
             }
+
+            _triggersInitialized = true;
         }
 
         protected void Start()
@@ -64,11 +68,21 @@ namespace NORLAFEN.Components.Audio.Components
 
         protected void OnEnable()
         {
+            if (_triggersInitialized == false)
+            {
+                Awake();
+            }
+
             CheckIsInitialized();
         }
 
         protected void OnDestroy()
         {
+            if (_triggersInitialized == false)
+            {
+                return;
+            }
+
             foreach (AudioPlayableTriggerObject audioPlayableTrigger in _audioPlayableTriggers)
             {
                 audioPlayableTrigger.Dispose();
