@@ -39,7 +39,7 @@ namespace NORLAFEN.Components.Audio
         public PlayAudioSettings Clone()
         {
             PlayAudioSettings settings = new PlayAudioSettings();
-            settings.Loop.Value = Loop.Value;
+            settings.Loop = new NumericIntToggle(Loop.Value, Loop.IsEnabled, "(Infinite)");
             settings.Volume = Volume;
             settings.Pitch = Pitch;
             settings.DelayBeforePlay = DelayBeforePlay;
