@@ -82,5 +82,12 @@ namespace NORLAFEN.Components.Events {
         protected void OnCollision2DExit(Collision2D collision2D) {
             _OnCollision2DExit.Invoke(collision2D);
         }
+
+        private void OnTriggerEnter2D(Collider2D collider2D) { OnTrigger2DEnter(collider2D); }
+        private void OnTriggerStay2D(Collider2D collider2D) { OnTrigger2DStay(collider2D); }
+        private void OnTriggerExit2D(Collider2D collider2D) { OnTrigger2DExit(collider2D); }
+        private void OnCollisionEnter2D(Collision2D collision2D) { OnCollision2DEnter(collision2D); }
+        private void OnCollisionStay2D(Collision2D collision2D) { OnCollision2DStay(collision2D); }
+        private void OnCollisionExit2D(Collision2D collision2D) { OnCollision2DExit(collision2D); }
     }
 }
