@@ -43,7 +43,7 @@ namespace NORLAFEN.Components.UI
 
             for (int i = 0; i < _activeTweeners.Count; i++)
             {
-                DOTween.Kill(_activeTweeners[i].id);
+                _activeTweeners[i].Kill();
             }
 
             _activeTweeners.Clear();
