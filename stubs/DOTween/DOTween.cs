@@ -13,7 +13,6 @@ namespace DG.Tweening
 
 	public abstract partial class Tween
 	{
-		public object id;
 		internal TweenCallback onComplete;
 		private readonly float _duration;
 		private float _elapsed;
@@ -131,18 +130,6 @@ namespace DG.Tweening
 				if (ignoreZAxis) offset.z = 0f;
 				return start + offset;
 			}, duration));
-		}
-
-		/// <summary>Kills the tweens with this id; returns how many.</summary>
-		public static int Kill(object targetOrId, bool complete = false)
-		{
-			if (targetOrId == null)
-			{
-				return 0;
-			}
-			var killed = s_tweens.FindAll(t => t.IsActive() && Equals(t.id, targetOrId));
-			foreach (var tween in killed) tween.Kill(complete);
-			return killed.Count;
 		}
 	}
 

@@ -72,7 +72,7 @@ namespace NORLAFEN.Components.UI
 
             for (int i = 0; i < _tweeners.Count; i++)
             {
-                DOTween.Kill(_tweeners[i].id);
+                _tweeners[i].Kill();
             }
 
             _tweeners.Clear();
