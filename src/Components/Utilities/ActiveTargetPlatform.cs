@@ -27,6 +27,6 @@ namespace NORLAFEN.Components.Utilities
 		/// <summary>
 		/// The standalone platform (e.g. Windows, Linux, Mac OSX).
 		/// </summary>
-		Standalone = 3,
+		Standalone = 1 << 2,
 	}
 }
