@@ -18,7 +18,9 @@ namespace NORLAFEN.Components.VisualStateMachine.Instance {
 
 		public StateMachine Construct(bool forceToNotUseCachedSchematic = false) {
 			var state = ConstructInactive(forceToNotUseCachedSchematic);
-			state.SetEnabled(true);
+			if (state != null) {
+				state.SetEnabled(true);
+			}
 			return state;
 		}
 
