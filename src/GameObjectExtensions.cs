@@ -4,7 +4,13 @@ public static class GameObjectExtensions
 {
     public static T GetOrAddComponent<T>(this GameObject go) where T : Component
     {
-        return go.GetComponent<T>() ?? go.AddComponent<T>();
+        T component = go.GetComponent<T>();
+        if (component == null)
+        {
+            component = go.AddComponent<T>();
+        }
+
+        return component;
     }
 
     public static T CacheComponent<T>(this GameObject behaviour, ref T cacheVariable)
