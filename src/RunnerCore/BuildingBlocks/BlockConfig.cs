@@ -51,6 +51,6 @@ namespace NORLAFEN.RunnerCore.BuildingBlocks
 		private int _changeLaneSpeedModifier = 1;
 		public float LaneChangeSpeedModifier => _changeLaneSpeedModifier >= 0
 			? Mathf.Abs(_changeLaneSpeedModifier)
-			: 1 / Mathf.Abs(_changeLaneSpeedModifier);
+			: 1f / Mathf.Abs(_changeLaneSpeedModifier);
 	}
 }
