@@ -49,6 +49,7 @@ namespace NORLAFEN.RunnerCore.BuildingBlocks
             foreach (var chunk in _chunks)
             {
                 chunk.Despawn();
+                chunk.transform.SetParent(_chunkPool.transform, false);//parent it back to the pool before despawning
                 _chunkPool.Despawn(chunk.transform);
             }
             _chunks.Clear();
@@ -87,6 +88,7 @@ namespace NORLAFEN.RunnerCore.BuildingBlocks
             foreach (var chunk in _chunks)
             {
                 chunk.Despawn();
+                chunk.transform.SetParent(_chunkPool.transform, false);//parent it back to the pool before despawning
                 _chunkPool.Despawn(chunk.transform);
             }
             _chunks.Clear();
