@@ -76,8 +76,7 @@ namespace NORLAFEN.RunnerCore.BuildingBlocks
             foreach(var section in _levelSections)
             {
                 var length = section.GetEstimatedLength();
-                if (result < length)
-                    result = length;
+                result += length;
             }
             return result;
         }
