@@ -63,6 +63,8 @@ public class BackendAuthenticateBootstrapItem : BootstrapItem
             }
             if (!request.IsSuccess()) {
                 Debug.LogError ("Failed to load the \"" + _authScreenReference.AssetName + "\" asset from the \"" + _authScreenReference.AssetBundleName + "\" AssetBundle.");
+                OnError.Invoke(this, "Unable to load the authentication screen: " + _authScreenReference.AssetName);
+                yield break;
             } else {
                 uiReady = false;
                 NavigationContext context = new NavigationContext(request.GetBundledAssetInstance<ViewConfig>().Asset);
