@@ -86,6 +86,7 @@ namespace NORLAFEN.Venus
         private void Slice_OnHide()
         {
             CleanUp();
+            _displayedCharacterConfig = null;
         }
 
         private void FetchAvailableCharacters()
