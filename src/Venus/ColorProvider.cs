@@ -79,8 +79,9 @@ namespace NORLAFEN.Venus
                 // Find still active group that had a color before
                 var stickyGroups = new List<ColorGroupType>(activeGroups);
 
-                // None and rainbow are meaningless, take them out
-                stickyGroups.RemoveAll(m => m == ColorGroupType.None || m == ColorGroupType.Rainbow);
+                // None, rainbow and groups without a color yet are meaningless, take them out
+                stickyGroups.RemoveAll(m => m == ColorGroupType.None || m == ColorGroupType.Rainbow
+                    || !_colorTags.Exists(t => t.Group == m && t.ColorType != ColorType.None));
 
                 // If we have a valid sticky group
                 if (stickyGroups.Count > 0)

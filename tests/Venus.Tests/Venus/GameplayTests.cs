@@ -39,7 +39,7 @@ namespace Venus.Tests.Gameplay
 		public void ActiveGroupsGetDistinctColoursAndTheStickyGroupKeepsItsColour()
 		{
 			var groups = new ColorGroupManager();
-			var random = new NorlafenRandom();
+			var random = new NorlafenRandom(new MTRandomGen(3, 0));
 			groups.Prepare(new[] { ColorType.Red, ColorType.Yellow, ColorType.Green }, random);
 			groups.RandomizeColorsInActiveGroups(random, new[] { ColorGroupType.A, ColorGroupType.B, ColorGroupType.C }, false);
 			var a = groups.GetColor(ColorGroupType.A);
@@ -48,6 +48,9 @@ namespace Venus.Tests.Gameplay
 			Assert.Equal(ColorType.Red, groups.GetColor(ColorGroupType.D));
 
 			groups.RandomizeColorsInActiveGroups(random, new[] { ColorGroupType.A }, true);
+			Assert.Equal(a, groups.GetColor(ColorGroupType.A));
+			// A group new to the chunk has no colour yet to keep: the group that has one keeps it.
+			groups.RandomizeColorsInActiveGroups(random, new[] { ColorGroupType.A, ColorGroupType.D }, true);
 			Assert.Equal(a, groups.GetColor(ColorGroupType.A));
 		}
 	}
