@@ -82,7 +82,7 @@ namespace NORLAFEN.Venus
 			if (_headerLabel != null)
 			{
 				_headerLabel.gameObject.SetActive(!string.IsNullOrEmpty(_context.Header));
-				_headerLabel.text = _context.Header.ToUpper();
+				_headerLabel.text = _context.Header?.ToUpper();
 			}
 
 			if (_messageLabel != null)
