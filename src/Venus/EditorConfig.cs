@@ -35,7 +35,7 @@ namespace NORLAFEN.Venus
         [RuntimeInitializeOnLoadMethod]
         static void OnRuntimeLoad()
         {
-            Instance = CreateInstance<EditorConfig>();
+            Instance = Resources.Load<EditorConfig>("Config/Debug/EditorColorConfig");
         }
     }
 }
