@@ -43,6 +43,7 @@ namespace NORLAFEN.Venus.EventsTrackerSystem
             base.ResetInternalState();
 
             RemoveListeners();
+            _isValid = false;
             _deltaProgress = 0;
         }
 
