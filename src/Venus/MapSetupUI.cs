@@ -123,14 +123,19 @@ namespace NORLAFEN.Venus
             //If already loading - just wait for our Map to finish loading
             if (loadedModel.State == LoadedMapModel.StateType.Loading)
             {
-                while (loadedModel.State != LoadedMapModel.StateType.Loaded)
+                while (loadedModel.State == LoadedMapModel.StateType.Loading)
                 {
                     yield return null;
+                }
+                if (loadedModel.State != LoadedMapModel.StateType.Loaded)
+                {
+                    yield break;
                 }
             }
             //If unloaded - load the map
             else if (loadedModel.State == LoadedMapModel.StateType.Unloaded)
             {
+                loadedModel.State = LoadedMapModel.StateType.Loading;
                 var req = Abs.Instance.LoadAssetAsync(mapConfig.MapModel);
                 while (!req.IsDone())
                 {
@@ -139,6 +144,7 @@ namespace NORLAFEN.Venus
                 if (!req.IsSuccess())
                 {
                     Debug.LogError("Unable to load MapModel for map " + mapConfig, mapConfig);
+                    loadedModel.State = LoadedMapModel.StateType.Unloaded;
                     yield break;
                 }
                 
