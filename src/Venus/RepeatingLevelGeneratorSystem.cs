@@ -286,7 +286,7 @@ namespace NORLAFEN.Venus
 
         public Chunk GetChunk(float z)
         {
-            int index = 0;
+            int index = _spawnedChunkPrefabs.Count - 1;
             for (int i = 0; i < _spawnedChunkPrefabs.Count; i++)
             {
                 if (_spawnedChunkPrefabs[i].Z > z)
@@ -296,13 +296,13 @@ namespace NORLAFEN.Venus
                 }
             }
 
-            return _spawnedChunkPrefabs[index].Chunk;
+            return index >= 0 ? _spawnedChunkPrefabs[index].Chunk : null;
         }
 
         public List<Chunk> GetLastChunks(float z, int maxChunkCount)
         {
             var logs = _spawnedChunkPrefabs;
-            int index = 0;
+            int index = logs.Count - 1;
             int i;
             for (i = 0; i < logs.Count; i++)
             {
