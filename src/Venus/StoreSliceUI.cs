@@ -206,7 +206,7 @@ namespace NORLAFEN.Venus
         {
             if (didSucceed)
             {
-                PopulateWithGoods(goods: _storeSystem.GetAllGoods());
+                PopulateWithGoods(goods: _context != null ? GetFilteredGoods(_currentStoreGoods) : _storeSystem.GetAllGoods());
             }
         }
     }
