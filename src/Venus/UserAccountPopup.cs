@@ -12,7 +12,7 @@ namespace NORLAFEN.Venus
 {
     public class UserAccountPopup : MonoBehaviour
     {
-		private const string EmailRegex = "^([\\w\\.\\-]+)@([\\w\\-]+)((\\.(\\w){2,3})+)$";
+		private const string EmailRegex = "^([\\w\\.\\-]+)@([\\w\\-]+)((\\.(\\w){2,})+)$";
 
         [Header("Systems")]
         [SerializeField] private AccountSystem _accountSystem;
