@@ -50,11 +50,7 @@ namespace NORLAFEN.Common
                 return data as T;
             }
 
-            var instance = default(T);
-            if (instance != null)
-                Set(instance);
-
-            return instance;
+            return default(T);
         }
 
 
