@@ -46,7 +46,7 @@ namespace NORLAFEN.Components.AssetBundleSystem
             var batchRequest = Abs.Instance.DownloadAllRequiredAssetBundles();
             yield return batchRequest;
 
-            if (!batchRequest.AbsRequests.TrueForAll(request => request.IsSuccess()))
+            if (!batchRequest.IsSuccess())
             {
                 OnError.Invoke(this, "Unable to load the required AssetBundles: " + batchRequest.ErrorMessage);
                 yield break;
