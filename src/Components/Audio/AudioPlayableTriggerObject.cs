@@ -187,7 +187,6 @@ namespace NORLAFEN.Components.Audio
 
 				EventType.RemoveListener(Target, ExecuteCallback);
 				EventType.AddListener(Target, ExecuteCallback);
-				_isInitialized = true;
 
 				if (_audioPlayable != null)
 				{
@@ -219,6 +218,7 @@ namespace NORLAFEN.Components.Audio
 				{
 					throw new ArgumentNullException("_audioPlayable");
 				}
+				_isInitialized = true;
 
 				_audioPlayable.OnStateChanged.RemoveListener(AudioPlayable_OnStateChanged);
 				_audioPlayable.OnStateChanged.AddListener(AudioPlayable_OnStateChanged);
