@@ -21,9 +21,9 @@ namespace NORLAFEN.Venus
 
         void IAnalyticsProvider.PostEvent(string name, IDictionary<string, object> eventData)
         {
+            _convertedData.Clear();
             if (eventData != null)
             {
-                _convertedData.Clear();
                 foreach (var entry in eventData)
                 {
                     _convertedData.Add(entry.Key, entry.Value.ToString());
